@@ -1,0 +1,15 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Material))]
+public class TimerLayer : UnityEngine.MonoBehaviour {
+    public TimerLayer() {
+    }
+
+    public void Start() {
+        foreach (var meshFilter in this.GetComponentsInChildren<MeshFilter>()) {
+            // Queue 6300 is above UpperLayer's 6000, so these meshes draw later.
+            meshFilter.renderer.material.renderQueue = 6300;
+        }
+        return;
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Material))]
+public class UpperLayer : UnityEngine.MonoBehaviour {
+    public UpperLayer() {
+    }
+
+    public void Start() {
+        foreach (var meshFilter in this.GetComponentsInChildren<MeshFilter>()) {
+            // Reading material gives each renderer its own copy; the shared asset is untouched.
+            meshFilter.renderer.material.renderQueue = 6000;
+        }
+        return;
+    }
+}
