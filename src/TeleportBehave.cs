@@ -128,7 +128,7 @@ public class TeleportBehave : MonoBehaviour
 	{
 		if (gameObject.GetComponent<CharacterBehavior>().buttonProcessItem != null)
 		{
-			gameObject.GetComponent<CharacterBehavior>().buttonProcessItem.SetControlState(UIButton.CONTROL_STATE.Normal);
+			gameObject.GetComponent<CharacterBehavior>().buttonProcessItem.SetControlState(UIButton.CONTROL_STATE.NORMAL);
 		}
 
 		

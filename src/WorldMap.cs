@@ -57,9 +57,9 @@ public class WorldMap : MonoBehaviour {
 	void Start () {
 		int openedLevel = SaveStructure.openedLevel;
 		if(GlobalDefines.Instance.GameStatus == GameStatus.Demo){
-			MelvatoAds.SetVisible(false);
-			MelvatoAds.alignment = TextAnchor.LowerCenter;
-			MelvatoAds.SetVisible(true);
+			MaxiAds.SetVisible(false);
+			MaxiAds.alignment = TextAnchor.LowerCenter;
+			MaxiAds.SetVisible(true);
 		}
 		
 		limitToMove = 70f;
@@ -92,8 +92,8 @@ public class WorldMap : MonoBehaviour {
 			GlobalDefines.Instance.NowLevel = openedLevel;
 		}
 		
-		AudioMelvato.PlayBGM("BGM1");
-		AudioMelvato.FadeInBGM();
+		AudioMaxi.PlayBGM("BGM1");
+		AudioMaxi.FadeInBGM();
 		
 		// No object tagged GameController means the usual setup has not run, so profile, save and
 		// settings are loaded here.
@@ -227,7 +227,7 @@ public class WorldMap : MonoBehaviour {
 		else if (obj.name == "PlayButton")
 		{
 			if(GlobalDefines.Instance.GameStatus == GameStatus.Demo){
-				MelvatoAds.ShowInterstitialAds(false);
+				MaxiAds.ShowInterstitialAds(false);
 			}
 			
 			UserInterface.Instance.FadeInBlackTexture(true,false);
@@ -260,7 +260,7 @@ public class WorldMap : MonoBehaviour {
 	
 	void ClickLevel(IUIObject obj)
 	{
-		AudioMelvato.PlaySFX("chooseLevel");
+		AudioMaxi.PlaySFX("chooseLevel");
         animClickParticle[0].transform.localPosition = obj.transform.localPosition + Vector3.back + Vector3.up * 18;
 		animClickParticle[1].transform.localPosition = obj.transform.localPosition + Vector3.back + Vector3.up * 18 + new Vector3(-4f,-13f,0);
 		if (obj.name.Contains("Editor"))

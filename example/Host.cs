@@ -1,0 +1,204 @@
+// Reads the example's commands and turns them into the engine's frames and input.
+using System;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+namespace Example
+{
+	public class Host
+	{
+		bool opened;
+
+		/// <summary>A fresh engine keeping its saved files in the given folder, with every scene registered.</summary>
+		public Host(string saveFolder)
+		{
+			EngineHost.Reset(saveFolder);
+			Scenes.Register();
+		}
+
+		public void Run(string line)
+		{
+			string[] w = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0 || w[0].StartsWith("#"))
+			{
+				return;
+			}
+			switch (w[0])
+			{
+			case "platform":
+				Application.platform = w[1] == "android" ? RuntimePlatform.Android : RuntimePlatform.LinuxPlayer;
+				return;
+			case "online":
+				Application.internetReachability = w[1] == "yes" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+				return;
+			case "open":
+				Open(w[1]);
+				return;
+			}
+			if (!opened)
+			{
+				Open(EngineHost.BuildOrder[0]);
+			}
+			switch (w[0])
+			{
+			case "wait":
+				EngineHost.Run(Number(w[1]));
+				break;
+			case "click":
+				Tap(Object(w[1]));
+				break;
+			case "key":
+				Press((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
+				break;
+			case "type":
+				UIManager.instance.TypeText(line.Trim().Substring(5));
+				EngineHost.Frame();
+				break;
+			case "slide":
+				Slide(Object(w[1]).GetComponent<UISlider>(), Number(w[2]));
+				break;
+			case "mouse":
+				Input.mousePosition = new Vector3(Number(w[2]), Number(w[3]), 0f);
+				Press(KeyCode.Mouse0 + int.Parse(w[1]));
+				break;
+			case "drag":
+				Drag(new Vector3(Number(w[1]), Number(w[2]), 0f), new Vector3(Number(w[3]), Number(w[4]), 0f), Number(w[5]));
+				break;
+			case "call":
+				Call(Object(w[1]), w[2]);
+				break;
+			case "show":
+				EngineHost.Print(Describe(Object(w[1])));
+				break;
+			default:
+				throw new ArgumentException("unknown command");
+			}
+		}
+
+		void Open(string scene)
+		{
+			opened = true;
+			EngineHost.Open(scene);
+		}
+
+		static float Number(string s)
+		{
+			return float.Parse(s, CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>The object of that name, an active one first.</summary>
+		static GameObject Object(string name)
+		{
+			GameObject go = GameObject.Find(name);
+			if (go == null)
+			{
+				go = EngineHost.FindAny(name);
+			}
+			if (go == null)
+			{
+				throw new ArgumentException("no object named " + name);
+			}
+			return go;
+		}
+
+		static void Press(KeyCode key)
+		{
+			Input.SetKey(key, true);
+			EngineHost.Frame();
+			Input.SetKey(key, false);
+			EngineHost.Frame();
+		}
+
+		static void Tap(GameObject go)
+		{
+			AutoSpriteControlBase control = go.GetComponent<AutoSpriteControlBase>();
+			if (control == null)
+			{
+				throw new ArgumentException(go.name + " has no control");
+			}
+			POINTER_INFO ptr = new POINTER_INFO();
+			ptr.evt = POINTER_INFO.INPUT_EVENT.TAP;
+			control.OnInput(ref ptr);
+			EngineHost.Frame();
+		}
+
+		static void Slide(UISlider slider, float value)
+		{
+			slider.Value = value;
+			POINTER_INFO ptr = new POINTER_INFO();
+			ptr.evt = POINTER_INFO.INPUT_EVENT.RELEASE;
+			slider.OnInput(ref ptr);
+			EngineHost.Frame();
+		}
+
+		static void Drag(Vector3 from, Vector3 to, float seconds)
+		{
+			Input.mousePosition = from;
+			Input.SetKey(KeyCode.Mouse0, true);
+			EngineHost.Frame();
+			int frames = Math.Max(1, (int)(seconds / EngineHost.FrameStep));
+			for (int i = 1; i <= frames; i++)
+			{
+				Input.mousePosition = Vector3.Lerp(from, to, (float)i / frames);
+				EngineHost.Frame();
+			}
+			Input.SetKey(KeyCode.Mouse0, false);
+			EngineHost.Frame();
+		}
+
+		/// <summary>A scene button wired to a public method of a script on the object.</summary>
+		static void Call(GameObject go, string method)
+		{
+			foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
+			{
+				MethodInfo m = script.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
+				if (m != null)
+				{
+					object result = m.Invoke(script, null);
+					if (result is System.Collections.IEnumerator)
+					{
+						script.StartCoroutine((System.Collections.IEnumerator)result);
+					}
+					EngineHost.Frame();
+					return;
+				}
+			}
+			throw new ArgumentException(go.name + " has no public method " + method);
+		}
+
+		static string Describe(GameObject go)
+		{
+			StringBuilder s = new StringBuilder();
+			Vector3 p = go.transform.position;
+			s.Append(go.name).Append(": active=").Append(go.activeInHierarchy ? "yes" : "no");
+			s.Append(" position=").Append(p.ToString());
+			SpriteText text = go.GetComponent<SpriteText>();
+			AutoSpriteControlBase control = go.GetComponent<AutoSpriteControlBase>();
+			SpriteRoot sprite = go.GetComponent<SpriteRoot>();
+			if (text != null)
+			{
+				s.Append(" text=\"").Append(text.Text).Append("\"");
+			}
+			else if (control != null && control.Text != "")
+			{
+				s.Append(" text=\"").Append(control.Text).Append("\"");
+			}
+			if (sprite != null)
+			{
+				s.Append(" colour=").Append(sprite.color.ToString()).Append(" hidden=").Append(sprite.IsHidden() ? "yes" : "no");
+			}
+			if (control != null)
+			{
+				s.Append(" enabled=").Append(control.controlIsEnabled && control.controlState != AutoSpriteControlBase.CONTROL_STATE.DISABLED ? "yes" : "no");
+			}
+			Renderer r = go.GetComponent<Renderer>();
+			if (r != null && r.sharedMaterial != null && r.sharedMaterial.mainTexture != null)
+			{
+				s.Append(" texture=").Append(r.sharedMaterial.mainTexture.name);
+			}
+			return s.ToString();
+		}
+	}
+}

@@ -1,0 +1,187 @@
+using UnityEngine;
+using PathologicalGames;
+
+/// <summary>
+/// The settings, and the script of the Resources prefab "SettingStructure" (tagged GameController,
+/// kept across levels) that carries the button sound's AudioSource and the CustomCursor. It also
+/// brings popups in and out.
+/// </summary>
+public class SettingStructure : MonoBehaviour {
+	public static AudioSource btnGlobal = null;		// the sound every button plays
+	public static float musicVolume = 1.0f;
+	public static float sfxVolume = 1.0f;
+	public static float environmentVolume = 1.0f;
+	public static bool keepAspectRatio = false;
+	public static bool fullscreen = false;
+	// The game's own cursor, as ACheckingSystem hides the system one at boot.
+	public static bool customCursor = true;
+
+	// Save Directory
+	protected static string path = string.Empty;
+	protected static string fileName = "setting.dat";
+	// Seconds a popup takes to fade in or out.
+	protected static float fadeTime = 0.3f;
+
+	void Awake()
+	{
+		btnGlobal = GetComponent<AudioSource>();
+		if (btnGlobal != null)
+			btnGlobal.volume = sfxVolume;
+		DontDestroyOnLoad(gameObject);
+	}
+
+	// ES2 Tagging and Overwrite System
+	public static void Save()
+	{
+		path = GlobalSettings.Instance.FILE_LOCATION + "/" + fileName;
+		ES2.Save(musicVolume, path + "?tag=musicVolume" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
+		ES2.Save(sfxVolume, path + "?tag=sfxVolume" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
+		ES2.Save(environmentVolume, path + "?tag=environmentVolume" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
+		ES2.Save(keepAspectRatio, path + "?tag=keepAspectRatio" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
+		ES2.Save(fullscreen, path + "?tag=fullscreen" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
+		ES2.Save(customCursor, path + "?tag=customCursor" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
+	}
+
+	/// <summary>
+	/// Reads the saved settings (none saved keeps the defaults) and applies the volumes.
+	/// </summary>
+	public static void Load()
+	{
+		path = GlobalSettings.Instance.FILE_LOCATION + "/" + fileName;
+
+		try
+		{
+			if(ES2.Exists(path + "?tag=musicVolume" + GlobalSettings.Instance.TAG_TO_ENCRYPT))
+			{
+				musicVolume = ES2.Load<float>(path + "?tag=musicVolume" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
+				sfxVolume = ES2.Load<float>(path + "?tag=sfxVolume" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
+				environmentVolume = ES2.Load<float>(path + "?tag=environmentVolume" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
+				keepAspectRatio = ES2.Load<bool>(path + "?tag=keepAspectRatio" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
+				fullscreen = ES2.Load<bool>(path + "?tag=fullscreen" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
+				customCursor = ES2.Load<bool>(path + "?tag=customCursor" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
+			}
+		}catch(System.Exception e)
+		{
+			print (e.ToString());
+			// As ProfileStructure does: a damaged file is dropped and rewritten from the values in
+			// memory.
+			ES2.Delete(path);
+			Save();
+		}
+
+		AudioMaxi.SetVolumeBGM(musicVolume);
+		AudioMaxi.SetVolumeAmbience(environmentVolume);
+		if (btnGlobal != null)
+			btnGlobal.volume = sfxVolume;
+	}
+	// END ES2 Tagging and Overwrite System
+
+	/// <summary>
+	/// Fades a spawned popup in: each sprite and text goes from clear to its own colour. UI input
+	/// stays blocked until the fade ends.
+	/// </summary>
+	public static void BringInObject(GameObject go)
+	{
+		SpriteRoot[] sprites = go.GetComponentsInChildren<SpriteRoot>();
+		SpriteText[] texts = go.GetComponentsInChildren<SpriteText>();
+		if (sprites.Length + texts.Length == 0)
+			return;
+
+		UIManager.instance.LockInput();
+		// One fade ends input blocking; all of them take the same time.
+		EZAnimation.CompletionDelegate done = delegate(EZAnimation anim) { UIManager.instance.UnlockInput(); };
+
+		foreach (SpriteRoot sprite in sprites) {
+			Color to = sprite.color;
+			FadeSprite.Do(sprite, EZAnimation.ANIM_MODE.FromTo, Clear(to), to, EZAnimation.linear, fadeTime, 0f, null, done);
+			done = null;
+		}
+		foreach (SpriteText text in texts) {
+			Color to = text.color;
+			FadeText.Do(text, EZAnimation.ANIM_MODE.FromTo, Clear(to), to, EZAnimation.linear, fadeTime, 0f, null, done);
+			done = null;
+		}
+	}
+
+	/// <summary>
+	/// Shows a spawned popup at once, with no fade.
+	/// </summary>
+	public static void BringInObjectWithoutFadeIn(GameObject go)
+	{
+		go.SetActive(true);
+	}
+
+	/// <summary>
+	/// Fades a popup out, then despawns it to the "PoolObject" pool. Its colours are put back after,
+	/// so that it fades in the same when it is spawned again.
+	/// </summary>
+	public static void DismissObject(GameObject go)
+	{
+		SpriteRoot[] sprites = go.GetComponentsInChildren<SpriteRoot>();
+		SpriteText[] texts = go.GetComponentsInChildren<SpriteText>();
+		if (sprites.Length + texts.Length == 0) {
+			DismissObjectWithoutFadeOut(go);
+			return;
+		}
+
+		Color[] spriteColors = new Color[sprites.Length];
+		Color[] textColors = new Color[texts.Length];
+		for (int i = 0; i < sprites.Length; i++)
+			spriteColors[i] = sprites[i].color;
+		for (int i = 0; i < texts.Length; i++)
+			textColors[i] = texts[i].color;
+
+		EZAnimation.CompletionDelegate done = delegate(EZAnimation anim) {
+			DismissObjectWithoutFadeOut(go);
+			for (int i = 0; i < sprites.Length; i++)
+				sprites[i].SetColor(spriteColors[i]);
+			for (int i = 0; i < texts.Length; i++)
+				texts[i].SetColor(textColors[i]);
+		};
+
+		for (int i = 0; i < sprites.Length; i++) {
+			FadeSprite.Do(sprites[i], EZAnimation.ANIM_MODE.FromTo, spriteColors[i], Clear(spriteColors[i]), EZAnimation.linear, fadeTime, 0f, null, done);
+			done = null;
+		}
+		for (int i = 0; i < texts.Length; i++) {
+			FadeText.Do(texts[i], EZAnimation.ANIM_MODE.FromTo, textColors[i], Clear(textColors[i]), EZAnimation.linear, fadeTime, 0f, null, done);
+			done = null;
+		}
+	}
+
+	/// <summary>
+	/// Despawns a popup to the "PoolObject" pool at once; one the pool did not make is only
+	/// deactivated.
+	/// </summary>
+	public static void DismissObjectWithoutFadeOut(GameObject go)
+	{
+		if (PoolManager.Pools.ContainsKey("PoolObject"))
+			PoolManager.Pools["PoolObject"].Despawn(go.transform);
+		go.SetActive(false);
+	}
+
+	/// <summary>
+	/// Makes the named Resources object at once (callers read btnGlobal on the next line), names it
+	/// and places it under parent (none: at the top).
+	/// </summary>
+	public static GameObject InstantiateOnAnotherThreadCoroutine(string resource, string name, Vector3 position, Transform parent)
+	{
+		Object prefab = Resources.Load(resource);
+		if (prefab == null)
+		{
+			Debug.LogError("[SettingStructure] " + resource + " not found in Resources.");
+			return null;
+		}
+
+		GameObject go = (GameObject)Instantiate(prefab);
+		go.name = name;
+		go.transform.parent = parent;
+		go.transform.position = position;
+		return go;
+	}
+
+	protected static Color Clear(Color c)
+	{
+		return new Color(c.r, c.g, c.b, 0f);
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in for ex2D's exSprite: a 2D sprite drawn by the object's renderer, with a tint colour.
+using UnityEngine;
+
+public class exSprite : MonoBehaviour
+{
+	private Color spriteColor = new Color(1f, 1f, 1f, 1f);
+
+	public Color color
+	{
+		get { return spriteColor; }
+		set { spriteColor = value; }
+	}
+}
