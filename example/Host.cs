@@ -1,6 +1,7 @@
 // Reads the example's commands and turns them into the engine's frames and input.
 using System;
 using System.Globalization;
+using System.IO;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -10,10 +11,12 @@ namespace Example
 	public class Host
 	{
 		bool opened;
+		readonly string saveFolder;
 
 		/// <summary>A fresh engine keeping its saved files in the given folder, with every scene registered.</summary>
 		public Host(string saveFolder)
 		{
+			this.saveFolder = saveFolder;
 			EngineHost.Reset(saveFolder);
 			Scenes.Register();
 		}
@@ -29,6 +32,9 @@ namespace Example
 			{
 			case "platform":
 				Application.platform = w[1] == "android" ? RuntimePlatform.Android : RuntimePlatform.LinuxPlayer;
+				// The phone's expansion folder is obb/ in the save folder; without it there is no external storage.
+				string obb = Path.Combine(saveFolder, "obb");
+				GooglePlayDownloader.ExpansionFolder = Directory.Exists(obb) ? obb : null;
 				return;
 			case "online":
 				Application.internetReachability = w[1] == "yes" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
@@ -197,6 +203,14 @@ namespace Example
 			if (r != null && r.sharedMaterial != null && r.sharedMaterial.mainTexture != null)
 			{
 				s.Append(" texture=").Append(r.sharedMaterial.mainTexture.name);
+			}
+			if (r != null && r.sharedMaterial != null && r.sharedMaterial.renderQueue != 2000)
+			{
+				s.Append(" queue=").Append(r.sharedMaterial.renderQueue);
+			}
+			if (go.transform.localScale != Vector3.one || go.transform.lossyScale != Vector3.one)
+			{
+				s.Append(" scale=").Append(go.transform.lossyScale.ToString());
 			}
 			return s.ToString();
 		}

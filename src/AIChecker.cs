@@ -7,6 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class AIChecker : MonoBehaviour
 {
+	public float cellSize = 5.0f;
 	[HideInInspector]
 	public List<int> idxHidePathPoint = new List<int>();
 
@@ -39,10 +40,57 @@ public class AIChecker : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The way known to the item, or null.
+	/// </summary>
+	public List<Vector3> GetPath(GameObject item)
+	{
+		List<Vector3> path;
+		return (item != null && listPath.TryGetValue(item, out path)) ? path : null;
+	}
+
+	/// <summary>
+	/// Looks for a way from the place to the item and keeps it; false when there is none.
+	/// </summary>
+	public bool CheckPath(GameObject item, Vector3 from)
+	{
+		List<Vector3> path = FindWay(from, item.transform.position, item);
+		if (path == null) return false;
+		listPath[item] = path;
+		return true;
+	}
+
+	/// <summary>
 	/// A trapped worker or wizard whose way to the target is open again becomes Idle and counts
 	/// again.
 	/// </summary>
 	public void CheckPathAlreadyClear(CharacterBehavior character, Vector3 target)
 	{
+		if (character == null || character.charStatus != CharStatus.Trapped || FindWay(character.transform.position, target, null) == null)
+		{
+			return;
+		}
+		character.charStatus = CharStatus.Idle;
+		if (LevelEditor.Instance.worker.Contains(character))
+		{
+			GlobalDefines.Instance.HaveWorker++;
+		}
+		else if (LevelEditor.Instance.wizard.Contains(character))
+		{
+			GlobalDefines.Instance.HaveWizard++;
+		}
+		AIPathMod mover = character.GetComponent<AIPathMod>();
+		if (mover != null)
+		{
+			mover.canMove = true;
+			mover.canSearch = true;
+		}
+	}
+
+	/// <summary>
+	/// The way from one place to another around the blocks (the goal's own do not count), or null.
+	/// </summary>
+	public List<Vector3> FindWay(Vector3 from, Vector3 to, GameObject goal)
+	{
+		return AIPathMod.FindPath(from, to, goal, cellSize);
 	}
 }

@@ -24,6 +24,38 @@ public class BuildingDummy : MonoBehaviour
 	public SpawnItemBehavior refSpawnObject;
 
 	/// <summary>
+	/// An upgraded production building, while the level runs, makes its item (the spawnDirectItem
+	/// prefab of its resource) when it has none out.
+	/// </summary>
+	public void Update()
+	{
+		if (processBuildingSequence != 0 || upgradedLevel < 1 || UserInterface.Instance == null || UserInterface.Instance.sequence != 0 || tag == "Poison" || name.Contains("Frozen"))
+		{
+			return;
+		}
+		string counter = UserInterface.Instance.CounterOf(name);
+		Transform prefab = null;
+		foreach (Transform each in LevelEditor.Instance.spawnDirectItem)
+		{
+			if (counter != null && each != null && UserInterface.Instance.CounterOf(each.name) == counter)
+			{
+				prefab = each;
+			}
+		}
+		if (prefab == null)
+		{
+			return;
+		}
+		processBuildingSequence = 100;
+		Transform spawned = PathologicalGames.PoolManager.Pools["PoolObject"].Spawn(prefab, transform.position + new Vector3(0, 0, -10), Quaternion.identity);
+		refSpawnObject = spawned.GetComponentInChildren<SpawnItemBehavior>();
+		refSpawnObject.refBuilding = this;
+		refSpawnObject.GetComponent<BlockBehaviour>().gives = GetComponent<BlockBehaviour>().gives * (LevelEditor.Instance.isDoubleProductionMode ? 2 : 1);
+		refSpawnObject.GetComponent<UIButton>().SetControlState(UIButton.CONTROL_STATE.NORMAL);
+		LevelEditor.Instance.SetClickForSpawnItem(refSpawnObject.GetComponent<UIButton>());
+	}
+
+	/// <summary>
 	/// The star goes with the building, unless the building that replaces it took the star over.
 	/// </summary>
 	void OnDestroy()

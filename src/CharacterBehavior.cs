@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// A character of the level: a worker or wizard who walks to the queued items and works them, or
@@ -43,6 +44,25 @@ public class CharacterBehavior : MonoBehaviour
 	[HideInInspector]
 	public bool isStillTeleporting = false;
 
+	protected const float workSeconds = 3.0f;
+
+	public void Start()
+	{
+		if (startPosition == Vector3.zero)
+		{
+			startPosition = transform.position;
+		}
+	}
+
+	public void Update()
+	{
+		if (processSeftDestructSequence == 100)
+		{
+			processSeftDestructSequence = 200;
+			StartCoroutine(FadeAndGo());
+		}
+	}
+
 	/// <summary>
 	/// Walks to the item to work it.
 	/// </summary>
@@ -58,18 +78,235 @@ public class CharacterBehavior : MonoBehaviour
 	{
 		buttonProcessItem = item;
 		charStatus = CharStatus.Walking_To_Building;
+		sequence = 100;
+		PlayAnim("lari");
+		GetComponent<AIPathMod>().MoveTo(standPoint, item.gameObject);
 	}
 
 	/// <summary>
-	/// Turns to the item and works it, then goes home.
+	/// The mover arrived: work the item (or wait for the other workers it needs), or rest at home.
+	/// </summary>
+	void OnTargetReached()
+	{
+		if (charStatus == CharStatus.Walking_To_Building && buttonProcessItem != null && !UserInterface.Instance.isWin)
+		{
+			if (buttonProcessItem.GetComponent<BlockBehaviour>().workerNeeded <= 1 || !LevelEditor.Instance.worker.Contains(this))
+			{
+				StartCoroutine(LookTarget(buttonProcessItem));
+			}
+			else
+			{
+				charStatus = CharStatus.WaitingToWork;
+				processBuildingSequence = 50;
+				PlayAnim("diam1");
+				LevelEditor.Instance.CheckTotalWorkerWaiting(buttonProcessItem);
+			}
+		}
+		else if (charStatus != CharStatus.Trapped && charStatus != CharStatus.FleeToTrapped)
+		{
+			Rest();
+		}
+	}
+
+	/// <summary>
+	/// No way to the item: it is given back, and the character stays.
+	/// </summary>
+	void OnPathFailed()
+	{
+		if (WalkToTeleport()) return;
+		if (charStatus == CharStatus.Walking_To_Building && buttonProcessItem != null)
+		{
+			GiveBack(buttonProcessItem);
+		}
+		if (charStatus != CharStatus.Trapped && charStatus != CharStatus.FleeToTrapped)
+		{
+			Rest();
+		}
+	}
+
+	void Rest()
+	{
+		charStatus = CharStatus.Idle;
+		sequence = 0;
+		isHelping = false;
+		processBuildingSequence = 0;
+		PlayAnim(LevelEditor.Instance.wizard.Contains(this) ? "idle" : "diam1");
+	}
+
+	void PlayAnim(string clip)
+	{
+		Animation anim = GetComponentInChildren<Animation>();
+		if (anim != null)
+		{
+			anim.Play(clip);
+		}
+	}
+
+	/// <summary>
+	/// The item leaves the queue unworked: its needs come back and its Queue mark goes.
+	/// </summary>
+	public static void GiveBack(UIButton item)
+	{
+		BlockBehaviour block = item.GetComponent<BlockBehaviour>();
+		item.SetControlState(UIButton.CONTROL_STATE.NORMAL);
+		if (!item.name.Contains("Direct"))
+		{
+			UserInterface.Instance.RestoreItem(block, UserInterface.Instance.ScreenOf(item.transform.position));
+		}
+		if (block.workerWaitingCount > 0)
+		{
+			block.workerWaitingCount--;
+		}
+		RemoveQueueMark(item);
+		LevelEditor.Instance.queueItem.Remove(item);
+	}
+
+	static void RemoveQueueMark(UIButton item)
+	{
+		foreach (UIButton mark in item.GetComponentsInChildren<UIButton>())
+		{
+			if (mark.name == "Queue")
+			{
+				Destroy(mark.gameObject);
+				break;
+			}
+		}
+		BuildingDummy building = item.GetComponent<BuildingDummy>();
+		if (building != null && building.icon != null && building.icon.GetComponentInChildren<IconUpgrade>() != null)
+		{
+			building.icon.GetComponentInChildren<IconUpgrade>().sequence = 0;
+		}
+	}
+
+	/// <summary>
+	/// Turns to the item and works it, then goes home. A helper only works beside the lead.
 	/// </summary>
 	public IEnumerator LookTarget(UIButton item)
 	{
-		yield break;
+		if (item == null)
+		{
+			GoBackToHouse();
+			yield break;
+		}
+		buttonProcessItem = item;
+		charStatus = CharStatus.Walking_To_Building;
+		processBuildingSequence = 0;
+		sequence = 100;
+		Vector3 d = item.transform.position - transform.position;
+		if (d.x != 0 || d.z != 0)
+		{
+			transform.eulerAngles = new Vector3(0, (float)System.Math.Atan2(d.x, d.z) * Mathf.Rad2Deg, 0);
+		}
+		BlockBehaviour block = item.GetComponent<BlockBehaviour>();
+		BuildingDummy building = item.GetComponent<BuildingDummy>();
+		PlayAnim(building != null ? "repair_1" : "work");
+		if (isHelping)
+		{
+			yield return null;
+			while (item != null && block.isProcessing)
+			{
+				yield return null;
+			}
+			GoBackToHouse();
+			yield break;
+		}
+		block.isProcessing = true;
+		block.workerWaitingCount = 0;
+		RemoveQueueMark(item);
+		AudioMaxi.PlaySFX(WorkSound(item.name, building != null));
+		ResourceDummy resource = item.GetComponent<ResourceDummy>();
+		UIProgressBar bar = (resource != null) ? resource.progressBarResource : null;
+		if (bar != null)
+		{
+			bar.Hide(false);
+			bar.Value = 0;
+		}
+		float worked = 0;
+		while (worked < workSeconds)
+		{
+			if (item == null)
+			{
+				GoBackToHouse();
+				yield break;
+			}
+			worked += Time.deltaTime * TimeBuildKeeper.timescale;
+			if (bar != null)
+			{
+				bar.Value = worked / workSeconds;
+			}
+			yield return null;
+		}
+		if (bar != null)
+		{
+			bar.Hide(true);
+		}
+		if (LevelEditor.Instance.wizard.Contains(this)) CureItem(item, block);
+		else Finish(item, block, building);
+		GoBackToHouse();
+		UserInterface.Instance.CheckObjectives();
+	}
+
+	static string WorkSound(string itemName, bool building)
+	{
+		if (building)
+		{
+			return "upgradebuilding" + Random.Range(1, 7);
+		}
+		string counter = UserInterface.Instance.CounterOf(itemName);
+		return ((counter == "Wood") ? "chop" : "hack") + Random.Range(1, 4);
 	}
 
 	/// <summary>
-	/// Hands the length of the way to the queued item at the index to LevelEditor.StoreWorkerDistance.
+	/// A building goes up a level; a resource gives its gifts and is used up, or goes to its next
+	/// stage; a produced item gives its gifts and goes back to the pool.
+	/// </summary>
+	void Finish(UIButton item, BlockBehaviour block, BuildingDummy building)
+	{
+		UserInterface ui = UserInterface.Instance;
+		if (building != null)
+		{
+			block.isProcessing = false;
+			if (building.upgradedLevel < block.maxUpgrade)
+			{
+				if (!building.isAlreadyAddToAchievementWhenUpgrade)
+				{
+					building.isAlreadyAddToAchievementWhenUpgrade = true;
+					ui.AddAndCheckAchievement("1_Building_Enthusiast", "TROPHY_BUILDING_ENTHUSIAST_INFO");
+				}
+				ui.AddAndCheckAchievement("19_Builder", "TROPHY_BUILDER_INFO");
+				LevelEditor.Instance.UpgradeBuilding(item, false);
+			}
+			else
+			{
+				item.SetControlState(UIButton.CONTROL_STATE.NORMAL);
+			}
+			return;
+		}
+		ui.AddResource(item.name, block.gives, ui.ScreenOf(item.transform.position), true);
+		if (item.GetComponent<SpawnItemBehavior>() != null)
+		{
+			block.isProcessing = false;
+			item.SetControlState(UIButton.CONTROL_STATE.NORMAL);
+			PathologicalGames.PoolManager.Pools["PoolObject"].Despawn(item.transform.parent);
+			return;
+		}
+		if (item.name.Contains("BigGold"))
+		{
+			Match stage = Regex.Match(item.name, @"\d+");
+			int next = block.isMarkToFullMode ? 4 : (stage.Success ? int.Parse(stage.Value) : 4) - 1;
+			item.GetComponent<ResourceDummy>().processResourceSequence = next;
+			LevelEditor.Instance.UpgradeResourceForm(item, next);
+		}
+		else if (block.multiply > 1)
+		{
+			LevelEditor.Instance.UpgradeResourceForm(item, block.multiply - 1);
+		}
+		Destroy(item.gameObject);
+	}
+
+	/// <summary>
+	/// Hands the length of the way to the queued item at the index to LevelEditor.StoreWorkerDistance;
+	/// a worker with no way hands nothing.
 	/// </summary>
 	public void CheckDistance(List<UIButton> queue, int index)
 	{
@@ -77,7 +314,11 @@ public class CharacterBehavior : MonoBehaviour
 		{
 			return;
 		}
-		LevelEditor.Instance.StoreWorkerDistance(this, (int)Vector3.Distance(transform.position, queue[index].transform.position));
+		List<Vector3> way = AIPathMod.FindPath(transform.position, queue[index].transform.position, queue[index].gameObject, GetComponent<AIPathMod>().cellSize);
+		if (way != null)
+		{
+			LevelEditor.Instance.StoreWorkerDistance(this, (int)AIPathMod.PathLength(transform.position, way));
+		}
 	}
 
 	/// <summary>
@@ -86,6 +327,9 @@ public class CharacterBehavior : MonoBehaviour
 	public void ReturningToHouse(Vector3 target)
 	{
 		charStatus = CharStatus.Returning;
+		sequence = 100;
+		PlayAnim("lari");
+		GetComponent<AIPathMod>().MoveTo(target, null);
 	}
 
 	/// <summary>
@@ -97,14 +341,137 @@ public class CharacterBehavior : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Moves the character from the pad to the level's other pad.
+	/// The duplicated worker fades for a second and goes; an item it was walking to is queued again.
+	/// </summary>
+	IEnumerator FadeAndGo()
+	{
+		GetComponent<AIPathMod>().canMove = false;
+		if (charStatus == CharStatus.Walking_To_Building && buttonProcessItem != null && !buttonProcessItem.GetComponent<BlockBehaviour>().isProcessing)
+		{
+			LevelEditor.Instance.queueItem.Add(buttonProcessItem);
+		}
+		for (float t = 0; t < 1; t += Time.deltaTime)
+		{
+			if (characterSkin != null)
+			{
+				characterSkin.material.color = new Color(1, 1, 1, 1 - t);
+			}
+			yield return null;
+		}
+		Destroy(gameObject);
+	}
+
+	/// <summary>
+	/// Moves the character from the pad to the level's other pad, from where it goes on; both
+	/// flags stay set until it has stepped off that pad.
 	/// </summary>
 	public void Teleport(GameObject pad)
 	{
+		isTeleporting = true;
+		isStillTeleporting = true;
+		StartCoroutine(TeleportToOtherPad(pad));
 	}
 
+	IEnumerator TeleportToOtherPad(GameObject pad)
+	{
+		GameObject other = OtherPad(pad);
+		yield return new WaitForSeconds(0.5f);
+		if (other != null)
+		{
+			transform.position = new Vector3(other.transform.position.x, transform.position.y, other.transform.position.z);
+		}
+		GetComponent<TeleportBehave>().TeleportSuccess();
+		if (charStatus == CharStatus.Walking_To_Building && buttonProcessItem != null)
+		{
+			GetComponent<AIPathMod>().MoveTo(buttonProcessItem.transform.position, buttonProcessItem.gameObject);
+		}
+		else
+		{
+			GoBackToHouse();
+		}
+		while (other != null && charStatus != CharStatus.Idle && Vector3.Distance(transform.position, new Vector3(other.transform.position.x, transform.position.y, other.transform.position.z)) < 10f)
+		{
+			yield return null;
+		}
+		// Off the pad: the pads take it again.
+		GetComponent<TeleportBehave>().countTeleport = 0;
+		isStillTeleporting = false;
+	}
+
+	static GameObject OtherPad(GameObject pad)
+	{
+		foreach (GameObject each in GameObject.FindGameObjectsWithTag("Teleport"))
+		{
+			if (each != pad) return each;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// With the portals open, a way that only goes through them leads first to the pad it enters.
+	/// </summary>
+	bool WalkToTeleport()
+	{
+		if (!LevelEditor.Instance.isTeleportMode || isTeleporting) return false;
+		bool toItem = charStatus == CharStatus.Walking_To_Building && buttonProcessItem != null;
+		if (!toItem && charStatus != CharStatus.Returning) return false;
+		Vector3 goal = toItem ? buttonProcessItem.transform.position : (LevelEditor.Instance.wizard.Contains(this) ? LevelEditor.Instance.wizardStandingPos : LevelEditor.Instance.workerHouseCheckPoint);
+		AIPathMod mover = GetComponent<AIPathMod>();
+		foreach (GameObject pad in GameObject.FindGameObjectsWithTag("Teleport"))
+		{
+			GameObject other = OtherPad(pad);
+			if (other != null && AIPathMod.FindPath(transform.position, pad.transform.position, pad, mover.cellSize) != null
+				&& AIPathMod.FindPath(other.transform.position, goal, toItem ? buttonProcessItem.gameObject : null, mover.cellSize) != null)
+			{
+				mover.MoveTo(pad.transform.position, pad);
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Steps off a pad that closed under it and goes home.
+	/// </summary>
 	public void FleeFromTeleport()
 	{
+		GetComponent<AIPathMod>().canSearch = true;
+		GoBackToHouse();
+	}
+
+	/// <summary>
+	/// A goblin or the witch walks to the item it is after, and is Idle again when there.
+	/// </summary>
+	public void WalkToTarget(UIButton item)
+	{
+		charStatus = CharStatus.Walking_To_Building;
+		buttonProcessItem = null;
+		PlayAnim("lari");
+		GetComponent<AIPathMod>().MoveTo(item.transform.position, item.gameObject);
+	}
+
+	/// <summary>
+	/// A wizard's work: a poisoned item loses its poison, its tag and its poison sprite; a frozen
+	/// house gets its own form back. The wizard dispatch is free again.
+	/// </summary>
+	void CureItem(UIButton item, BlockBehaviour block)
+	{
+		block.isProcessing = false;
+		item.SetControlState(UIButton.CONTROL_STATE.NORMAL);
+		if (item.tag.Contains("Frozen"))
+		{
+			LevelEditor.Instance.RestoreBuilding(item);
+		}
+		else
+		{
+			block.poison = 0;
+			item.tag = (item.GetComponent<BuildingDummy>() != null) ? "Building" : "Untagged";
+			foreach (PackedSprite sprite in item.GetComponentsInChildren<PackedSprite>())
+			{
+				if (sprite.name.Contains("Poison")) sprite.Hide(true);
+			}
+		}
+		LevelEditor.Instance.wizardSequence = 0;
 	}
 
 	/// <summary>

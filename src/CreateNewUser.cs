@@ -189,7 +189,8 @@ public class CreateNewUser : MonoBehaviour {
 		SaveStructure.Save();
 		ChangePlayer.Instance.CloseChangePlayer();
 		SettingStructure.DismissObject(this.gameObject);
-		ChangePlayer.Instance.sequence = 0;
+		// Dropped: ChangePlayer.Instance.sequence = 0 woke the closing menu, whose Enter then
+		// selected the old player (OnSpawned re-arms it).
 	}
 	
 	void MyCommitDelegate(IKeyFocusable field)

@@ -221,15 +221,6 @@ public partial class LevelEditor : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Checks each worker's way from the house to the items; in a try from the editor the items no
-	/// worker reaches are marked.
-	/// </summary>
-	private IEnumerator ScanMap(bool editorMode)
-	{
-		yield break;
-	}
-
-	/// <summary>
 	/// Puts the building's upgrade star (the UpgradeStarNotice prefab) over it.
 	/// </summary>
 	public void GenerateStar(UIButton obj)

@@ -88,19 +88,14 @@ public class SettingStructure : MonoBehaviour {
 			return;
 
 		UIManager.instance.LockInput();
-		// One fade ends input blocking; all of them take the same time.
+		// The last fade ends input blocking (the first may be on a list row being destroyed, whose
+		// fade never ends); all of them take the same time.
 		EZAnimation.CompletionDelegate done = delegate(EZAnimation anim) { UIManager.instance.UnlockInput(); };
-
-		foreach (SpriteRoot sprite in sprites) {
-			Color to = sprite.color;
-			FadeSprite.Do(sprite, EZAnimation.ANIM_MODE.FromTo, Clear(to), to, EZAnimation.linear, fadeTime, 0f, null, done);
-			done = null;
-		}
-		foreach (SpriteText text in texts) {
-			Color to = text.color;
-			FadeText.Do(text, EZAnimation.ANIM_MODE.FromTo, Clear(to), to, EZAnimation.linear, fadeTime, 0f, null, done);
-			done = null;
-		}
+		int last = sprites.Length + texts.Length - 1;
+		for (int i = 0; i < sprites.Length; i++)
+			FadeSprite.Do(sprites[i], EZAnimation.ANIM_MODE.FromTo, Clear(sprites[i].color), sprites[i].color, EZAnimation.linear, fadeTime, 0f, null, i == last ? done : null);
+		for (int i = 0; i < texts.Length; i++)
+			FadeText.Do(texts[i], EZAnimation.ANIM_MODE.FromTo, Clear(texts[i].color), texts[i].color, EZAnimation.linear, fadeTime, 0f, null, sprites.Length + i == last ? done : null);
 	}
 
 	/// <summary>
@@ -139,14 +134,12 @@ public class SettingStructure : MonoBehaviour {
 				texts[i].SetColor(textColors[i]);
 		};
 
-		for (int i = 0; i < sprites.Length; i++) {
-			FadeSprite.Do(sprites[i], EZAnimation.ANIM_MODE.FromTo, spriteColors[i], Clear(spriteColors[i]), EZAnimation.linear, fadeTime, 0f, null, done);
-			done = null;
-		}
-		for (int i = 0; i < texts.Length; i++) {
-			FadeText.Do(texts[i], EZAnimation.ANIM_MODE.FromTo, textColors[i], Clear(textColors[i]), EZAnimation.linear, fadeTime, 0f, null, done);
-			done = null;
-		}
+		// The last fade ends last: on the first, the others' last step cleared the colours put back.
+		int last = sprites.Length + texts.Length - 1;
+		for (int i = 0; i < sprites.Length; i++)
+			FadeSprite.Do(sprites[i], EZAnimation.ANIM_MODE.FromTo, spriteColors[i], Clear(spriteColors[i]), EZAnimation.linear, fadeTime, 0f, null, i == last ? done : null);
+		for (int i = 0; i < texts.Length; i++)
+			FadeText.Do(texts[i], EZAnimation.ANIM_MODE.FromTo, textColors[i], Clear(textColors[i]), EZAnimation.linear, fadeTime, 0f, null, sprites.Length + i == last ? done : null);
 	}
 
 	/// <summary>

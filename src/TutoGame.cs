@@ -41,6 +41,8 @@ public class TutoGame : MonoBehaviour
 		// Saved right away so the choice survives a restart.
 		SaveStructure.skipTutorial = true;
 		SaveStructure.Save();
+		// Mended: No left the level's timer stopped by OnSpawned for good.
+		TimeHourGlassKeeper.timescale = Time.timeScale;
 		SettingStructure.DismissObject(this.gameObject);
 	}
 }

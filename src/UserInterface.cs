@@ -19,6 +19,11 @@ public class UserInterface : MonoBehaviour
 	public Transform spawnEffectMultiplier;
 	public Transform spawnAchievement;
 	public exSprite blackTexture;
+	public Transform spawnNotification;
+	public Transform spawnPauseGame;
+	public Transform spawnTutoGame;
+	public GameObject tutorialPopup, tutorialArrow, tutorialHighlight, tutorialMask;
+	public UIButton clickToStart;
 
 	[HideInInspector]
 	public int idxTuto = 0;
@@ -34,6 +39,7 @@ public class UserInterface : MonoBehaviour
 	/// </summary>
 	[HideInInspector]
 	public int checkPauseSequence = 0;
+	protected bool tutorialAsked = false;
 
 	protected static UserInterface instance = null;
 	public static UserInterface Instance
@@ -42,10 +48,31 @@ public class UserInterface : MonoBehaviour
 	}
 
 	protected static string[] counters = { "Food", "Wood", "Gold", "Stone", "Mana" };
+	protected static string[] gatherKeys = { "2_Food_Store", "3_Wood_Devotee", "5_Gold_Rush", "4_Stone_Collector", "6_Magic_Gatherer" };
 
 	public void Awake()
 	{
 		instance = this;
+	}
+
+	public void Start()
+	{
+		if (clickToStart != null)
+		{
+			clickToStart.SetValueChangedDelegate(delegate(IUIObject obj) { StartLevel(); });
+			clickToStart.Hide(true);
+		}
+	}
+
+	/// <summary>
+	/// While "click to start" shows (sequence 50), the next click starts the level.
+	/// </summary>
+	public void LateUpdate()
+	{
+		if (sequence == 50 && Input.GetMouseButtonDown(0))
+		{
+			StartLevel();
+		}
 	}
 
 	#region RESOURCES
@@ -79,6 +106,20 @@ public class UserInterface : MonoBehaviour
 		{
 			FlyIcon(counter, fromPosition);
 		}
+		if (amount > 0)
+		{
+			int i = System.Array.IndexOf(counters, counter);
+			AddAndCheckAchievement(gatherKeys[i], "TROPHY_" + gatherKeys[i].Substring(2).ToUpper() + "_INFO");
+		}
+	}
+
+	/// <summary>
+	/// Where an icon flying from a world position starts (the leveling camera's view).
+	/// </summary>
+	public Vector3 ScreenOf(Vector3 position)
+	{
+		GameObject cam = GameObject.FindGameObjectWithTag("Leveling Camera");
+		return (cam != null) ? cam.transform.InverseTransformDirection(position) * 2 : position;
 	}
 
 	/// <summary>
@@ -118,7 +159,7 @@ public class UserInterface : MonoBehaviour
 		return new int[] { block.foodNeeded, block.woodNeeded, block.goldNeeded, block.stoneNeeded, block.manaNeeded };
 	}
 
-	protected string CounterOf(string itemName)
+	public string CounterOf(string itemName)
 	{
 		string name = itemName.ToLower();
 		if (name.Contains("mana")) return "Mana";
@@ -170,21 +211,176 @@ public class UserInterface : MonoBehaviour
 
 	#region OBJECTIVES AND TUTORIAL
 	/// <summary>
-	/// Shows the level's objectives; their OK goes on to "click to start".
+	/// Shows the level's objectives in the Notification popup; its OK goes on to "click to start".
 	/// </summary>
 	public IEnumerator ShowObjective(int level)
 	{
 		sequence = 100;
-		yield return null;
-		ShowClickToStart();
+		yield return new WaitForSeconds(0.5f);
+		Transform popup = (spawnNotification != null) ? PathologicalGames.PoolManager.Pools["PoolObject"].Spawn(spawnNotification) : null;
+		if (popup == null)
+		{
+			ShowClickToStart();
+			yield break;
+		}
+		string text = string.Empty;
+		foreach (BlockBehaviour item in ObjectiveItems())
+		{
+			if (item.setObjective > 0)
+			{
+				text += ((text.Length > 0) ? "\n" : "") + TextManager.GetText(Regex.Replace(item.name, @"\d+$", ""), false);
+			}
+		}
+		foreach (SpriteText label in popup.GetComponentsInChildren<SpriteText>())
+		{
+			if (label.GetComponent<UIButton>() == null)
+			{
+				label.Text = text;
+				break;
+			}
+		}
 	}
 
 	/// <summary>
-	/// Shows "click to start"; the click lets the level run.
+	/// Shows "click to start"; the next click lets the level run.
 	/// </summary>
 	public void ShowClickToStart()
 	{
+		if (clickToStart != null)
+		{
+			clickToStart.Hide(false);
+		}
+		StartCoroutine(ArmClickToStart());
+	}
+
+	// From the next frame, so that the click on OK does not start the level too.
+	private IEnumerator ArmClickToStart()
+	{
+		yield return null;
+		sequence = 50;
+	}
+
+	public void StartLevel()
+	{
+		if (sequence != 50)
+		{
+			return;
+		}
 		sequence = 0;
+		if (clickToStart != null)
+		{
+			clickToStart.Hide(true);
+		}
+	}
+
+	protected BlockBehaviour[] ObjectiveItems()
+	{
+		LevelEditor editor = LevelEditor.Instance;
+		System.Collections.Generic.List<BlockBehaviour> items = new System.Collections.Generic.List<BlockBehaviour>(editor.buildingParent.GetComponentsInChildren<BlockBehaviour>());
+		items.AddRange(editor.resourcesParent.GetComponentsInChildren<BlockBehaviour>());
+		items.Sort(delegate(BlockBehaviour a, BlockBehaviour b) { return a.setObjective.CompareTo(b.setObjective); });
+		return items.ToArray();
+	}
+
+	/// <summary>
+	/// True when every objective item is done: a building at its maxUpgrade, a resource used up.
+	/// </summary>
+	public static bool ObjectivesDone(BlockBehaviour[] items)
+	{
+		foreach (BlockBehaviour item in items)
+		{
+			if (item == null || item.setObjective <= 0 || item.name.Contains("BigGold0"))
+			{
+				continue;
+			}
+			BuildingDummy building = item.GetComponent<BuildingDummy>();
+			if (building == null || building.upgradedLevel < item.maxUpgrade)
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// After a finished job: the level is won when the objectives are done (checked a frame later,
+	/// when the used-up items are gone).
+	/// </summary>
+	public void CheckObjectives()
+	{
+		if (!isWin)
+		{
+			StartCoroutine(CheckWin());
+		}
+	}
+
+	private IEnumerator CheckWin()
+	{
+		yield return null;
+		if (!isWin && sequence == 0 && ObjectivesDone(ObjectiveItems()))
+		{
+			Win();
+		}
+	}
+
+	/// <summary>
+	/// The medal of a won level: the timer's score; game level 0 has no timer medals (Gold).
+	/// </summary>
+	public static LevelStatus MedalOf(string score, int gameLevel)
+	{
+		if (gameLevel == 0 || score == "Gold")
+		{
+			return LevelStatus.Gold;
+		}
+		return (score == "Silver") ? LevelStatus.Silver : LevelStatus.Bronze;
+	}
+
+	protected void Win()
+	{
+		isWin = true;
+		sequence = 300;
+		TimerBehave.Instance.sequence = 300;
+		int level = GlobalDefines.Instance.NowLevel;
+		LevelEditor.Instance.WinGotoObject(level);
+		LevelEditor.Instance.WinAnimation();
+		LevelStatus medal = MedalOf(TimerBehave.Instance.score, SaveStructure.gameLevel);
+		Debug.Log("level " + level + " won: " + medal);
+		string[] keys = { "7_Bronze_Medal", "8_Silver_Medal", "9_Hero" };
+		string[] texts = { "TROPHY_BRONZE_MEDAL_INFO", "TROPHY_SILVER_MEDAL_INFO", "TROPHY_HERO_INFO" };
+		AddAndCheckAchievement(keys[(int)medal - 1], texts[(int)medal - 1]);
+		if (GlobalDefines.Instance.GameStatus != GameStatus.Editor)
+		{
+			SaveProgress(level, medal);
+			StartCoroutine(LeaveAfterWin());
+		}
+	}
+
+	private IEnumerator LeaveAfterWin()
+	{
+		yield return new WaitForSeconds(3.0f);
+		FadeInBlackTexture();
+	}
+
+	/// <summary>
+	/// Keeps the better medal of the level and opens the next one (45 at most).
+	/// </summary>
+	public static void SaveProgress(int level, LevelStatus medal)
+	{
+		if (medal > SaveStructure.levelStatuses[level - 1])
+		{
+			SaveStructure.levelStatuses[level - 1] = medal;
+		}
+		int next = System.Math.Min(level + 1, 45);
+		SaveStructure.openedLevel = System.Math.Max(SaveStructure.openedLevel, next);
+		SaveStructure.levelNow = next;
+		if (GlobalDefines.Instance.GameStatus == GameStatus.Demo && level == 7)
+		{
+			GlobalDefines.Instance.ShowEndOfDemo = true;
+		}
+		if (ProfileStructure.numLastId >= 0 && ProfileStructure.numLastId < ProfileStructure.playerName.Count)
+		{
+			SaveStructure.Save();
+		}
 	}
 
 	/// <summary>
@@ -193,6 +389,94 @@ public class UserInterface : MonoBehaviour
 	public void ShowTutorial(int step, Vector3 popupPos, Vector3 arrowPos, Vector3 highlightPos, Vector3 maskSize)
 	{
 		idxTuto = step;
+		if (tutorialPopup == null)
+		{
+			return;
+		}
+		tutorialPopup.transform.localPosition = popupPos;
+		tutorialArrow.transform.localPosition = arrowPos;
+		tutorialHighlight.transform.localPosition = highlightPos;
+		tutorialMask.transform.localScale = new Vector3(maskSize.x, maskSize.y, 1f);
+		tutorialPopup.SetActive(true);
+		tutorialPopup.GetComponentInChildren<SpriteText>().Text = TextManager.GetText("TUTORIAL_" + GlobalDefines.Instance.NowLevel + "_" + step, false);
+		tutorialArrow.SetActive(true);
+		// A zero place means the step highlights nothing.
+		tutorialHighlight.SetActive(highlightPos != Vector3.zero);
+		tutorialMask.SetActive(true);
+		// The level's timer waits while a step shows.
+		TimeHourGlassKeeper.timescale = 0f;
+	}
+
+	/// <summary>
+	/// The popup's Next and Skip: the step closes and LevelEditor goes on (or stops on Skip).
+	/// </summary>
+	public void TutorialClicked(IUIObject obj)
+	{
+		tutorialPopup.SetActive(false);
+		tutorialArrow.SetActive(false);
+		tutorialHighlight.SetActive(false);
+		tutorialMask.SetActive(false);
+		TimeHourGlassKeeper.timescale = Time.timeScale;
+		LevelEditor.Instance.CallNextTutorial(obj.gameObject);
+	}
+
+	/// <summary>
+	/// Levels 1 to 3 ask for their tutorial when play starts, unless it is skipped.
+	/// </summary>
+	protected void AskTutorial()
+	{
+		int level = GlobalDefines.Instance.NowLevel;
+		if (level >= 1 && level <= 3 && !GlobalDefines.Instance.SkipTutorial && spawnTutoGame != null)
+		{
+			Transform go = PathologicalGames.PoolManager.Pools["PoolObject"].Spawn(spawnTutoGame);
+			go.name = "TutoGame";
+		}
+	}
+	#endregion
+
+	#region PAUSE
+	/// <summary>
+	/// Escape (or the pause button) while play watches for it opens the pause menu; the tutorial
+	/// question comes once when play starts.
+	/// </summary>
+	public void Update()
+	{
+		if (checkPauseSequence == 0 && Input.GetKeyUp(KeyCode.Escape) && !UIManager.instance.blockInput)
+		{
+			ShowPause();
+		}
+		if (sequence == 0 && !tutorialAsked)
+		{
+			tutorialAsked = true;
+			AskTutorial();
+		}
+	}
+
+	public void PausePressed(IUIObject obj)
+	{
+		if (checkPauseSequence == 0)
+		{
+			ShowPause();
+		}
+	}
+
+	protected void ShowPause()
+	{
+		checkPauseSequence = 100;
+		// Options opened from the pause menu go back to it.
+		GlobalDefines.Instance.OptionMode = OptionMode.Game;
+		Transform go = PathologicalGames.PoolManager.Pools["PoolObject"].Spawn(spawnPauseGame);
+		go.name = "PauseGame";
+		go.localPosition = new Vector3(0f, 0f, -40f);
+		StartCoroutine(ArmPause(go.GetComponent<PauseGame>()));
+	}
+
+	// A pause menu back from the pool may update in this frame: it must not take the same Escape.
+	private IEnumerator ArmPause(PauseGame pause)
+	{
+		pause.sequence = 100;
+		yield return null;
+		pause.sequence = 0;
 	}
 	#endregion
 

@@ -150,6 +150,7 @@ public class WorldMap : MonoBehaviour {
 		for(int i = 0; i < openedLevel; i++){
 			dotLevelStat[i].transform.parent.transform.localPosition += Vector3.back * 400f;
 			dotLevelStat[i].transform.parent.GetComponent<UIButton>().SetValueChangedDelegate(ClickLevel);
+			dotLevelStat[i].transform.parent.GetComponent<UIButton>().SetInputDelegate(OverLevel);
 		}
 		
 		dotLevelEditor.SetValueChangedDelegate(ClickLevel);

@@ -305,6 +305,8 @@ public class UIScrollList : MonoBehaviour {
 	/// <summary>Copies the prefab under the list, shows the text on it, adds it at the end.</summary>
 	public UIListItem CreateItem (GameObject prefab, string text) {
 		GameObject go = (GameObject)Object.Instantiate(prefab);
+		// Named by its text, so that the host can tap one row among copies of one prefab.
+		go.name = text;
 		go.transform.parent = transform;
 		go.SetActive(true);
 		UIListItem item = go.GetComponent<UIListItem>();
@@ -386,6 +388,16 @@ public class UIManager : MonoBehaviour {
 
 	void Awake () {
 		current = this;
+	}
+
+	/// <summary>Return (or the keypad's Enter) and Backspace reach the focused field as typed.</summary>
+	void Update () {
+		if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter)) {
+			TypeText("\n");
+		}
+		if (Input.GetKeyDown(KeyCode.Backspace)) {
+			TypeText("\b");
+		}
 	}
 
 	public void LockInput () {

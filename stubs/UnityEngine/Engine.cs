@@ -307,6 +307,7 @@ namespace UnityEngine
 		public static Object Load(string path, Type type)
 		{
 			Object o = Load(path);
+			if (o is GameObject && typeof(Component).IsAssignableFrom(type)) return ((GameObject)o).GetComponent(type);
 			return o != null && type.IsInstanceOfType(o) ? o : null;
 		}
 
@@ -359,6 +360,7 @@ namespace UnityEngine
 		public bool isDone { get { return true; } }
 	}
 
+	[Serializable]
 	public struct LayerMask
 	{
 		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Item", "Block", "Ground", "Character" };

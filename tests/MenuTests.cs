@@ -1,0 +1,124 @@
+// The main-menu screens: Play with the game-level chooser, options, achievements, exit, labels,
+// ads and the display notices.
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class MenuTests
+	{
+		static GameRun WithPlayer(string platform)
+		{
+			GameRun run = new GameRun();
+			Directory.CreateDirectory(Path.Combine(run.SaveFolder, "obb"));
+			File.WriteAllText(Path.Combine(run.SaveFolder, "obb", "main.1.com.game.obb"), "");
+			List<string> c = Saves.Create(Saves.Boot(), "Ann", false);
+			c.Insert(0, "platform " + platform);
+			return run.Play(c.ToArray());
+		}
+
+		[Fact]
+		public void PlayAsksANewPlayerTheGameLevelAndResumesASavedLevel()
+		{
+			GameRun run = WithPlayer("desktop").Play("wait 12", "click Play_Button_MainMenu", "wait 1", "show ChooseGameLevel(Clone)", "click ButtonGameLevel1", "wait 3");
+			Assert.Contains("active=yes", run.Line("ChooseGameLevel(Clone):"));
+			List<string> levels = run.Lines.FindAll(delegate(string l) { return l.StartsWith("level:"); });
+			Assert.Equal(new string[] { "level: MainMenu", "level: Loading", "level: WorldMap" }, levels.GetRange(levels.Count - 3, 3).ToArray());
+			Assert.Equal(1, Saves.Read<int>(run, "u_Ann.dat", "gameLevel"));
+			Assert.Equal(1, Saves.Read<int>(run, "u_Ann.dat", "openedLevel"));
+
+			Saves.Write(run, "u_Ann.dat", "levelNow", 4);
+			run.Play("wait 12", "click Play_Button_MainMenu", "wait 1", "show ChooseGameLevel(Clone)", "wait 2");
+			Assert.True(run.Has("error: show ChooseGameLevel(Clone): no object named ChooseGameLevel(Clone)"));
+			Assert.True(run.Has("level: WorldMap"));
+		}
+
+		[Fact]
+		public void OptionsKeepVolumesOnOkAndPutThemBackOnCancel()
+		{
+			GameRun run = new GameRun().Play("wait 12", "click Options_Button_MainMenu", "wait 1", "slide Slider_Music_Volume 0.5",
+				"slide Slider_Ambience_Volume 0.25", "slide Slider_Sound_Volume 0.75", "click ButtonOKOptions", "wait 1", "show Cursor",
+				"click Options_Button_MainMenu", "wait 1", "slide Slider_Music_Volume 0.1", "key Escape", "wait 1", "show Options(Clone)",
+				"click Options_Button_MainMenu", "wait 1", "slide Slider_Ambience_Volume 0.6", "key Return", "wait 1",
+				"click Options_Button_MainMenu", "wait 1", "click ButtonCreditOptions", "wait 1", "key Escape", "wait 1", "show Credit", "show Options(Clone)");
+			int ok = run.IndexOf("music: BGM1 (volume 0.50)");
+			Assert.True(ok > 0 && run.IndexOf("music: ambience_desert (volume 0.25)") > ok && run.IndexOf("sound: button_2") > ok);
+			Assert.Contains("active=yes", run.Line("Cursor:"));
+			int undo = run.IndexOf("music: BGM1 (volume 0.10)");
+			Assert.True(undo > ok && run.Lines[undo + 1] == "music: BGM1 (volume 0.50)");
+			Assert.Contains("active=no", run.Line("Options(Clone):"));
+			Assert.Equal(0.5f, Saves.Read<float>(run, "setting.dat", "musicVolume"));
+			Assert.Equal(0.75f, Saves.Read<float>(run, "setting.dat", "sfxVolume"));
+			Assert.Equal(0.6f, Saves.Read<float>(run, "setting.dat", "environmentVolume"));
+			Assert.True(Saves.Read<bool>(run, "setting.dat", "customCursor"));
+			// Credits park the keys: Escape leaves the options open.
+			Assert.Contains("active=yes", run.Line("Credit:"));
+			Assert.Contains("active=yes", Saves.Last(run, "Options(Clone):"));
+		}
+
+		[Fact]
+		public void AchievementsShowWhatIsEarnedAndTheCountsOfTheRest()
+		{
+			GameRun run = WithPlayer("desktop");
+			Dictionary<string, int> earned = Saves.Read<Dictionary<string, int>>(run, "u_Ann.dat", "achievement");
+			Dictionary<string, int> counts = Saves.Read<Dictionary<string, int>>(run, "u_Ann.dat", "achievementCount");
+			Assert.Equal(33, earned.Count);
+			earned["1_Building_Enthusiast"] = 1;
+			counts["2_Food_Store"] = 3;
+			Saves.Write(run, "u_Ann.dat", "achievement", earned);
+			Saves.Write(run, "u_Ann.dat", "achievementCount", counts);
+			run.Play("wait 12", "click Achievement_Button_MainMenu", "wait 1", "show TotalAchievement", "show Active", "show Locked",
+				"show 1_Building_Enthusiast_Name1", "show 1_Building_Enthusiast_Info4", "show 2_Food_Store_Info4", "key Escape", "wait 1", "show Achievement(Clone)");
+			Assert.Contains("text=\"1/33\"", run.Line("TotalAchievement:"));
+			Assert.Contains("colour=RGBA(1.00, 1.00, 1.00, 1.00)", run.Line("Active:"));
+			Assert.Contains("colour=RGBA(1.00, 1.00, 1.00, 0.00)", run.Line("Locked:"));
+			Assert.Contains("text=\"Building Enthusiast\"", run.Line("1_Building_Enthusiast_Name1:"));
+			Assert.Contains("text=\"Upgrade a building for the first time.\"", run.Line("1_Building_Enthusiast_Info4:"));
+			Assert.Equal("(3/50)\"", run.Lines[run.IndexOf(run.Line("2_Food_Store_Info4:")) + 1]);
+			Assert.Contains("active=no", run.Line("Achievement(Clone):"));
+		}
+
+		[Fact]
+		public void ExitQuitsOfflineOrOnTheDesktopAndAfterTheAdOnlineOnAPhone()
+		{
+			string[] exit = { "wait 12", "click Exit_Button_MainMenu", "wait 1", "click ButtonNoExit", "wait 1", "show ExitGame(Clone)",
+				"click Exit_Button_MainMenu", "wait 1", "click ButtonYesExit", "wait 5" };
+			GameRun offline = WithPlayer("android").Play(exit);
+			Assert.Contains("active=no", offline.Line("ExitGame(Clone):"));
+			Assert.True(offline.Has("quit") && !offline.Has("ad: interstitial shown"));
+
+			List<string> online = new List<string>(exit);
+			online.InsertRange(0, new string[] { "platform android", "online yes" });
+			GameRun phone = WithPlayer("android").Play(online.ToArray());
+			int loaded = phone.IndexOf("ad: interstitial loaded"), shown = phone.IndexOf("ad: interstitial shown");
+			Assert.True(loaded > phone.IndexOf("level: ACheckingSystem") && shown > loaded);
+			Assert.True(phone.IndexOf("ad: interstitial closed") > shown && phone.IndexOf("quit") > phone.IndexOf("ad: interstitial closed"));
+
+			online.RemoveAt(0);
+			GameRun desktop = WithPlayer("desktop").Play(online.ToArray());
+			Assert.True(desktop.Has("quit"));
+			Assert.DoesNotContain(desktop.Lines, delegate(string l) { return l.StartsWith("ad:"); });
+		}
+
+		[Fact]
+		public void LabelsDisplayNoticesAndBuyFullVersion()
+		{
+			GameRun run = new GameRun().Play("wait 12", "show Play_Button_MainMenu", "show ChangePlayer_Button", "show ButtonOKNoWindowMode", "show Welcome",
+				"call ConfirmAspectRatio ShowConfirm", "wait 3.1", "show CountDown", "click ButtonOKConfirm", "show ButtonOKConfirm",
+				"call ConfirmAspectRatio ShowConfirm", "wait 11", "show BgReturn", "show ButtonOKConfirm", "click ButtonOKReturn", "show BgReturn",
+				"click ButtonOKNoWindowModeAltEnt", "wait 1", "show NoWindowModeAltEnt", "call MainMenu BuyFullVersion");
+			Assert.Contains("text=\"Play\"", run.Line("Play_Button_MainMenu:"));
+			Assert.Contains("text=\"< Change player >\"", run.Line("ChangePlayer_Button:"));
+			Assert.Contains("text=\"OK\"", run.Line("ButtonOKNoWindowMode:"));
+			Assert.Contains("text=\"Welcome,\"", run.Line("Welcome:"));
+			Assert.Contains("text=\"7\"", run.Line("CountDown:"));
+			Assert.Contains("hidden=yes", run.Line("ButtonOKConfirm:"));
+			Assert.Contains("hidden=no", run.Line("BgReturn:"));
+			Assert.Contains("hidden=yes", Saves.Last(run, "ButtonOKConfirm:"));
+			Assert.Contains("hidden=yes", Saves.Last(run, "BgReturn:"));
+			Assert.Contains("active=no", run.Line("NoWindowModeAltEnt:"));
+			Assert.Equal("level: InAppPromo", run.Lines[run.Lines.Count - 1]);
+		}
+	}
+}
