@@ -23,7 +23,8 @@ namespace Example
 			EngineHost.RegisterScene("LevelEditor", Make);
 			foreach (string name in paletteBuildings) BuildingPrefab(name);
 			foreach (string name in otherBuildings) BuildingPrefab(name);
-			foreach (string name in new string[] { "Tree", "PineTree", "Stone", "Bush", "BlockBigGold" }) ResourcePrefab(name);
+			// BigGold is used up in stages: BlockBigGold, then BlockBigGold3 down to BlockBigGold0.
+			foreach (string name in new string[] { "Tree", "PineTree", "Stone", "Bush", "BlockBigGold", "BlockBigGold0", "BlockBigGold1", "BlockBigGold2", "BlockBigGold3" }) ResourcePrefab(name);
 			TeleportPrefab();
 			FairyPrefab();
 			CharacterPrefab("Worker", "CharButton");
@@ -31,7 +32,9 @@ namespace Example
 			CharacterPrefab("Goblin", "GoblinButton").AddComponent<EnemySpawnBehave>();
 			CharacterPrefab("Witch", "WitchButton").AddComponent<EnemySpawnBehave>();
 			StarPrefab();
+			EnemyAndPathPrefabs();
 			PausePrefabs();
+			PlayPrefabs();
 			// What each palette item costs and gives when placed (the editor's value buttons change it).
 			Needs("Building/Worker1", 1, 10, 20, 0, 0);
 			Needs("Building/House", 1, 0, 10, 5, 0);
@@ -41,15 +44,6 @@ namespace Example
 			Needs("Resources/Stone", 1, 5, 0, 0, 10);
 			Needs("Resources/Bush", 1, 0, 0, 0, 10);
 			Needs("Resources/BlockBigGold", 2, 10, 0, 0, 20);
-			// Opened on its own, the level makes the SettingStructure prefab that the menu scenes share.
-			if (Resources.Load("SettingStructure") == null)
-			{
-				GameObject setting = Build.Prefab("SettingStructure", "SettingStructure");
-				setting.tag = "GameController";
-				Build.Audio(setting);
-				setting.AddComponent<SettingStructure>();
-				setting.AddComponent<CustomCursor>();
-			}
 		}
 
 		// ---- prefabs ----
@@ -166,6 +160,47 @@ namespace Example
 			return go;
 		}
 
+		/// <summary>Walkers feel pads, mud and path points; the frozen houses; the blocked-path marks.</summary>
+		static void EnemyAndPathPrefabs()
+		{
+			foreach (string name in new string[] { "Worker", "Wizard", "Goblin", "Witch" })
+			{
+				// The button stands above the pads, the mud and the path points, which are triggers.
+				GameObject go = (GameObject)Resources.Load(name);
+				go.transform.Find(name == "Worker" ? "CharButton" : name + "Button").localPosition = new Vector3(0f, 5f, 0f);
+				if (name == "Witch") continue;
+				Box(go, 2f);
+				go.AddComponent<TeleportBehave>();
+				if (name == "Worker") go.AddComponent<TeleportHidePath>();
+			}
+			foreach (string name in new string[] { "House", "House1", "House2", "House3" })
+			{
+				BuildingPrefab(name + "Frozen");
+				((GameObject)Resources.Load("LevelEditor/Building/" + name + "Frozen")).tag = "Frozen";
+			}
+			GameObject pad = (GameObject)Resources.Load("LevelEditor/Resources/Teleport");
+			pad.GetComponent<BoxCollider>().isTrigger = true;
+			GameObject obstacle = pad.GetComponentInChildren<DynamicGridObstacle>().gameObject;
+			// Walkers keep off a shut pad, and only a walker on it touches its trigger.
+			obstacle.layer = BlockLayer;
+			Box(obstacle, 8f);
+			foreach (string name in new string[] { "WrongMark", "PathPoint" })
+			{
+				GameObject go = Build.Prefab(null, name);
+				go.AddComponent<MeshRenderer>();
+				go.AddComponent<UIButton>();
+				marks[name == "PathPoint" ? 1 : 0] = go.transform;
+			}
+			GameObject effect = Build.Prefab(null, "EffectMultiplier");
+			effect.tag = "Multiplier";
+			effect.AddComponent<MeshRenderer>();
+			marks[2] = effect.AddComponent<PackedSprite>().transform;
+			Box(Build.Object("PathPointMark", marks[1].gameObject), 2f);
+			marks[1].GetComponentInChildren<BoxCollider>().isTrigger = true;
+		}
+
+		static Transform[] marks = new Transform[3];
+
 		static void StarPrefab()
 		{
 			UpgradeStarNotice star = Build.Prefab("UpgradeStarNotice", "UpgradeStarNotice").AddComponent<UpgradeStarNotice>();
@@ -188,6 +223,7 @@ namespace Example
 			Timer();
 			Editor(ui, levelCamera);
 			PauseObjects(ui);
+			PlayObjects(ui);
 		}
 
 		/// <summary>The clocks, the path checker, the power-ups and the pool the popups come from.</summary>
@@ -199,7 +235,15 @@ namespace Example
 			keepers.AddComponent<TimeFreezeKeeper>();
 			keepers.AddComponent<TimeHourGlassKeeper>();
 			Build.Object("AIChecker").AddComponent<AIChecker>();
-			Build.Object("PowerUps").AddComponent<PowerUpBehave>().powerUpButtons = new UIButton[0];
+			GameObject powerUps = Build.Object("PowerUps");
+			string[] modes = { "SpeedUp", "BuildUp", "TimeController", "Freeze", "HourGlass", "Duplicate", "GoldFull", "Magnet", "Teleport", "DoubleProduction" };
+			UIButton[] buttons = new UIButton[modes.Length];
+			for (int i = 0; i < modes.Length; i++)
+			{
+				buttons[i] = Build.Control<UIButton>("PowerUp" + modes[i], powerUps);
+				buttons[i].Hide(true);
+			}
+			powerUps.AddComponent<PowerUpBehave>().powerUpButtons = buttons;
 			Build.Object("PoolObject").AddComponent<SpawnPool>().poolName = "PoolObject";
 			Build.Tagged("SnowParticles", "SnowParticles", null).AddComponent<ParticleEmitter>().emit = false;
 		}
@@ -218,7 +262,7 @@ namespace Example
 			mover.mask = 1 << GroundLayer;
 			mover.onlyOnDoubleClick = true;
 			// The ground the drags hit, its top at height 0.
-			GameObject ground = Build.Object("Ground", null, 0f, -0.5f, 0f);
+			GameObject ground = Build.Object("Ground", Build.Object("Map"), 0f, -0.5f, 0f);
 			ground.layer = GroundLayer;
 			ground.AddComponent<BoxCollider>().size = new Vector3(300f, 1f, 300f);
 			return cam;
@@ -282,6 +326,17 @@ namespace Example
 			Panels(editor);
 			Palettes(editor);
 			ModeButtons(editor, ui);
+			editor.spawnWrongMark = marks[0];
+			editor.spawnPathPoint = marks[1];
+			ui.spawnEffectMultiplier = marks[2];
+			// A mud patch, off the first level's ways.
+			GameObject mud = Build.Object("Mud", Build.Object("Terrain"), -20f, 1f, -25f);
+			mud.AddComponent<MudBehave>();
+			Box(mud, 10f);
+			mud.GetComponent<BoxCollider>().size = new Vector3(10f, 1f, 10f);
+			mud.GetComponent<BoxCollider>().isTrigger = true;
+			levelCamera.gameObject.AddComponent<HoldAndHover>();
+			Build.Object("EasyTouch").AddComponent<EasyTouch>();
 		}
 
 		static void Backgrounds(LevelEditor editor)
@@ -440,8 +495,8 @@ namespace Example
 			foreach (string name in paletteBuildings)
 			{
 				GameObject building = (GameObject)Resources.Load("LevelEditor/Building/" + name);
-				Mesh<BottomLayer>(Build.Object("Base", building));
-				GameObject timer = Build.Object("BuildTimer", building, 0f, 6f, 0f);
+				Mesh<BottomLayer>(Build.Object(name + "Base", building));
+				GameObject timer = Build.Object(name + "Timer", building, 0f, 6f, 0f);
 				Mesh<TimerLayer>(timer);
 				timer.AddComponent<PreventFlipTimer>();
 				timer.AddComponent<PreventTimerRotation>();
@@ -479,6 +534,39 @@ namespace Example
 			GameObject helpers = Build.Object("Helpers");
 			helpers.AddComponent<TextSubtitle>();
 			helpers.AddComponent<IUITest>();
+		}
+
+		// ---- play: the produced item, the magnet's effect, the achievement notice, "click to start" ----
+
+		static Transform directFood, effectMagnet, achievement;
+
+		static void PlayPrefabs()
+		{
+			GameObject root = Build.Prefab(null, "SpawnFood");
+			root.tag = "Spawn";
+			GameObject item = Build.Object("DirectFood", root);
+			item.layer = 8;
+			item.AddComponent<MeshRenderer>();
+			item.AddComponent<UIButton>();
+			item.AddComponent<BlockBehaviour>();
+			item.AddComponent<ResourceDummy>();
+			Box(item, 3f);
+			Clips(item, false, "SpawnItem", "SpawnItem2").wrapMode = WrapMode.Once;
+			item.AddComponent<SpawnItemBehavior>();
+			Part<UIButton>("DirectFoodBase", item).Hide(true);
+			directFood = root.transform;
+			effectMagnet = Part<PackedSprite>("EffectMagnet", Build.Prefab(null, "EffectMagnetRoot")).transform;
+			UIButton[] none;
+			achievement = Popup("Achievement", "", out none).transform;
+		}
+
+		static void PlayObjects(UserInterface ui)
+		{
+			GameObject.Find("LevelEditor").GetComponent<LevelEditor>().spawnDirectItem = new Transform[] { directFood };
+			ui.spawnEffectMagnet = effectMagnet;
+			ui.spawnAchievement = achievement;
+			ui.clickToStart = Build.Control<UIButton>("ClickToStart", ui.gameObject);
+			ui.clickToStart.Text = "Click to start";
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -7,7 +8,6 @@ using System.Collections.Generic;
 /// </summary>
 public class AIChecker : MonoBehaviour
 {
-	public float cellSize = 5.0f;
 	[HideInInspector]
 	public List<int> idxHidePathPoint = new List<int>();
 
@@ -87,10 +87,27 @@ public class AIChecker : MonoBehaviour
 	}
 
 	/// <summary>
+	/// A finished job may have opened a way: once the item is gone, trapped characters whose way
+	/// home is open again are freed.
+	/// </summary>
+	public void CheckTrappedLater()
+	{
+		StartCoroutine(CheckTrapped());
+	}
+
+	IEnumerator CheckTrapped()
+	{
+		yield return new WaitForSeconds(0.2f);
+		LevelEditor.Instance.CheckTrappedWorker(LevelEditor.Instance.workerHouseCheckPoint);
+	}
+
+	/// <summary>
 	/// The way from one place to another around the blocks (the goal's own do not count), or null.
 	/// </summary>
 	public List<Vector3> FindWay(Vector3 from, Vector3 to, GameObject goal)
 	{
-		return AIPathMod.FindPath(from, to, goal, cellSize);
+		// The workers' own grid.
+		List<CharacterBehavior> worker = LevelEditor.Instance.worker;
+		return AIPathMod.FindPath(from, to, goal, worker.Count > 0 ? worker[0].GetComponent<AIPathMod>().cellSize : 1.0f);
 	}
 }

@@ -29,7 +29,7 @@ public class BuildingDummy : MonoBehaviour
 	/// </summary>
 	public void Update()
 	{
-		if (processBuildingSequence != 0 || upgradedLevel < 1 || UserInterface.Instance == null || UserInterface.Instance.sequence != 0 || tag == "Poison" || name.Contains("Frozen"))
+		if (processBuildingSequence != 0 || upgradedLevel < 1 || UserInterface.Instance == null || LevelEditor.Instance.spawnDirectItem == null || UserInterface.Instance.sequence != 0 || tag == "Poison" || name.Contains("Frozen"))
 		{
 			return;
 		}

@@ -89,11 +89,14 @@ public class ChangePlayer : MonoBehaviour {
 			deleteButton.controlIsEnabled = false;
 			cancelButton.controlIsEnabled = false;
 			selectButton.controlIsEnabled = false;
+			// Mended: the backdrop, which also closes the menu, closed it empty.
+			blendButton.controlIsEnabled = false;
 		}
 		else {
 			deleteButton.controlIsEnabled = true;
 			cancelButton.controlIsEnabled = true;
 			selectButton.controlIsEnabled = true;
+			blendButton.controlIsEnabled = true;
 		}
 	}
 	

@@ -244,6 +244,7 @@ public class CharacterBehavior : MonoBehaviour
 		else Finish(item, block, building);
 		GoBackToHouse();
 		UserInterface.Instance.CheckObjectives();
+		AIChecker.Instance.CheckTrappedLater();
 	}
 
 	static string WorkSound(string itemName, bool building)
@@ -314,6 +315,7 @@ public class CharacterBehavior : MonoBehaviour
 		{
 			return;
 		}
+		if (TeleportDistance(queue[index])) return;
 		List<Vector3> way = AIPathMod.FindPath(transform.position, queue[index].transform.position, queue[index].gameObject, GetComponent<AIPathMod>().cellSize);
 		if (way != null)
 		{
@@ -372,6 +374,8 @@ public class CharacterBehavior : MonoBehaviour
 		StartCoroutine(TeleportToOtherPad(pad));
 	}
 
+	GameObject arrivalPad = null;
+
 	IEnumerator TeleportToOtherPad(GameObject pad)
 	{
 		GameObject other = OtherPad(pad);
@@ -389,13 +393,20 @@ public class CharacterBehavior : MonoBehaviour
 		{
 			GoBackToHouse();
 		}
-		while (other != null && charStatus != CharStatus.Idle && Vector3.Distance(transform.position, new Vector3(other.transform.position.x, transform.position.y, other.transform.position.z)) < 10f)
+		arrivalPad = other;
+	}
+
+	/// <summary>
+	/// Off the pad it came out of, the character is through: the pads take it again.
+	/// </summary>
+	void OnTriggerExit(Collider other)
+	{
+		if (arrivalPad != null && other.gameObject == arrivalPad)
 		{
-			yield return null;
+			arrivalPad = null;
+			GetComponent<TeleportBehave>().countTeleport = 0;
+			isStillTeleporting = false;
 		}
-		// Off the pad: the pads take it again.
-		GetComponent<TeleportBehave>().countTeleport = 0;
-		isStillTeleporting = false;
 	}
 
 	static GameObject OtherPad(GameObject pad)
@@ -408,26 +419,54 @@ public class CharacterBehavior : MonoBehaviour
 	}
 
 	/// <summary>
-	/// With the portals open, a way that only goes through them leads first to the pad it enters.
+	/// With the portals open: the pad to go into (the nearer first) whose twin has a way on to the
+	/// goal, and the length of the whole way; null when there is none.
+	/// </summary>
+	GameObject PadTowards(Vector3 goal, GameObject goalObject, out float length)
+	{
+		length = 0;
+		if (!LevelEditor.Instance.isTeleportMode || isTeleporting) return null;
+		List<GameObject> pads = new List<GameObject>(GameObject.FindGameObjectsWithTag("Teleport"));
+		pads.Sort(delegate(GameObject a, GameObject b) { return Vector3.Distance(transform.position, a.transform.position).CompareTo(Vector3.Distance(transform.position, b.transform.position)); });
+		float cell = GetComponent<AIPathMod>().cellSize;
+		foreach (GameObject pad in pads)
+		{
+			GameObject other = OtherPad(pad);
+			List<Vector3> into = (other != null) ? AIPathMod.FindPath(transform.position, pad.transform.position, pad, cell) : null;
+			List<Vector3> outOf = (into != null) ? AIPathMod.FindPath(other.transform.position, goal, goalObject, cell) : null;
+			if (outOf != null)
+			{
+				length = AIPathMod.PathLength(transform.position, into) + AIPathMod.PathLength(other.transform.position, outOf);
+				return pad;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// A way that only goes through the open portals leads first to the pad it enters.
 	/// </summary>
 	bool WalkToTeleport()
 	{
-		if (!LevelEditor.Instance.isTeleportMode || isTeleporting) return false;
 		bool toItem = charStatus == CharStatus.Walking_To_Building && buttonProcessItem != null;
 		if (!toItem && charStatus != CharStatus.Returning) return false;
-		Vector3 goal = toItem ? buttonProcessItem.transform.position : (LevelEditor.Instance.wizard.Contains(this) ? LevelEditor.Instance.wizardStandingPos : LevelEditor.Instance.workerHouseCheckPoint);
-		AIPathMod mover = GetComponent<AIPathMod>();
-		foreach (GameObject pad in GameObject.FindGameObjectsWithTag("Teleport"))
-		{
-			GameObject other = OtherPad(pad);
-			if (other != null && AIPathMod.FindPath(transform.position, pad.transform.position, pad, mover.cellSize) != null
-				&& AIPathMod.FindPath(other.transform.position, goal, toItem ? buttonProcessItem.gameObject : null, mover.cellSize) != null)
-			{
-				mover.MoveTo(pad.transform.position, pad);
-				return true;
-			}
-		}
-		return false;
+		float length;
+		GameObject pad = toItem ? PadTowards(buttonProcessItem.transform.position, buttonProcessItem.gameObject, out length)
+			: PadTowards(LevelEditor.Instance.wizard.Contains(this) ? LevelEditor.Instance.wizardStandingPos : LevelEditor.Instance.workerHouseCheckPoint, null, out length);
+		if (pad == null) return false;
+		GetComponent<AIPathMod>().MoveTo(pad.transform.position, pad);
+		return true;
+	}
+
+	/// <summary>
+	/// An item the scan found no way to, reached through the open portals: that way's length.
+	/// </summary>
+	bool TeleportDistance(UIButton item)
+	{
+		float length;
+		if (AIChecker.Instance.GetPath(item.gameObject) != null || PadTowards(item.transform.position, item.gameObject, out length) == null) return false;
+		LevelEditor.Instance.StoreWorkerDistance(this, (int)length);
+		return true;
 	}
 
 	/// <summary>

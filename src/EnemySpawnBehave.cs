@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class EnemySpawnBehave : MonoBehaviour
 {
-	public float waitTime = 5.0f;
+	public float waitTime = 10.0f;
 
 	[HideInInspector]
 	public int sequence = 0;
@@ -48,7 +48,7 @@ public class EnemySpawnBehave : MonoBehaviour
 			if (waited >= waitTime && PickTarget())
 			{
 				Appear(true);
-				character.ReturningToHouse(target.transform.position);
+				character.WalkToTarget(target);
 				sequence = 200;
 			}
 			break;

@@ -24,16 +24,8 @@ public partial class LevelEditor : MonoBehaviour
 		foreach (BlockBehaviour item in items)
 		{
 			if (item.hidden || item.name.Contains("Worker")) continue;
-			bool reached = false;
-			foreach (CharacterBehavior eachWorker in worker)
-			{
-				if (eachWorker.charStatus != CharStatus.Trapped && AIChecker.Instance.CheckPath(item.gameObject, eachWorker.transform.position))
-				{
-					reached = true;
-					break;
-				}
-			}
-			if (reached || !editorMode) continue;
+			// The free workers set out from the house; one search serves them all.
+			if ((GlobalDefines.Instance.HaveWorker > 0 && AIChecker.Instance.CheckPath(item.gameObject, workerHouseCheckPoint)) || !editorMode) continue;
 			List<Vector3> way = WayThroughTeleport(item.gameObject);
 			if (way == null)
 			{

@@ -465,18 +465,16 @@ public class UserInterface : MonoBehaviour
 		checkPauseSequence = 100;
 		// Options opened from the pause menu go back to it.
 		GlobalDefines.Instance.OptionMode = OptionMode.Game;
+		StartCoroutine(SpawnPause());
+	}
+
+	// At the frame's end: a pause menu back from the pool must not take the same Escape.
+	private IEnumerator SpawnPause()
+	{
+		yield return new WaitForEndOfFrame();
 		Transform go = PathologicalGames.PoolManager.Pools["PoolObject"].Spawn(spawnPauseGame);
 		go.name = "PauseGame";
 		go.localPosition = new Vector3(0f, 0f, -40f);
-		StartCoroutine(ArmPause(go.GetComponent<PauseGame>()));
-	}
-
-	// A pause menu back from the pool may update in this frame: it must not take the same Escape.
-	private IEnumerator ArmPause(PauseGame pause)
-	{
-		pause.sequence = 100;
-		yield return null;
-		pause.sequence = 0;
 	}
 	#endregion
 

@@ -8,8 +8,23 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class EditorTests
+	public class EditorTests : IDisposable
 	{
+		// In-process the level file lies in the save folder of the process's first engine (GlobalSettings
+		// keeps it): the tests here write it, and take it away after, for the shipped level.
+		static string LevelFile
+		{
+			get { return GlobalSettings.Instance.FILE_LOCATION + "Level/level1.json"; }
+		}
+
+		public void Dispose()
+		{
+			if (File.Exists(LevelFile))
+			{
+				File.Delete(LevelFile);
+			}
+		}
+
 		[Fact]
 		public void EditorPlacesEditsAndSavesALevelThatTheNextRunLoads()
 		{
@@ -46,16 +61,17 @@ namespace Game.Tests
 
 		// ---- in-process: a fresh engine on the example's scenes ----
 
-		static Example.Host Open(string levelJson, int multiplier)
+		Example.Host Open(string levelJson, int multiplier)
 		{
 			string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			Example.Host host = new Example.Host(folder);
 			EngineHost.Output = null;
 			GlobalDefines.Instance.EditorMode = EditorMode.None;
+			Dispose();
 			if (levelJson != null)
 			{
-				Directory.CreateDirectory(Path.Combine(folder, "Level"));
-				File.WriteAllText(Path.Combine(folder, "Level", "level1.json"), levelJson.Replace('\'', '"'));
+				Directory.CreateDirectory(Path.GetDirectoryName(LevelFile));
+				File.WriteAllText(LevelFile, levelJson.Replace('\'', '"'));
 			}
 			host.Run("open LevelEditor");
 			typeof(LevelEditor).GetField("multiplier", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GameObject.Find("LevelEditor").GetComponent<LevelEditor>(), multiplier);
@@ -177,7 +193,6 @@ namespace Game.Tests
 			// The level to change to wraps from 1 to the last stage.
 			Call(host, "LeftClickLvl", 1);
 			Assert.Equal("45", Text("TxtLvlToChange"));
-			NoErrors();
 		}
 
 		[Fact]

@@ -84,19 +84,20 @@ namespace Game.Tests
 		{
 			string[] exit = { "wait 12", "click Exit_Button_MainMenu", "wait 1", "click ButtonNoExit", "wait 1", "show ExitGame(Clone)",
 				"click Exit_Button_MainMenu", "wait 1", "click ButtonYesExit", "wait 5" };
-			GameRun offline = WithPlayer("android").Play(exit);
+			List<string> cmds = new List<string>(exit);
+			cmds.Insert(0, "platform android");
+			GameRun offline = WithPlayer("android").Play(cmds.ToArray());
 			Assert.Contains("active=no", offline.Line("ExitGame(Clone):"));
 			Assert.True(offline.Has("quit") && !offline.Has("ad: interstitial shown"));
 
-			List<string> online = new List<string>(exit);
-			online.InsertRange(0, new string[] { "platform android", "online yes" });
-			GameRun phone = WithPlayer("android").Play(online.ToArray());
+			cmds.Insert(1, "online yes");
+			GameRun phone = WithPlayer("android").Play(cmds.ToArray());
 			int loaded = phone.IndexOf("ad: interstitial loaded"), shown = phone.IndexOf("ad: interstitial shown");
 			Assert.True(loaded > phone.IndexOf("level: ACheckingSystem") && shown > loaded);
 			Assert.True(phone.IndexOf("ad: interstitial closed") > shown && phone.IndexOf("quit") > phone.IndexOf("ad: interstitial closed"));
 
-			online.RemoveAt(0);
-			GameRun desktop = WithPlayer("desktop").Play(online.ToArray());
+			cmds.RemoveAt(0);
+			GameRun desktop = WithPlayer("desktop").Play(cmds.ToArray());
 			Assert.True(desktop.Has("quit"));
 			Assert.DoesNotContain(desktop.Lines, delegate(string l) { return l.StartsWith("ad:"); });
 		}

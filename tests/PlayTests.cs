@@ -1,13 +1,260 @@
 // Playing a level: queue and pay, workers, ways, objectives, medals, progress, achievements.
+using System;
 using System.Collections.Generic;
 using System.IO;
+using Example;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-	public class PlayTests
+	public class PlayTests : IDisposable
 	{
+		Host host;
+		string levelFile;
+
+		public void Dispose()
+		{
+			EngineHost.Output = Console.Out;
+			if (levelFile != null) File.Delete(levelFile);
+		}
+
+		/// <summary>A level item as the level file keeps it.</summary>
+		static string It(string part, string name, float x, float z, int workers, int food, int wood, int give, int max, int start, int objective)
+		{
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{{'part':'{0}','name':'{1}','x':{2},'z':{3},'scaleX':1,'needWorker':{4},'needFood':{5},'needWood':{6},'give':{7},'maxUpgrade':{8},'startLevel':{9},'setObjective':{10}}}",
+				part, name, x, z, workers, food, wood, give, max, start, objective);
+		}
+
+		static string Worker(float x, float z)
+		{
+			return It("Worker", "Worker", x, z, 0, 0, 0, 0, 0, 0, 0);
+		}
+
+		/// <summary>Player Ann plays the level (its file written first) from the map's way in, past the objectives and the click.</summary>
+		void Play(int level, int food, int wood, params string[] items)
+		{
+			Open(level, food, wood, items);
+			Run("click ButtonOKNotification", "wait 1", "mouse 0 500 300", "wait 0.1");
+		}
+
+		void Open(int level, int food, int wood, params string[] items)
+		{
+			host = new Host(Path.Combine(Path.GetTempPath(), "play-" + Guid.NewGuid().ToString("N")));
+			EngineHost.Output = null;
+			ProfileStructure.playerName = new List<string> { "Ann" };
+			ProfileStructure.numLastId = 0;
+			SaveStructure.gameLevel = 1;
+			SaveStructure.levelStatuses = new LevelStatus[45];
+			SaveStructure.achievement = new Dictionary<string, int>();
+			SaveStructure.achievementCount = new Dictionary<string, int>();
+			GlobalDefines.Instance.GameStatus = GameStatus.Demo;
+			GlobalDefines.Instance.NowLevel = level;
+			levelFile = GlobalSettings.Instance.FILE_LOCATION + "Level/level" + level + ".json";
+			Directory.CreateDirectory(Path.GetDirectoryName(levelFile));
+			File.WriteAllText(levelFile, ("{'editor':[" + string.Join(",", items) + "],'resourceDefaultValue':{'food':" + food + ",'wood':" + wood
+				+ "},'timeForDayAndNight':'d60','timerLeft':60,'silverTimer':0.5,'goldTimer':0.8}").Replace('\'', '"'));
+			UnityEngine.Object.Instantiate(Resources.Load("SettingStructure"));
+			Run("open LevelEditor", "wait 2");
+		}
+
+		List<string> Run(params string[] commands)
+		{
+			int from = EngineHost.Lines.Count;
+			foreach (string c in commands) host.Run(c);
+			return EngineHost.Lines.GetRange(from, EngineHost.Lines.Count - from);
+		}
+
+		static int Counter(string name)
+		{
+			return UserInterface.Instance.GetResource(name);
+		}
+
+		static GameObject Find(string name)
+		{
+			return GameObject.Find(name);
+		}
+
+		// A new player, timed, on the shipped level 1 from the world map, past the objectives and the click.
+		static List<string> Level1(params string[] more)
+		{
+			List<string> c = Saves.Create(Saves.Boot(), "Ann", false);
+			c.AddRange(new string[] { "click Play_Button_MainMenu", "wait 1", "click ButtonGameLevel1", "wait 3", "click DotLevel1", "wait 0.5",
+				"click PlayButton", "wait 5", "show NotificationText", "click ButtonOKNotification", "wait 1", "mouse 0 500 300", "wait 1", "click ButtonNoTuto", "wait 1",
+				"click Tree", "click Stone", "show FoodValue", "show Queue", "wait 30", "show WoodValue", "show StoneValue", "show Tree", "show Stone" });
+			c.AddRange(more);
+			return c;
+		}
+
+		[Fact]
+		public void AWorkerGathersTheClickedTreeAndStoneInTurn()
+		{
+			GameRun run = new GameRun().Play(Level1().ToArray());
+			Assert.Contains("text=\"10\"", run.Line("FoodValue:"));
+			Assert.Contains("active=yes", run.Line("Queue:"));
+			Assert.True(run.Lines.FindIndex(delegate(string l) { return l.StartsWith("sound: chop"); }) < run.Lines.FindIndex(delegate(string l) { return l.StartsWith("sound: hack"); }));
+			Assert.Contains("text=\"10\"", run.Line("WoodValue:"));
+			Assert.Contains("text=\"10\"", run.Line("StoneValue:"));
+			Assert.Contains("active=no", run.Line("Tree:"));
+			Assert.Contains("active=no", run.Line("Stone:"));
+		}
+
+		[Fact]
+		public void UpgradingTheHouseWinsLevel1AndTheMapShowsItsMedalAndOpensLevel2()
+		{
+			GameRun run = new GameRun().Play(Level1("click House", "wait 14", "show Dot1", "show Dot2").ToArray());
+			Assert.Equal("NotificationText: active=yes position=(0.00, 0.00, 0.00) text=\"House", run.Line("NotificationText:"));
+			Assert.True(run.IndexOf("level 1 won: Gold") < run.Lines.LastIndexOf("level: WorldMap"));
+			Assert.EndsWith("texture=level_gold", run.Line("Dot1:"));
+			Assert.EndsWith("texture=level_present", run.Line("Dot2:"));
+		}
+
+		static CharacterBehavior Char(int i)
+		{
+			return LevelEditor.Instance.worker[i];
+		}
+
+		static int Marks()
+		{
+			return GameObject.FindGameObjectsWithTag("Queue").Length;
+		}
+
+		[Fact]
+		public void AClickPaysAndQueuesWhatCanBePaidAndARightClickRefundsTheItemsNotStarted()
+		{
+			Play(4, 30, 0, It("Resource", "Tree", 10, -9, 1, 5, 0, 10, 0, 0, 1), It("Resource", "Stone", 24, 9, 1, 5, 0, 10, 0, 0, 0),
+				It("Resource", "Bush", 10, 9, 1, 5, 0, 10, 0, 0, 0), It("Building", "House", 0, 15, 1, 0, 10, 0, 1, 0, 1),
+				It("Building", "Worker1", -30, 0, 1, 0, 0, 0, 1, 0, 0), Worker(-24, -3));
+			Run("click Tree", "click Stone", "click Bush", "click House", "click Stone");
+			Assert.Equal(15, Counter("Food"));
+			Assert.Equal(3, Marks());
+			Assert.Equal(2, LevelEditor.Instance.queueItem.Count);
+			Assert.Equal(CharStatus.Walking_To_Building, Char(0).charStatus);
+			Run("mouse 1 500 300", "wait 0.1");
+			Assert.Equal(25, Counter("Food"));
+			Assert.Empty(LevelEditor.Instance.queueItem);
+			Assert.Equal(1, Marks());
+			Assert.Equal(UIButton.CONTROL_STATE.NORMAL, Find("Bush").GetComponent<UIButton>().controlState);
+			Run("wait 10");
+			Assert.Equal(10, Counter("Wood"));
+			Assert.Null(Find("Tree"));
+			Assert.Equal(0, Marks());
+		}
+
+		[Fact]
+		public void ATwoWorkerItemWaitsForTheSecondWorkerThenBothWorkIt()
+		{
+			Play(45, 30, 0, It("Resource", "BlockBigGold", -30, -20, 2, 10, 0, 20, 0, 0, 0), It("Building", "House", 0, 15, 1, 0, 99, 0, 1, 0, 1),
+				Worker(-40, 0), Worker(-10, -40));
+			Run("click BlockBigGold", "wait 1.5");
+			Assert.Equal(2, Find("BlockBigGold").GetComponent<BlockBehaviour>().workerWaitingCount);
+			Run("wait 1");
+			Assert.Equal(CharStatus.WaitingToWork, Char(0).charStatus);
+			Assert.Equal(50, Char(0).processBuildingSequence);
+			Assert.Equal(CharStatus.Walking_To_Building, Char(1).charStatus);
+			Run("wait 3");
+			Assert.True(Find("BlockBigGold").GetComponent<BlockBehaviour>().isProcessing);
+			Assert.True(Char(0).isHelping != Char(1).isHelping);
+			Run("wait 3.5");
+			Assert.Equal(20, Counter("Gold"));
+			Assert.Null(Find("BlockBigGold"));
+			Assert.NotNull(Find("BlockBigGold3(Clone)"));
+		}
+
+		// Four houses shut in the place.
+		static IEnumerable<string> Walls(float x, float z)
+		{
+			return new string[] { It("Building", "House", x - 5, z, 1, 0, 99, 0, 1, 0, 0), It("Building", "House", x + 5, z, 1, 0, 99, 0, 1, 0, 0),
+				It("Building", "House", x, z - 5, 1, 0, 99, 0, 1, 0, 0), It("Building", "House", x, z + 5, 1, 0, 99, 0, 1, 0, 0) };
+		}
+
+		[Fact]
+		public void TheNearestWorkerWithAWayGoesAndWithNoWayTheItemIsRefunded()
+		{
+			List<string> items = new List<string>(Walls(30, -9));
+			items.AddRange(new string[] { Worker(30, -9), Worker(-30, 20), Worker(0, 20), It("Resource", "Tree", 20, -9, 1, 5, 0, 10, 0, 0, 1) });
+			Play(4, 30, 0, items.ToArray());
+			Run("click Tree", "wait 0.5");
+			Assert.Equal(CharStatus.Walking_To_Building, Char(2).charStatus);
+			Assert.Equal(CharStatus.Idle, Char(0).charStatus);
+			Assert.Equal(CharStatus.Idle, Char(1).charStatus);
+
+			items = new List<string>(Walls(30, -9));
+			items.AddRange(new string[] { Worker(30, -9), It("Resource", "Tree", 20, -9, 1, 5, 0, 10, 0, 0, 1) });
+			Play(4, 30, 0, items.ToArray());
+			Assert.Contains("Worker: no way to Tree", Run("click Tree", "wait 0.5"));
+			Assert.Equal(30, Counter("Food"));
+			Assert.Equal(0, Marks());
+			Assert.Equal(CharStatus.Idle, Char(0).charStatus);
+			Assert.Equal(new Vector3(30, 1, -9), Char(0).transform.position);
+		}
+
+		[Fact]
+		public void AnUpgradedFoodBuildingMakesAnItemAWorkerFetchesForNothingAndTheNextOneComes()
+		{
+			Play(4, 0, 0, It("Building", "Food", 0, 10, 1, 0, 10, 10, 3, 2, 0), It("Building", "House", 20, 15, 1, 0, 99, 0, 1, 0, 1), Worker(-24, -3));
+			BuildingDummy food = Find("Food2").GetComponent<BuildingDummy>();
+			Assert.Equal(100, food.processBuildingSequence);
+			Assert.Same(food, food.refSpawnObject.refBuilding);
+			Run("click DirectFood", "wait 4");
+			Assert.Equal(0, Counter("Food"));
+			Assert.Equal(100, food.processBuildingSequence);
+			Run("wait 5");
+			Assert.Equal(20, Counter("Food"));
+			Assert.True(Find("DirectFood") != null && food.processBuildingSequence == 100, "the next item");
+			LevelEditor.Instance.isMagnetMode = true;
+			Run("wait 2");
+			Assert.Equal(40, Counter("Food"));
+		}
+
+		[Fact]
+		public void AWorkerBuildsTheHouseUpItsStarShowsItAndAtItsMaximumItTakesNoMoreClicks()
+		{
+			Play(4, 0, 30, It("Building", "House", 0, 15, 1, 0, 10, 0, 2, 0, 1), Worker(-24, -3));
+			Run("click House", "wait 8");
+			BuildingDummy house = Find("House1").GetComponent<BuildingDummy>();
+			Assert.Equal(1, house.upgradedLevel);
+			Assert.False(house.refStar.upgradedStar[0].IsHidden());
+			Assert.True(house.refStar.upgradedStar[1].IsHidden());
+			Assert.Equal(20, Counter("Wood"));
+			Run("click House1", "wait 8");
+			Assert.Equal(2, Find("House2").GetComponent<BuildingDummy>().upgradedLevel);
+			Assert.Equal(10, Counter("Wood"));
+			Assert.Equal(2, SaveStructure.achievementCount["19_Builder"]);
+			Assert.Equal(1, SaveStructure.achievementCount["1_Building_Enthusiast"]);
+			UserInterface.Instance.sequence = 0;
+			Run("click House2");
+			Assert.Empty(LevelEditor.Instance.queueItem);
+		}
+
+		[Fact]
+		public void TheLevelWaitsForOkAndAClickThenTheTimerStepsDownAndTheWinSavesItsMedal()
+		{
+			Open(4, 30, 0, It("Resource", "Tree", 10, -9, 1, 5, 0, 10, 0, 0, 1), It("Resource", "Stone", 24, 9, 1, 5, 0, 10, 0, 0, 0), Worker(-24, -3));
+			SaveStructure.openedLevel = 4;
+			Run("click Tree", "wait 3");
+			Assert.Equal(30, Counter("Food"));
+			Assert.Equal(1f, TimerBehave.Instance.timer.Value);
+			Run("click ButtonOKNotification", "wait 3");
+			Assert.Equal(1f, TimerBehave.Instance.timer.Value);
+			Assert.Equal("Click to start", Find("ClickToStart").GetComponent<UIButton>().Text);
+			Run("mouse 0 500 300", "wait 14");
+			Assert.Equal("Silver", TimerBehave.Instance.score);
+			Assert.Contains("level 4 won: Silver", Run("click Tree", "wait 10"));
+			Assert.True(UserInterface.Instance.isWin);
+			Assert.Equal(LevelStatus.Silver, SaveStructure.levelStatuses[3]);
+			Assert.Equal(5, SaveStructure.openedLevel);
+			Assert.Equal(1, SaveStructure.achievementCount["8_Silver_Medal"]);
+			Assert.Contains("level: WorldMap", Run("wait 5"));
+
+			Play(4, 30, 0, It("Resource", "Tree", 10, -9, 1, 5, 0, 10, 0, 0, 1), Worker(-24, -3));
+			Run("wait 34");
+			Assert.Equal("Bronze", TimerBehave.Instance.score);
+			Run("wait 40");
+			Assert.Equal(300, TimerBehave.Instance.sequence);
+			Assert.False(UserInterface.Instance.isWin);
+		}
+
 		static GameObject Block(string name, float x, float z, float sx, float sz, GameObject parent)
 		{
 			GameObject go = new GameObject(name);
@@ -18,15 +265,10 @@ namespace Game.Tests
 			return go;
 		}
 
-		static void FreshEngine()
-		{
-			EngineHost.Reset(Path.Combine(Path.GetTempPath(), "play-tests-" + System.Guid.NewGuid().ToString("N")));
-		}
-
 		[Fact]
 		public void TheWayGoesAroundBlocksEndsAtTheGoalsOwnBlockAndIsNullWhenShutIn()
 		{
-			FreshEngine();
+			EngineHost.Reset(Path.Combine(Path.GetTempPath(), "play-" + Guid.NewGuid().ToString("N")));
 			Block("Wall", 30, 10, 10, 60, null);
 			Vector3 from = new Vector3(0, 1, 0), to = new Vector3(60, 1, 0);
 			List<Vector3> way = AIPathMod.FindPath(from, to, null, 5);
@@ -47,6 +289,51 @@ namespace Game.Tests
 			Block("W", -60, 0, 10, 130, null);
 			Block("E", 60, 0, 10, 130, null);
 			Assert.Null(AIPathMod.FindPath(from, new Vector3(100, 1, 0), null, 5));
+		}
+
+		static BlockBehaviour Item(string name, int objective, int max, int level)
+		{
+			GameObject go = new GameObject(name);
+			BlockBehaviour block = go.AddComponent<BlockBehaviour>();
+			block.setObjective = objective;
+			block.maxUpgrade = max;
+			if (level >= 0) go.AddComponent<BuildingDummy>().upgradedLevel = level;
+			return block;
+		}
+
+		[Fact]
+		public void ObjectivesAreDoneWhenEveryObjectiveBuildingIsAtItsMaximumAndEveryResourceUsedUp()
+		{
+			BlockBehaviour house = Item("House1", 1, 2, 1), tree = Item("Tree", 2, 0, -1), gold = Item("BlockBigGold0(Clone)", 1, 0, -1);
+			BlockBehaviour[] items = { house, tree, gold, Item("Stone", 0, 0, -1), Item("Food", 0, 3, 0) };
+			Assert.False(UserInterface.ObjectivesDone(items));
+			house.GetComponent<BuildingDummy>().upgradedLevel = 2;
+			Assert.False(UserInterface.ObjectivesDone(items));
+			items[1] = null;
+			Assert.True(UserInterface.ObjectivesDone(items));
+			gold.name = "BlockBigGold1(Clone)";
+			Assert.False(UserInterface.ObjectivesDone(items));
+		}
+
+		[Fact]
+		public void AnAchievementIsEarnedOnceWhenItsCountReachesTheNumberInItsText()
+		{
+			TextManager.LoadLanguage("English");
+			ProfileStructure.numLastId = -1;
+			SaveStructure.achievement = new Dictionary<string, int>();
+			SaveStructure.achievementCount = new Dictionary<string, int>();
+			UserInterface ui = new GameObject("UI").AddComponent<UserInterface>();
+			ui.AddAndCheckAchievement("1_Building_Enthusiast", "TROPHY_BUILDING_ENTHUSIAST_INFO");
+			Assert.Equal(1, SaveStructure.achievement["1_Building_Enthusiast"]);
+			SaveStructure.achievementCount["19_Builder"] = 98;
+			ui.AddAndCheckAchievement("19_Builder", "TROPHY_BUILDER_INFO");
+			Assert.False(SaveStructure.achievement.ContainsKey("19_Builder"));
+			ui.AddAndCheckAchievement("19_Builder", "TROPHY_BUILDER_INFO");
+			Assert.Equal(1, SaveStructure.achievement["19_Builder"]);
+			SaveStructure.achievement["19_Builder"] = 2;
+			ui.AddAndCheckAchievement("19_Builder", "TROPHY_BUILDER_INFO");
+			Assert.Equal(101, SaveStructure.achievementCount["19_Builder"]);
+			Assert.Equal(2, SaveStructure.achievement["19_Builder"]);
 		}
 
 		[Fact]

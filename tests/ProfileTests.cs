@@ -92,12 +92,13 @@ namespace Game.Tests
 				c.Add("key Backspace");
 			}
 			c.AddRange(new string[] { "show ButtonCreateUser", "key Return", "wait 1", "show CreateNewUser(Clone)", "type Ann", "key Return", "wait 1",
-				"show NameExisted(Clone)", "click ButtonOKNameExisted", "wait 1", "show NameExisted(Clone)", "show UserName" });
+				"show NameExisted(Clone)", "click ButtonOKNameExisted", "wait 1", "show NameExisted(Clone)", "show UserName", "key Escape", "wait 1", "show CreateNewUser(Clone)" });
 			GameRun run = new GameRun().Play(c.ToArray());
 			Assert.Contains("enabled=no", run.Line("ButtonCreateUser:"));
 			Assert.Contains("active=yes", run.Line("CreateNewUser(Clone):"));
 			Assert.Contains("active=yes", run.Line("NameExisted(Clone):"));
 			Assert.Contains("active=no", Saves.Last(run, "NameExisted(Clone):"));
+			Assert.Contains("active=no", Saves.Last(run, "CreateNewUser(Clone):"));
 			Assert.Contains("text=\"Ann\"", run.Line("UserName:"));
 			Assert.Equal(new List<string> { "Ann" }, Saves.Read<List<string>>(run, "profile_list.dat", "playerName"));
 		}
@@ -128,15 +129,16 @@ namespace Game.Tests
 				"click ButtonDeletePlayer", "wait 1", "click ButtonYesDelete", "wait 1", "show UserName", "show Giselle2",
 				"click ButtonDeletePlayer", "wait 1", "click ButtonYesDelete", "wait 1", "show UserName",
 				"click ButtonDeletePlayer", "wait 1", "key Escape", "wait 1", "click ButtonDeletePlayer", "wait 1", "click ButtonYesDelete", "wait 1",
-				"show ButtonCancelPlayer", "show ButtonSelectPlayer" });
+				"show ButtonCancelPlayer", "show ButtonSelectPlayer", "key Escape", "click BlendChangePlayer", "wait 1", "show ChangePlayer(Clone)" });
 			GameRun run = new GameRun().Play(c.ToArray());
 			// Another player deleted: Giselle2 stays current (now at 1); the current one deleted: the
-			// next one left takes over; the last one deleted: none is current, and Cancel is off.
+			// next one left takes over; the last one deleted: none is current, and the menu stays.
 			Assert.Contains("text=\"Giselle2\"", run.Line("UserName:"));
 			Assert.Contains("enabled=no", run.Line("Giselle2:"));
 			Assert.Contains("text=\"Giselle1\"", Saves.Last(run, "UserName:"));
 			Assert.Contains("enabled=no", run.Line("ButtonCancelPlayer:"));
 			Assert.Contains("enabled=no", run.Line("ButtonSelectPlayer:"));
+			Assert.Contains("active=yes", run.Line("ChangePlayer(Clone):"));
 			Assert.Equal(-1, Saves.Read<int>(run, "profile_list.dat", "numLastId"));
 			Assert.Empty(Saves.Read<List<string>>(run, "profile_list.dat", "playerName"));
 			Assert.Empty(Directory.GetFiles(run.SaveFolder, "u_*"));
