@@ -18,6 +18,7 @@ namespace Example
 		{
 			this.saveFolder = saveFolder;
 			EngineHost.Reset(saveFolder);
+			EZAnimator.ResetAll();
 			Scenes.Register();
 		}
 

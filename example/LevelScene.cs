@@ -155,7 +155,15 @@ namespace Example
 			button.gameObject.AddComponent<DraggingMover>().mask = 1 << GroundLayer;
 			Box(button.gameObject, 2f);
 			character.charShadow = Part<PackedSprite>("Shadow", go);
-			character.animationSfx = Clips(Build.Object("Sfx", go), false, "sfx_work", "sfx_walk");
+			// The work's hits are the events of the sound clips, one a swing.
+			character.animationSfx = Clips(Build.Object("Sfx", go), false, "sfx_stone", "sfx_wood", "sfx_building");
+			foreach (AnimationState state in character.animationSfx)
+			{
+				AnimationEvent hit = new AnimationEvent();
+				hit.time = 0.5f;
+				hit.functionName = state.name == "sfx_stone" ? "PlaySFXHitStone" : (state.name == "sfx_wood" ? "PlaySFXHitWood" : "PlaySFXHitBuilding");
+				state.clip.AddEvent(hit);
+			}
 			Build.Object("Dust", go).AddComponent<ParticleEmitter>();
 			return go;
 		}

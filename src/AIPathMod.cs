@@ -105,11 +105,13 @@ public class AIPathMod : MonoBehaviour
 		Dictionary<long, long> cameFrom = new Dictionary<long, long>();
 		Dictionary<long, float> cost = new Dictionary<long, float>();
 		List<long> open = new List<long>();
+		HashSet<long> inOpen = new HashSet<long>();
 		int sx = Mathf.RoundToInt(from.x / cell), sz = Mathf.RoundToInt(from.z / cell);
 		int gx = Mathf.RoundToInt(to.x / cell), gz = Mathf.RoundToInt(to.z / cell);
 		long start = Key(sx, sz);
 		cost[start] = 0;
 		open.Add(start);
+		inOpen.Add(start);
 		while (open.Count > 0 && cameFrom.Count < maxCells)
 		{
 			long current = open[0];
@@ -124,6 +126,7 @@ public class AIPathMod : MonoBehaviour
 				}
 			}
 			open.Remove(current);
+			inOpen.Remove(current);
 			int cx = X(current), cz = Z(current);
 			bool atGoal = (cx == gx && cz == gz) || (current != start && Cell(state, current, cell, mask, goal) == 2);
 			if (atGoal)
@@ -160,7 +163,7 @@ public class AIPathMod : MonoBehaviour
 					{
 						cost[n] = c;
 						cameFrom[n] = current;
-						if (!open.Contains(n)) open.Add(n);
+						if (inOpen.Add(n)) open.Add(n);
 					}
 				}
 			}

@@ -213,7 +213,7 @@ public class CharacterBehavior : MonoBehaviour
 		block.isProcessing = true;
 		block.workerWaitingCount = 0;
 		RemoveQueueMark(item);
-		AudioMaxi.PlaySFX(WorkSound(item.name, building != null));
+		PlayWorkEffects(item.name, building != null);
 		ResourceDummy resource = item.GetComponent<ResourceDummy>();
 		UIProgressBar bar = (resource != null) ? resource.progressBarResource : null;
 		if (bar != null)
@@ -226,6 +226,7 @@ public class CharacterBehavior : MonoBehaviour
 		{
 			if (item == null)
 			{
+				StopWorkEffects();
 				GoBackToHouse();
 				yield break;
 			}
@@ -236,6 +237,7 @@ public class CharacterBehavior : MonoBehaviour
 			}
 			yield return null;
 		}
+		StopWorkEffects();
 		if (bar != null)
 		{
 			bar.Hide(true);
@@ -247,14 +249,26 @@ public class CharacterBehavior : MonoBehaviour
 		AIChecker.Instance.CheckTrappedLater();
 	}
 
-	static string WorkSound(string itemName, bool building)
+	/// <summary>
+	/// The work's hits come from the events of animationSfx's clip for the kind of work (played by
+	/// AnimationEffect); work on stone, wood and trees also sparkles until it ends.
+	/// </summary>
+	void PlayWorkEffects(string itemName, bool building)
 	{
-		if (building)
+		string counter = building ? null : UserInterface.Instance.CounterOf(itemName);
+		if (counter == "Stone") AnimationEffect.SpawnSparkleStone(gameObject);
+		else if (itemName.Contains("Tree")) AnimationEffect.SpawnSparkleTree(gameObject);
+		else if (counter == "Wood") AnimationEffect.SpawnSparkleWood(gameObject);
+		animationSfx.Play(building ? "sfx_building" : (counter == "Wood" ? "sfx_wood" : "sfx_stone"));
+	}
+
+	void StopWorkEffects()
+	{
+		animationSfx.Stop();
+		foreach (Transform each in GetComponentInChildren<Animation>().transform)
 		{
-			return "upgradebuilding" + Random.Range(1, 7);
+			if (each.name.StartsWith("Sparkle")) Destroy(each.gameObject);
 		}
-		string counter = UserInterface.Instance.CounterOf(itemName);
-		return ((counter == "Wood") ? "chop" : "hack") + Random.Range(1, 4);
 	}
 
 	/// <summary>

@@ -49,7 +49,7 @@ public partial class LevelEditor : MonoBehaviour
 		GameObject[] pads = GameObject.FindGameObjectsWithTag("Teleport");
 		if (pads.Length < 2) return null;
 		List<Vector3> way = null;
-		SetTeleportObstacle(pads, -1000f);
+		SetTeleportObstacle(pads, -1000f, "Water");
 		for (int i = 0; i < 2 && way == null; i++)
 		{
 			List<Vector3> toPad = AIChecker.Instance.FindWay(workerHouseCheckPoint, pads[i].transform.position, pads[i]);
@@ -61,16 +61,18 @@ public partial class LevelEditor : MonoBehaviour
 			}
 		}
 		// Outside the portal power-up the pads block the way again.
-		if (!isTeleportMode) SetTeleportObstacle(pads, 0f);
+		if (!isTeleportMode) SetTeleportObstacle(pads, 0f, "Block");
 		return way;
 	}
 
-	private void SetTeleportObstacle(GameObject[] pads, float height)
+	// As the portal power-up opens and shuts them.
+	private void SetTeleportObstacle(GameObject[] pads, float height, string layer)
 	{
 		foreach (GameObject pad in pads)
 		{
 			DynamicGridObstacle obstacle = pad.GetComponentInChildren<DynamicGridObstacle>();
-			if (obstacle != null) obstacle.transform.localPosition = new Vector3(0f, height, 0f);
+			obstacle.transform.localPosition = new Vector3(0f, height, 0f);
+			obstacle.gameObject.layer = LayerMask.NameToLayer(layer);
 		}
 	}
 

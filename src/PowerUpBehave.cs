@@ -34,7 +34,8 @@ public class PowerUpBehave : MonoBehaviour
 	/// </summary>
 	public void GeneratePowerUp()
 	{
-		bool available = GlobalDefines.Instance.NowLevel >= firstLevel;
+		// A try from the editor offers them all.
+		bool available = GlobalDefines.Instance.NowLevel >= firstLevel || GlobalDefines.Instance.GameStatus == GameStatus.Editor;
 		foreach (UIButton button in powerUpButtons)
 		{
 			// The portals open only on a level that has a pair of them.

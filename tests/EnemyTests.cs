@@ -1,5 +1,5 @@
 // Playing a level (3): goblins and the witch, power-ups, day and night, teleports, mud, poison and
-// frost, blocked paths, hover.
+// frost, blocked paths, hover. In-process on the example's scenes and the second shipped level.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,66 +11,284 @@ namespace Game.Tests
 	public class EnemyTests
 	{
 		Example.Host host;
-		int from;
 
-		/// <summary>The level scene in play (or in the editor) on that level, from the level file given.</summary>
-		void Open(int level, bool play, string levelFile)
+		static string ShippedLevel
+		{
+			get { return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Level", "level2.json")); }
+		}
+
+		/// <summary>The level scene on that level, in play (or tried from the editor), started: the objective's OK, the click.</summary>
+		void Open(int level, bool play, string levelJson)
 		{
 			host = new Example.Host(Path.Combine(Path.GetTempPath(), "enemy-" + Guid.NewGuid().ToString("N")));
-			EngineHost.Output = Environment.GetEnvironmentVariable("ENEMY_DEBUG") != null ? Console.Out : null;
+			EngineHost.Output = null;
 			GlobalDefines.Instance.NowLevel = level;
 			GlobalDefines.Instance.GameStatus = GameStatus.Demo;
-			GlobalDefines.Instance.SkipTutorial = false;
+			GlobalDefines.Instance.SkipTutorial = true;
 			ProfileStructure.playerName = new List<string> { "Ann" };
 			ProfileStructure.numLastId = 0;
 			SaveStructure.achievementCount.Clear();
 			SaveStructure.achievement.Clear();
 			TextManager.LoadLanguage("English");
 			string file = GlobalSettings.Instance.FILE_LOCATION + "Level/level" + level + ".json";
-			Directory.CreateDirectory(Path.GetDirectoryName(file));
-			File.Copy(levelFile, file, true);
+			if (levelJson != null)
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(file));
+				File.WriteAllText(file, levelJson);
+			}
 			host.Run("open LevelEditor");
 			if (play)
 			{
 				UnityEngine.Object.DontDestroyOnLoad(UnityEngine.Object.Instantiate(Resources.Load("SettingStructure")));
 			}
+			else
+			{
+				Run("wait 1", "click PlayMode");
+			}
 			Run("wait 2", "click ButtonOKNotification", "wait 0.5", "mouse 0 500 300", "wait 0.5");
-			if (GameObject.Find("ButtonNoTuto") != null) Run("click ButtonNoTuto", "wait 0.5");
-			File.Delete(file);
+			if (levelJson != null)
+			{
+				File.Delete(file);
+			}
 		}
 
-		List<string> Run(params string[] commands)
+		void Run(params string[] commands)
 		{
-			from = EngineHost.Lines.Count;
 			foreach (string c in commands) host.Run(c);
-			return EngineHost.Lines.GetRange(from, EngineHost.Lines.Count - from);
 		}
 
-		static Vector3 At(string name)
+		static GameObject Find(string name)
 		{
-			return GameObject.Find(name).transform.position;
+			return GameObject.Find(name);
 		}
 
-		static void Show(string name)
+		static CharacterBehavior Worker(int i)
 		{
-			GameObject go = GameObject.Find(name);
-			Console.WriteLine(go == null ? name + " none" : name + " " + go.transform.position + " " + go.tag + (go.GetComponent<CharacterBehavior>() != null ? " " + go.GetComponent<CharacterBehavior>().charStatus : "") + (go.GetComponent<UIButton>() != null ? " on=" + go.GetComponent<UIButton>().controlIsEnabled + " " + go.GetComponent<UIButton>().controlState : ""));
+			return LevelEditor.Instance.worker[i];
+		}
+
+		static int Count(string key)
+		{
+			int count;
+			SaveStructure.achievementCount.TryGetValue(key, out count);
+			return count;
+		}
+
+		static void NoErrors()
+		{
+			Assert.DoesNotContain(EngineHost.Lines, delegate(string l) { return l.Contains("Exception"); });
 		}
 
 		[Fact]
-		public void Debug()
+		public void OnTheSecondLevelEnemiesComeTheWizardCuresAndWorkersCrossMudAndPortals()
 		{
-			Open(2, true, "/tmp/enemywork/level.json");
-			var sw = System.Diagnostics.Stopwatch.StartNew();
-			foreach (string step in File.ReadAllLines("/tmp/enemywork/steps.txt"))
+			Open(2, true, null);
+			CharacterBehavior goblin = LevelEditor.Instance.goblin[0];
+			Assert.False(goblin.characterSkin.enabled);
+			Run("wait 17");
+			// The goblin holds the pine tree: marked, and no click queues it.
+			UIButton pine = Find("PineTree").GetComponent<UIButton>();
+			Assert.True(goblin.characterSkin.enabled);
+			Assert.True(pine.GetComponent<ResourceDummy>().enemyMarkThisTarget);
+			Run("click PineTree");
+			Assert.DoesNotContain(pine, LevelEditor.Instance.queueItem);
+			// The witch froze the house; its way went over to the frozen one.
+			GameObject frozen = Find("House1Frozen");
+			Assert.Equal("Frozen", frozen.tag);
+			Assert.Null(Find("House1"));
+			Assert.NotNull(AIChecker.Instance.GetPath(frozen));
+
+			// The wizard thaws the house, then cures the poisoned farm.
+			Run("click House1Frozen", "click Food", "wait 16");
+			Assert.Equal("Building", Find("House1").tag);
+			Assert.Null(Find("House1Frozen"));
+			GameObject food = Find("Food");
+			Assert.Equal("Building", food.tag);
+			Assert.Equal(0, food.GetComponent<BlockBehaviour>().poison);
+			Assert.True(food.transform.Find("PoisonSprite").GetComponent<PackedSprite>().IsHidden());
+			Assert.Equal(0, LevelEditor.Instance.wizardSequence);
+
+			// A click sends the goblin home, where it vanishes and frees the tree.
+			Run("click GoblinButton", "wait 3");
+			Assert.Equal(goblin.startPosition, goblin.transform.position);
+			Assert.False(goblin.characterSkin.enabled);
+			Assert.False(pine.GetComponent<ResourceDummy>().enemyMarkThisTarget);
+			Assert.True(pine.controlIsEnabled);
+			Assert.Equal(1, Count("16_Shoo_Shoo"));
+			Assert.Equal(1, Count("15_Goblins_Everywhere"));
+			CharacterBehavior witch = LevelEditor.Instance.witch[0];
+			Run("click WitchButton", "wait 8");
+			Assert.Equal(witch.startPosition, witch.transform.position);
+			Assert.False(witch.characterSkin.enabled);
+			Assert.Equal(1, Count("17_Witch_Hunter"));
+
+			// With the portals open a worker goes through them to the walled tree and back.
+			Run("click PowerUpTeleport", "wait 0.5", "click Tree", "wait 3");
+			Assert.Contains(LevelEditor.Instance.worker, delegate(CharacterBehavior w) { return w.transform.position.x > 35; });
+			Run("wait 6");
+			Assert.Null(Find("Tree"));
+			Assert.True(Worker(0).transform.position.x < 0 && Worker(1).transform.position.x < 0);
+
+			// Through the mud at half speed, then at full speed again.
+			Run("click Bush");
+			List<float> speeds = new List<float>();
+			for (int i = 0; i < 100; i++)
 			{
-				if (step.StartsWith("?")) Show(step.Substring(1));
-				else if (step == "!") Console.WriteLine("speed " + TimeSpeedKeeper.timescale + " build " + TimeBuildKeeper.timescale + " freeze " + TimeFreezeKeeper.timescale + " glass " + TimeHourGlassKeeper.timescale + " night " + LevelEditor.Instance.isNightMode + " workers " + LevelEditor.Instance.worker.Count + " timer " + TimerBehave.Instance.timer.Value + " modes " + LevelEditor.Instance.isBuildUpMode + LevelEditor.Instance.isFreezeMode + LevelEditor.Instance.isDuplicateMode + " ach " + string.Join(",", SaveStructure.achievementCount));
-				else if (step.StartsWith("trace")) { for (int i = 0; i < int.Parse(step.Substring(6)); i++) { Run("wait 0.1"); foreach (CharacterBehavior w in LevelEditor.Instance.worker) Console.Write(w.transform.position + " " + w.charStatus + " " + w.isStillTeleporting + w.isTeleporting + w.GetComponent<TeleportBehave>().countTeleport + w.GetComponent<TeleportBehave>().isTriggerTeleport + " tm " + LevelEditor.Instance.isTeleportMode + " sp " + w.GetComponent<AIPathMod>().speed + " | "); Console.WriteLine(); } }
-				else Run(step);
+				Run("wait 0.1");
+				foreach (CharacterBehavior w in LevelEditor.Instance.worker) speeds.Add(w.GetComponent<AIPathMod>().speed);
 			}
-			Console.WriteLine(string.Join("\n", EngineHost.Lines.FindAll(delegate(string l) { return !l.StartsWith("   at") && !l.Contains("BuildingDummy"); })));
-			Console.WriteLine("ms " + sw.ElapsedMilliseconds);
+			Assert.Contains(5f, speeds);
+			Assert.Equal(10f, speeds[speeds.Count - 1]);
+			Assert.Null(Find("Bush"));
+			NoErrors();
+		}
+
+		[Fact]
+		public void EachPowerUpTurnsItsModeOnForItsTimeAndCountsOnce()
+		{
+			Open(2, true, null);
+			LevelEditor editor = LevelEditor.Instance;
+			string[] modes = { "SpeedUp", "BuildUp", "TimeController", "Freeze", "HourGlass", "Duplicate", "GoldFull", "Magnet", "DoubleProduction" };
+			foreach (string mode in modes) Run("click PowerUp" + mode);
+			Run("wait 0.5");
+			Assert.Equal(1.5f, TimeSpeedKeeper.timescale);
+			Assert.Equal(2f, TimeBuildKeeper.timescale);
+			Assert.True(editor.isNightMode);
+			Assert.Equal(0f, TimeFreezeKeeper.timescale);
+			Assert.Equal(0f, TimeHourGlassKeeper.timescale);
+			Assert.Equal(3, editor.worker.Count);
+			Assert.NotNull(Find("BlockBigGold(Clone)"));
+			Assert.True(editor.isMagnetMode);
+			Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Multiplier"));
+			Assert.False(Find("PowerUpSpeedUp").GetComponent<UIButton>().controlIsEnabled);
+			float timer = TimerBehave.Instance.timer.Value;
+			Run("wait 5");
+			// The hourglass holds the timer; frozen, the goblin does not come.
+			Assert.Equal(timer, TimerBehave.Instance.timer.Value);
+			Assert.False(editor.goblin[0].characterSkin.enabled);
+
+			Run("wait 6");
+			Assert.False(editor.goblin[0].characterSkin.enabled);
+			Assert.Equal(1f, TimeSpeedKeeper.timescale);
+			Assert.Equal(1f, TimeBuildKeeper.timescale);
+			Assert.False(editor.isNightMode);
+			Assert.Equal(1f, TimeFreezeKeeper.timescale);
+			Assert.True(TimerBehave.Instance.timer.Value < timer);
+			Assert.Equal(2, editor.worker.Count);
+			Assert.False(editor.isMagnetMode || editor.isDuplicateMode || editor.isGoldFullMode);
+			Assert.True(Find("PowerUpSpeedUp").GetComponent<UIButton>().controlIsEnabled);
+			string[] keys = { "23_SpeedRunner", "24_Hard_Worker", "30_Its_Already_Midnight", "26_Freeze", "25_Time_Freezer", "31_The_Twins", "32_Golden_Touch", "29_Magneto", "27_OverProduction" };
+			foreach (string key in keys) Assert.Equal(1, Count(key));
+			// The goblin's wait ran only while it was not frozen.
+			Run("wait 9");
+			Assert.True(editor.goblin[0].characterSkin.enabled);
+			NoErrors();
+		}
+
+		[Fact]
+		public void TheFirstLevelsOfferNoPowerUpsAndAPortalNeedsAPair()
+		{
+			Open(1, true, null);
+			Assert.True(Find("PowerUpSpeedUp").GetComponent<UIButton>().IsHidden());
+			Open(2, true, ShippedLevel.Replace("\"Teleport\"", "\"Bush\""));
+			Assert.False(Find("PowerUpSpeedUp").GetComponent<UIButton>().IsHidden());
+			Assert.True(Find("PowerUpTeleport").GetComponent<UIButton>().IsHidden());
+		}
+
+		[Fact]
+		public void TheScheduleSwitchesToNightAndBackAndTheTimeControllerWaitsForTheFade()
+		{
+			// The schedule runs from the third level on: the second level's layout saved as level 3.
+			Open(3, true, ShippedLevel);
+			LevelEditor editor = LevelEditor.Instance;
+			UIButton controller = Find("PowerUpTimeController").GetComponent<UIButton>();
+			Assert.False(editor.isNightMode);
+			Run("wait 22.6");
+			Assert.True(editor.isNightMode);
+			Assert.False(controller.controlIsEnabled);
+			Run("wait 1.5");
+			Assert.True(controller.controlIsEnabled);
+			Run("wait 22");
+			Assert.False(editor.isNightMode);
+			Run("wait 25");
+			Assert.False(editor.isNightMode);
+			NoErrors();
+		}
+
+		[Fact]
+		public void ATryFromTheEditorMarksWhatNoWorkerReachesAndLaysTheWayThroughThePortals()
+		{
+			Open(1, false, ShippedLevel);
+			LevelEditor editor = LevelEditor.Instance;
+			Assert.DoesNotContain(editor.pathBlockedParent.GetComponentsInChildren<UIButton>(), delegate(UIButton b) { return b.name == "WrongMark"; });
+			int points = editor.listOfPathPoint.Count;
+			Assert.True(points >= 3);
+			Assert.Equal("PathPoint1", editor.listOfPathPoint[0].name);
+			Run("click PowerUpTeleport", "wait 0.5", "click Tree", "wait 5");
+			Assert.True(editor.listOfPathPoint[0].IsHidden());
+			Assert.False(editor.listOfPathPoint[points - 1].IsHidden());
+
+			// Without the portals the walled tree is out of reach.
+			Open(1, false, ShippedLevel.Replace("\"Teleport\"", "\"Bush\""));
+			UIButton[] marks = LevelEditor.Instance.pathBlockedParent.GetComponentsInChildren<UIButton>();
+			Assert.Contains(marks, delegate(UIButton m) { return m.transform.position == Find("Tree").transform.position; });
+			Assert.All(marks, delegate(UIButton m) { Assert.True(m.transform.position.x > 35, "marked outside the wall: " + m.transform.position); });
+			Assert.Empty(LevelEditor.Instance.listOfPathPoint);
+			NoErrors();
+		}
+
+		[Fact]
+		public void ATrappedWorkerCountsAgainOnlyWhenItsWayHomeIsOpen()
+		{
+			Open(2, true, null);
+			CharacterBehavior worker = Worker(1);
+			int free = GlobalDefines.Instance.HaveWorker;
+			worker.SetCharacterTrapped();
+			worker.SetCharacterTrapped();
+			Assert.Equal(free - 1, GlobalDefines.Instance.HaveWorker);
+			// Walled in with the tree, it stays trapped.
+			worker.transform.position = new Vector3(45, 1, 29);
+			AIChecker.Instance.CheckPathAlreadyClear(worker, LevelEditor.Instance.workerHouseCheckPoint);
+			Assert.Equal(CharStatus.Trapped, worker.charStatus);
+			// A stone of the wall gone, the check frees it.
+			foreach (GameObject stone in GameObject.FindGameObjectsWithTag("Resource"))
+			{
+				if (stone.name == "Stone" && stone.transform.position == new Vector3(48.75f, 1, 26.25f)) UnityEngine.Object.Destroy(stone);
+			}
+			Run("wait 0.1");
+			LevelEditor.Instance.CheckTrappedWorker(LevelEditor.Instance.workerHouseCheckPoint);
+			Run("wait 0.5");
+			Assert.Equal(CharStatus.Idle, worker.charStatus);
+			Assert.Equal(free, GlobalDefines.Instance.HaveWorker);
+
+			// An item replaced keeps its way under the new one.
+			GameObject old = Find("Bush"), other = Find("PineTree");
+			List<Vector3> way = AIChecker.Instance.GetPath(old);
+			Assert.NotNull(way);
+			AIChecker.Instance.ChangeListPathKey(old, other);
+			Assert.Null(AIChecker.Instance.GetPath(old));
+			Assert.Same(way, AIChecker.Instance.GetPath(other));
+		}
+
+		[Fact]
+		public void AFingerOverAnItemLightsItsButtonUntilTheSwipeEnds()
+		{
+			Open(2, true, null);
+			UIButton bush = Find("Bush").GetComponent<UIButton>();
+			Input.mousePosition = new Vector3(100, 100, 0);
+			Input.SetKey(KeyCode.Mouse0, true);
+			EngineHost.Frame();
+			Vector3 p = bush.transform.position;
+			for (int i = 0; i <= 5; i++)
+			{
+				Input.mousePosition = Vector3.Lerp(new Vector3(100, 100, 0), new Vector3(512 + 10 * p.x, 384 + 10 * p.z, 0), i / 5f);
+				EngineHost.Frame();
+			}
+			Assert.Equal(UIButton.CONTROL_STATE.OVER, bush.controlState);
+			Input.SetKey(KeyCode.Mouse0, false);
+			EngineHost.Frame();
+			EngineHost.Frame();
+			Assert.Equal(UIButton.CONTROL_STATE.NORMAL, bush.controlState);
 		}
 	}
 }

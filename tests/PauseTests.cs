@@ -222,6 +222,7 @@ namespace Game.Tests
 			Assert.True(GlobalDefines.Instance.SkipTutorial);
 			Assert.True(SaveStructure.skipTutorial);
 			Assert.Equal(1f, TimeHourGlassKeeper.timescale);
+			ProfileStructure.playerName = new List<string>();
 			ProfileStructure.numLastId = -1;
 		}
 

@@ -8,7 +8,7 @@ namespace Game.Tests
 	/// <summary>The saved files, read and written as the game keeps them, and menu commands.</summary>
 	public static class Saves
 	{
-		const string Key = "&encrypt=true&password=Example Studio";
+		static string Key { get { return GlobalSettings.Instance.TAG_TO_ENCRYPT; } }
 
 		public static T Read<T>(GameRun run, string file, string tag)
 		{

@@ -167,7 +167,7 @@ namespace UnityEngine
 			float best = maxDistance;
 			foreach (GameObject go in EngineHost.SceneObjects())
 			{
-				if (!go.activeInHierarchy || ((1 << go.layer) & layerMask) == 0) continue;
+				if (((1 << go.layer) & layerMask) == 0 || !go.activeInHierarchy) continue;
 				foreach (Collider c in go.GetComponents<Collider>())
 				{
 					float d;
