@@ -10,7 +10,7 @@ namespace Game.Tests
 		public void DesktopBootGoesThroughLogoAndMovieToTheMainMenu()
 		{
 			GameRun run = new GameRun().Play("wait 12");
-			string[] order = { "level: Streaming", "level: ACheckingSystem", "level: ASplashScreen", "level: Movie", "movie: Movie/developer.mp4", "level: Loading", "level: MainMenu" };
+			string[] order = { "level: Streaming", "level: ACheckingSystem", "level: ASplashScreen", "level: Movie", "movie: Movie/developer.mp4", "level: Loading", "level: MainMenu", "music: BGM1 (volume 1.00)" };
 			int last = -1;
 			foreach (string line in order)
 			{
