@@ -1,5 +1,6 @@
 // The boot: expansion check, boot check, logos, intro movie and the loading scene, up to the menu.
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -44,6 +45,24 @@ namespace Game.Tests
 		{
 			Assert.False(new GameRun().Play("wait 2", "wait 1.6").Has("level: Movie"));
 			Assert.True(new GameRun().Play("wait 2", "mouse 0 10 10", "wait 1.6").Has("level: Movie"));
+		}
+	
+		[Fact]
+		public void ThePhonesDemoRequestsTheNextInterstitialWhenOneCloses()
+		{
+			string[] play = { "online yes", "wait 12", "click ButtonNewPlayer", "wait 1", "key Return", "click Play_Button_MainMenu", "wait 2",
+				"click ButtonGameLevel1", "wait 6", "click DotLevel1", "click PlayButton", "wait 6" };
+			GameRun phone = new GameRun();
+			Directory.CreateDirectory(Path.Combine(phone.SaveFolder, "obb"));
+			File.WriteAllText(Path.Combine(phone.SaveFolder, "obb", "main.1.com.game.obb"), "");
+			phone.Play(new string[] { "platform android" }.Concat(play).ToArray());
+			int shown = phone.IndexOf("ad: interstitial shown");
+			Assert.True(phone.IndexOf("ad: interstitial loaded") < shown && shown < phone.IndexOf("ad: interstitial closed"));
+			Assert.Equal("ad: interstitial loaded", phone.Lines[phone.IndexOf("ad: interstitial closed") + 1]);
+
+			GameRun desktop = new GameRun().Play(play);
+			Assert.True(desktop.Has("level: LevelEditor"));
+			Assert.DoesNotContain(desktop.Lines, delegate(string l) { return l.StartsWith("ad: "); });
 		}
 	}
 }
