@@ -50,18 +50,23 @@ public class AudioMaxi : MonoBehaviour {
 	public static void PlayBGM(string name)
 	{
 		AudioMaxi audio = Instance;
-		if (audio.bgmName == name)
+		Loop(audio.bgm, ref audio.bgmName, name, SettingStructure.musicVolume);
+	}
+
+	protected static void Loop(AudioSource source, ref string playing, string name, float volume)
+	{
+		if (playing == name)
 			return;
 
 		AudioClip clip = LoadClip(name);
 		if (clip == null)
 			return;
 
-		audio.bgmName = name;
-		audio.bgm.clip = clip;
-		audio.bgm.loop = true;
-		audio.bgm.volume = SettingStructure.musicVolume;
-		audio.bgm.Play();
+		playing = name;
+		source.clip = clip;
+		source.loop = true;
+		source.volume = volume;
+		source.Play();
 	}
 
 	/// <summary>
@@ -93,18 +98,7 @@ public class AudioMaxi : MonoBehaviour {
 	public static void PlayAmbience(string name)
 	{
 		AudioMaxi audio = Instance;
-		if (audio.ambienceName == name)
-			return;
-
-		AudioClip clip = LoadClip(name);
-		if (clip == null)
-			return;
-
-		audio.ambienceName = name;
-		audio.ambience.clip = clip;
-		audio.ambience.loop = true;
-		audio.ambience.volume = SettingStructure.environmentVolume;
-		audio.ambience.Play();
+		Loop(audio.ambience, ref audio.ambienceName, name, SettingStructure.environmentVolume);
 	}
 
 	/// <summary>

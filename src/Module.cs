@@ -49,15 +49,10 @@ public class Module {
 	/// </summary>
 	public static int CheckItem(string item, string list)
 	{
-		return CheckItem(item, list, ",");
-	}
-
-	public static int CheckItem(string item, string list, string separator)
-	{
 		if (list == null)
 			return -1;
 
-		string[] items = Split(list, separator);
+		string[] items = Split(list, ",");
 		for (int i = 0; i < items.Length; i++) {
 			if (items[i] == item)
 				return i + 1;
@@ -71,20 +66,15 @@ public class Module {
 	/// </summary>
 	public static string CutText(string text, int n)
 	{
-		return CutText(text, n, ",");
-	}
-
-	public static string CutText(string text, int n, string separator)
-	{
 		if (text == null)
 			return null;
 
 		int start = 0;
 		for (int i = 0; i < n; i++) {
-			int found = text.IndexOf(separator, start, System.StringComparison.Ordinal);
+			int found = text.IndexOf(',', start);
 			if (found < 0)
 				return null;
-			start = found + separator.Length;
+			start = found + 1;
 		}
 		return text.Substring(start);
 	}

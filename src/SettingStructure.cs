@@ -34,12 +34,12 @@ public class SettingStructure : MonoBehaviour {
 	public static void Save()
 	{
 		path = GlobalSettings.Instance.FILE_LOCATION + "/" + fileName;
-		ES2.Save(musicVolume, path + "?tag=musicVolume" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
-		ES2.Save(sfxVolume, path + "?tag=sfxVolume" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
-		ES2.Save(environmentVolume, path + "?tag=environmentVolume" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
-		ES2.Save(keepAspectRatio, path + "?tag=keepAspectRatio" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
-		ES2.Save(fullscreen, path + "?tag=fullscreen" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
-		ES2.Save(customCursor, path + "?tag=customCursor" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
+		ES2.Save(musicVolume, Tag("musicVolume"));
+		ES2.Save(sfxVolume, Tag("sfxVolume"));
+		ES2.Save(environmentVolume, Tag("environmentVolume"));
+		ES2.Save(keepAspectRatio, Tag("keepAspectRatio"));
+		ES2.Save(fullscreen, Tag("fullscreen"));
+		ES2.Save(customCursor, Tag("customCursor"));
 	}
 
 	/// <summary>
@@ -51,14 +51,14 @@ public class SettingStructure : MonoBehaviour {
 
 		try
 		{
-			if(ES2.Exists(path + "?tag=musicVolume" + GlobalSettings.Instance.TAG_TO_ENCRYPT))
+			if(ES2.Exists(Tag("musicVolume")))
 			{
-				musicVolume = ES2.Load<float>(path + "?tag=musicVolume" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
-				sfxVolume = ES2.Load<float>(path + "?tag=sfxVolume" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
-				environmentVolume = ES2.Load<float>(path + "?tag=environmentVolume" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
-				keepAspectRatio = ES2.Load<bool>(path + "?tag=keepAspectRatio" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
-				fullscreen = ES2.Load<bool>(path + "?tag=fullscreen" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
-				customCursor = ES2.Load<bool>(path + "?tag=customCursor" + GlobalSettings.Instance.TAG_TO_ENCRYPT);
+				musicVolume = ES2.Load<float>(Tag("musicVolume"));
+				sfxVolume = ES2.Load<float>(Tag("sfxVolume"));
+				environmentVolume = ES2.Load<float>(Tag("environmentVolume"));
+				keepAspectRatio = ES2.Load<bool>(Tag("keepAspectRatio"));
+				fullscreen = ES2.Load<bool>(Tag("fullscreen"));
+				customCursor = ES2.Load<bool>(Tag("customCursor"));
 			}
 		}catch(System.Exception e)
 		{
@@ -73,6 +73,11 @@ public class SettingStructure : MonoBehaviour {
 		AudioMaxi.SetVolumeAmbience(environmentVolume);
 		if (btnGlobal != null)
 			btnGlobal.volume = sfxVolume;
+	}
+
+	protected static string Tag(string name)
+	{
+		return path + "?tag=" + name + GlobalSettings.Instance.TAG_TO_ENCRYPT;
 	}
 	// END ES2 Tagging and Overwrite System
 

@@ -224,10 +224,6 @@ public class FadeText : EZColorAnimation {
 		set { ((SpriteText)subject).SetColor(value); }
 	}
 
-	public static FadeText Do (SpriteText text, ANIM_MODE mode, Color dest, Interpolator interp, float dur, float delay, CompletionDelegate startDel, CompletionDelegate del) {
-		return (FadeText)new FadeText().Init(text, true, dest, dest, interp, dur, delay, startDel, del);
-	}
-
 	public static FadeText Do (SpriteText text, ANIM_MODE mode, Color start, Color dest, Interpolator interp, float dur, float delay, CompletionDelegate startDel, CompletionDelegate del) {
 		return (FadeText)new FadeText().Init(text, false, start, dest, interp, dur, delay, startDel, del);
 	}

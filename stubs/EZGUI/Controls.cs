@@ -25,7 +25,7 @@ public delegate void EZKeyboardCommitDelegate (IKeyFocusable control);
 
 /// <summary>One pointer event sent to a control.</summary>
 public struct POINTER_INFO {
-	public enum INPUT_EVENT { NO_CHANGE, PRESS, RELEASE, TAP, MOVE, MOVE_OFF, RELEASE_OFF, DRAG }
+	public enum INPUT_EVENT { NO_CHANGE, PRESS, RELEASE, TAP, MOVE, MOVE_OFF, RELEASE_OFF }
 
 	public INPUT_EVENT evt;
 	public IUIObject targetObj;

@@ -48,10 +48,6 @@ public class SpriteBase : SpriteRoot {
 		animTime = 0f;
 	}
 
-	public bool IsAnimating () {
-		return curAnim >= 0;
-	}
-
 	protected virtual void Update () {
 		if (curAnim < 0) {
 			return;
@@ -73,7 +69,6 @@ public class PackedSprite : SpriteBase {
 public class SpriteText : MonoBehaviour {
 	public string text = "";
 	public Color color = Color.white;
-	protected bool hidden;
 
 	public string Text {
 		get { return text; }
@@ -85,15 +80,10 @@ public class SpriteText : MonoBehaviour {
 	}
 
 	public void Hide (bool tf) {
-		hidden = tf;
 		Renderer r = GetComponent<Renderer>();
 		if (r != null) {
 			r.enabled = !tf;
 		}
-	}
-
-	public bool IsHidden () {
-		return hidden;
 	}
 }
 

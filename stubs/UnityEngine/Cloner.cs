@@ -1,6 +1,6 @@
 // Stand-in for the engine's Instantiate: a deep copy of a GameObject hierarchy with its components
 // and their saved fields. References that lead inside the copied hierarchy are re-pointed at the copy.
-// Scripts keep what the engine would save (public fields and [SerializeField] ones); the stand-ins'
+// Scripts keep what the engine would save (public fields); the stand-ins'
 // own components keep all of their fields but [NonSerialized] ones and delegates.
 using System;
 using System.Collections;
@@ -86,7 +86,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsNotSerialized || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-					if (!own && !f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), true).Length == 0) continue;
+					if (!own && !f.IsPublic) continue;
 					if (!own && !Saved(f.FieldType)) continue;
 					f.SetValue(target, Repoint(f.GetValue(source), map));
 				}

@@ -106,7 +106,6 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
 		internal void WorldBounds(out Vector3 min, out Vector3 max)
@@ -115,7 +114,7 @@ namespace UnityEngine
 			max = -min;
 			for (int i = 0; i < 8; i++)
 			{
-				Vector3 corner = center + Vector3.Scale(size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
+				Vector3 corner = Vector3.Scale(size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
 				Vector3 w = transform.TransformPoint(corner);
 				min = new Vector3(Math.Min(min.x, w.x), Math.Min(min.y, w.y), Math.Min(min.z, w.z));
 				max = new Vector3(Math.Max(max.x, w.x), Math.Max(max.y, w.y), Math.Max(max.z, w.z));
@@ -137,7 +136,7 @@ namespace UnityEngine
 		{
 			Vector3 o = transform.InverseTransformPoint(ray.origin);
 			Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
-			Vector3 min = center - size * 0.5f, max = center + size * 0.5f;
+			Vector3 min = size * -0.5f, max = size * 0.5f;
 			float near = float.NegativeInfinity, far = float.PositiveInfinity;
 			float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z }, mins = { min.x, min.y, min.z }, maxs = { max.x, max.y, max.z };
 			for (int i = 0; i < 3; i++)
@@ -158,8 +157,6 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, -1); }
-
 		/// <summary>The nearest enabled collider of an active object on one of the mask's layers.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
@@ -186,10 +183,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public float fieldOfView = 60f;
-		public float depth;
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
@@ -206,12 +200,7 @@ namespace UnityEngine
 		{
 			float nx = p.x / Screen.width * 2f - 1f, ny = p.y / Screen.height * 2f - 1f;
 			Transform t = transform;
-			if (orthographic)
-			{
-				return new Ray(t.position + t.right * (nx * orthographicSize * aspect) + t.up * (ny * orthographicSize), t.forward);
-			}
-			float tan = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad * 0.5f);
-			return new Ray(t.position, t.forward + t.right * (nx * tan * aspect) + t.up * (ny * tan));
+			return new Ray(t.position + t.right * (nx * orthographicSize * aspect) + t.up * (ny * orthographicSize), t.forward);
 		}
 	}
 
@@ -233,15 +222,12 @@ namespace UnityEngine
 		public AudioClip() { }
 	}
 
-	public class AudioSource : Behaviour, ITick
+	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public bool loop;
-		public bool playOnAwake;
-		public bool mute;
 		float volumeField = 1f;
 		[NonSerialized] float playingUntil = -1f;
-		[NonSerialized] bool awoke;
 
 		public float volume
 		{
@@ -275,14 +261,7 @@ namespace UnityEngine
 		{
 			if (c == null) return;
 			EngineHost.Print(loop ? "music: " + c.name + " (volume " + v.ToString("0.00", CultureInfo.InvariantCulture) + ")" : "sound: " + c.name);
-		}
-
-		void ITick.Tick()
-		{
-			if (playOnAwake && !awoke) Play();
-			awoke = true;
-		}
-	}
+		}	}
 
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
@@ -362,12 +341,6 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator() { return States.ToArray().GetEnumerator(); }
 
-		public bool isPlaying { get { return States.Exists(delegate(AnimationState s) { return s.enabled; }); } }
-		public bool IsPlaying(string stateName)
-		{
-			AnimationState s = this[stateName];
-			return s != null && s.enabled;
-		}
 
 		public bool Play()
 		{

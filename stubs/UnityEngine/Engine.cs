@@ -82,7 +82,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
@@ -90,7 +89,7 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
 	}
 
-	public enum EventType { MouseDown, MouseUp, Repaint, Layout }
+	public enum EventType { MouseDown, Repaint }
 
 	public class Event
 	{
@@ -120,7 +119,7 @@ namespace UnityEngine
 
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
+		public int width, height;
 	}
 
 	public static class SleepTimeout
@@ -152,7 +151,6 @@ namespace UnityEngine
 				{
 					list[i].width = sizes[i * 2];
 					list[i].height = sizes[i * 2 + 1];
-					list[i].refreshRate = 60;
 				}
 				return list;
 			}
@@ -166,8 +164,8 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, Android, IPhonePlayer, WindowsEditor }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { WindowsPlayer, LinuxPlayer, Android, IPhonePlayer }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
@@ -175,8 +173,6 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability;
 		public static string persistentDataPath;
 		public static int targetFrameRate;
-		public static string loadedLevelName;
-		public static int loadedLevel;
 
 		public static bool isEditor { get { return false; } }
 		/// <summary>The folder beside the program, where the game's data would lie.</summary>
@@ -188,8 +184,6 @@ namespace UnityEngine
 			internetReachability = NetworkReachability.NotReachable;
 			persistentDataPath = dataFolder;
 			Directory.CreateDirectory(dataFolder);
-			loadedLevelName = null;
-			loadedLevel = -1;
 		}
 
 		public static void LoadLevel(string name) { EngineHost.LoadLevel(name); }
@@ -238,14 +232,6 @@ namespace UnityEngine
 		{
 			string v;
 			return Values.TryGetValue(key, out v) ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
-		}
-
-		public static void SetInt(string key, int value)
-		{
-			Values[key] = value.ToString(CultureInfo.InvariantCulture);
-			List<string> lines = new List<string>();
-			foreach (KeyValuePair<string, string> p in Values) lines.Add(p.Key + "\t" + p.Value);
-			File.WriteAllLines(FilePath, lines.ToArray());
 		}
 	}
 
@@ -321,8 +307,8 @@ namespace UnityEngine
 		public static void LogError(object message) { Log(message); }
 	}
 
-	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
-	public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+	public enum FullScreenMovieControlMode { Full, CancelOnInput, Hidden }
+	public enum FullScreenMovieScalingMode { None, AspectFit, Fill }
 
 	public static class Handheld
 	{
@@ -356,8 +342,6 @@ namespace UnityEngine
 				error = "Couldn't open " + url;
 			}
 		}
-
-		public bool isDone { get { return true; } }
 	}
 
 	[Serializable]
@@ -376,5 +360,5 @@ namespace UnityEngine
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft, UpperCenter, LowerCenter }
 }

@@ -354,8 +354,6 @@ namespace UnityEngine
 					if (go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
 				}
 				toDestroy.Clear();
-				Application.loadedLevelName = name;
-				Application.loadedLevel = BuildOrder.IndexOf(name);
 				Print("level: " + name);
 				loading = true;
 				Action builder;

@@ -45,12 +45,11 @@ namespace UnityEngine
 			return (T)Cloner.Clone(original, null, null);
 		}
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj)
 		{
 			if (obj)
 			{
-				EngineHost.ScheduleDestroy(obj, t);
+				EngineHost.ScheduleDestroy(obj, 0f);
 			}
 		}
 
@@ -95,7 +94,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -167,10 +165,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -201,7 +195,6 @@ namespace UnityEngine
 			GameObject[] all = FindGameObjectsWithTag(tag);
 			return all.Length > 0 ? all[0] : null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> list = new List<GameObject>();
@@ -225,12 +218,9 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
 		public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
 		public Component GetComponentInChildren(Type type)
 		{
@@ -242,12 +232,7 @@ namespace UnityEngine
 		}
 		public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return transform.GetComponentsInChildren<T>(includeInactive); }
-		public T[] GetComponents<T>() { return gameObjectField.GetComponents<T>(); }
-		public bool CompareTag(string t) { return gameObjectField.tag == t; }
-		public void SendMessage(string methodName) { gameObjectField.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { gameObjectField.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { gameObjectField.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObjectField.SendMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -276,11 +261,8 @@ namespace UnityEngine
 		internal readonly List<CoroutineState> coroutines = new List<CoroutineState>();
 		internal readonly List<InvokeState> invokes = new List<InvokeState>();
 
-		public bool useGUILayout = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
 			MethodInfo m = EngineHost.FindMethod(GetType(), methodName);
 			if (m == null)
@@ -288,7 +270,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			object[] args = m.GetParameters().Length == 1 ? new object[] { value } : new object[0];
+			object[] args = m.GetParameters().Length == 1 ? new object[] { null } : new object[0];
 			return EngineHost.StartCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
 		}
 		public void StopCoroutine(string methodName)
@@ -298,16 +280,10 @@ namespace UnityEngine
 				if (c.methodName == methodName) c.stopped = true;
 			}
 		}
-		public void StopAllCoroutines()
-		{
-			foreach (CoroutineState c in coroutines) c.stopped = true;
-		}
 
 		public void Invoke(string methodName, float time) { invokes.Add(new InvokeState(methodName, Time.time + time, -1f)); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new InvokeState(methodName, Time.time + time, repeatRate)); }
-		public void CancelInvoke() { invokes.Clear(); }
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(delegate(InvokeState i) { return i.methodName == methodName; }); }
-		public bool IsInvoking(string methodName) { return invokes.Exists(delegate(InvokeState i) { return i.methodName == methodName; }); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -336,7 +312,6 @@ namespace UnityEngine
 		public float resumeAt = -1f;
 		public int yieldFrame = -1;
 		public CoroutineState waitingFor;
-		public WWW waitingWWW;
 	}
 
 	internal class InvokeState
@@ -348,8 +323,6 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 	[AttributeUsage(AttributeTargets.Class)]
