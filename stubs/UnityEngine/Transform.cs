@@ -101,7 +101,7 @@ namespace UnityEngine
 			position = position + (relativeTo == Space.World ? translation : TransformDirection(translation));
 		}
 
-		public T GetComponentInChildren<T>()
+		public new T GetComponentInChildren<T>()
 		{
 			if (!gameObject.activeInHierarchy) return default(T);
 			T own = gameObject.GetComponent<T>();
@@ -114,7 +114,7 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		public new T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> list = new List<T>();
 			Collect(list, includeInactive);
