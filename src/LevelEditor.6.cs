@@ -568,6 +568,8 @@ public partial class LevelEditor : MonoBehaviour
 	                    eachObj.GetComponentInChildren<PackedSprite>().Hide(true);
 	                    eachObj.GetComponentInChildren<DynamicGridObstacle>().transform.localPosition = new Vector3(0f, 0f, 0f);
 					}
+					// The portals go back to the Item layer once the workers have stepped clear.
+					StartCoroutine(WaitWorkerFleeFromTeleport());
 					
 					GameObject[] objectBrokenPath = GameObject.FindGameObjectsWithTag("BrokenPath");
 					foreach (GameObject eachObj in objectBrokenPath){

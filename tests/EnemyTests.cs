@@ -140,6 +140,8 @@ namespace Game.Tests
 			Assert.Contains(5f, speeds);
 			Assert.Equal(10f, speeds[speeds.Count - 1]);
 			Assert.Null(Find("Bush"));
+			// The portals closed with their time and went back to the Item layer.
+			Assert.All(GameObject.FindGameObjectsWithTag("Teleport"), delegate(GameObject pad) { Assert.Equal(LayerMask.NameToLayer("Item"), pad.layer); });
 			NoErrors();
 		}
 
