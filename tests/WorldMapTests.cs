@@ -140,6 +140,16 @@ namespace Game.Tests
 			Play("wait 0.2");
 			Assert.Equal(-1000f, Label(2).position.y);
 
+			// A pointer over an open dot shows its label until it moves off.
+			POINTER_INFO over = new POINTER_INFO();
+			over.evt = POINTER_INFO.INPUT_EVENT.MOVE;
+			UIButton dot3 = GameObject.Find("DotLevel3").GetComponent<UIButton>();
+			dot3.OnInput(ref over);
+			Assert.Equal(200f, Label(3).position.z);
+			over.evt = POINTER_INFO.INPUT_EVENT.MOVE_OFF;
+			dot3.OnInput(ref over);
+			Assert.Equal(-1000f, Label(3).position.y);
+
 			Play("click PlayButton");
 			Assert.Equal(100, UserInterface.Instance.checkPauseSequence);
 			Assert.Equal("LevelEditor", GlobalDefines.Instance.LevelToLoad);
