@@ -162,9 +162,10 @@ namespace UnityEngine
 		{
 			hitInfo = new RaycastHit();
 			float best = maxDistance;
-			foreach (GameObject go in EngineHost.SceneObjects())
+			// The live list, read without a copy: a raycast changes no object, and path searches cast thousands.
+			foreach (GameObject go in EngineHost.objects)
 			{
-				if (((1 << go.layer) & layerMask) == 0 || !go.activeInHierarchy) continue;
+				if (((1 << go.layer) & layerMask) == 0 || !go.InScene || !go.activeInHierarchy) continue;
 				foreach (Collider c in go.GetComponents<Collider>())
 				{
 					float d;

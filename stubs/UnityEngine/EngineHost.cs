@@ -13,7 +13,7 @@ namespace UnityEngine
 	{
 		public const float FrameStep = 1f / 30f;
 
-		static readonly List<GameObject> objects = new List<GameObject>();
+		internal static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
 		static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
