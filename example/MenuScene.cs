@@ -1,7 +1,7 @@
 // The "MainMenu" scene: the menu's named buttons, the player's name, the title, the "PoolObject"
 // pool and the popups it spawns (profiles, new player, name taken, delete, options with credits,
-// exit, achievements, the game-level chooser), the fade to black, the display notices; and the
-// "SettingStructure" Resources prefab.
+// exit, achievements, the game-level chooser), the fade to black, the display-mode confirmation;
+// and the "SettingStructure" Resources prefab.
 using PathologicalGames;
 using UnityEngine;
 
@@ -63,6 +63,8 @@ namespace Example
 			o.blackTex = Button("BlackTexOptions", go, "", false);
 			GameObject credits = Build.Prefab(null, "CreditsPanel");
 			Build.Text("CreditsText", credits).Text = "Credits: Example Studio";
+			credits.AddComponent<MeshRenderer>();
+			credits.AddComponent<Credits>().closeBtn = credits.AddComponent<UIButton>();
 			o.spawnCredits = credits.transform;
 			options = go.transform;
 
@@ -152,8 +154,6 @@ namespace Example
 			ca.countDown.Hide(true);
 			ca.bgReturn = Hidden(Button("BgReturn", ca.gameObject, "", false), true);
 			ca.okReturnBtn = Hidden(Button("ButtonOKReturn", ca.gameObject, "", true), false);
-			Notice(Build.Object("NoWindowMode"), "Windowed mode is not supported.");
-			Notice(Build.Object("NoWindowModeAltEnt"), "Alt+Enter: windowed mode is not supported.");
 		}
 
 		/// <summary>A button with its label on it, named by TextManager (ButtonLocalization) when label.</summary>

@@ -189,8 +189,7 @@ public class CreateNewUser : MonoBehaviour {
 		SaveStructure.Save();
 		ChangePlayer.Instance.CloseChangePlayer();
 		SettingStructure.DismissObject(this.gameObject);
-		// Dropped: ChangePlayer.Instance.sequence = 0 woke the closing menu, whose Enter then
-		// selected the old player (OnSpawned re-arms it).
+		ChangePlayer.Instance.sequence = 0;
 	}
 	
 	void MyCommitDelegate(IKeyFocusable field)

@@ -46,7 +46,7 @@ public class GlobalDefines {
 	public bool CheatMode = false;
 	public bool SkipTutorial = false;
 
-	public int NowLevel = 0;						// the level being played or edited, counted from 1
+	public int NowLevel = 1;						// the level being played or edited, counted from 1
 	public string LevelToLoad = string.Empty;		// the scene the "Loading" scene goes on to
 	public int IdxImageLoading = 0;					// which Loading/imageN picture is shown
 	public int HaveWorker = 0;						// workers that are not trapped

@@ -621,11 +621,7 @@ public partial class LevelEditor : MonoBehaviour
 		
 		// A value of 0 means the slow-motion achievement is not yet earned, so its counting stops
 		// when play starts.
-		// Mended: a missing key (the editor opened with no profile) counts as not earned; the
-		// indexer threw and stopped the try from the editor.
-		int slowMo;
-		SaveStructure.achievement.TryGetValue("33_SlowMo", out slowMo);
-		if (slowMo == 0) {
+		if (SaveStructure.achievement["33_SlowMo"] == 0) {
 			TimerBehave.Instance.StopCountSlowMoAchievement();	
 		}
 		

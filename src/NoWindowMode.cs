@@ -21,9 +21,6 @@ public class NoWindowMode : MonoBehaviour {
 		if(this.gameObject.name.Contains("AltEnt")){
 			GlobalDefines.Instance.IsShowNoWindowModeAltEnt = false;			
 		}
-		// As the name-taken notice over CreateNewUser, the keys go back to it (they stayed parked).
-		if(CreateNewUser.Instance != null)
-			CreateNewUser.Instance.sequence = 0;
 		// Dismiss runs last.
 		SettingStructure.DismissObject(this.gameObject);
 	}

@@ -113,7 +113,8 @@ public class SettingStructure : MonoBehaviour {
 
 	/// <summary>
 	/// Fades a popup out, then despawns it to the "PoolObject" pool. Its colours are put back after,
-	/// so that it fades in the same when it is spawned again.
+	/// so that it fades in the same when it is spawned again. UI input stays blocked until the fade
+	/// ends.
 	/// </summary>
 	public static void DismissObject(GameObject go)
 	{
@@ -131,7 +132,9 @@ public class SettingStructure : MonoBehaviour {
 		for (int i = 0; i < texts.Length; i++)
 			textColors[i] = texts[i].color;
 
+		UIManager.instance.LockInput();
 		EZAnimation.CompletionDelegate done = delegate(EZAnimation anim) {
+			UIManager.instance.UnlockInput();
 			DismissObjectWithoutFadeOut(go);
 			for (int i = 0; i < sprites.Length; i++)
 				sprites[i].SetColor(spriteColors[i]);

@@ -522,7 +522,9 @@ public class UserInterface : MonoBehaviour
 			{
 				label.Text = text;
 			}
-			SettingStructure.BringInObject(popup.gameObject);
+			// A notice over the play, not a popup: it shows and goes without the fades that block
+			// input.
+			SettingStructure.BringInObjectWithoutFadeIn(popup.gameObject);
 			StartCoroutine(DismissAchievement(popup.gameObject));
 		}
 	}
@@ -530,7 +532,7 @@ public class UserInterface : MonoBehaviour
 	private IEnumerator DismissAchievement(GameObject popup)
 	{
 		yield return new WaitForSeconds(3.0f);
-		SettingStructure.DismissObject(popup);
+		SettingStructure.DismissObjectWithoutFadeOut(popup);
 	}
 	#endregion
 

@@ -50,7 +50,7 @@ namespace Game.Tests
 		[Fact]
 		public void ThePhonesDemoRequestsTheNextInterstitialWhenOneCloses()
 		{
-			string[] play = { "online yes", "wait 12", "click ButtonNewPlayer", "wait 1", "key Return", "click Play_Button_MainMenu", "wait 2",
+			string[] play = { "online yes", "wait 12", "click ButtonNewPlayer", "wait 1", "key Return", "wait 1", "click Play_Button_MainMenu", "wait 2",
 				"click ButtonGameLevel1", "wait 6", "click DotLevel1", "click PlayButton", "wait 6" };
 			GameRun phone = new GameRun();
 			Directory.CreateDirectory(Path.Combine(phone.SaveFolder, "obb"));

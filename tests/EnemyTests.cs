@@ -25,10 +25,7 @@ namespace Game.Tests
 			GlobalDefines.Instance.NowLevel = level;
 			GlobalDefines.Instance.GameStatus = GameStatus.Demo;
 			GlobalDefines.Instance.SkipTutorial = true;
-			ProfileStructure.playerName = new List<string> { "Ann" };
-			ProfileStructure.numLastId = 0;
-			SaveStructure.achievementCount.Clear();
-			SaveStructure.achievement.Clear();
+			GameRun.LoadPlayerAnn();
 			TextManager.LoadLanguage("English");
 			string file = GlobalSettings.Instance.FILE_LOCATION + "Level/level" + level + ".json";
 			if (levelJson != null)

@@ -58,5 +58,23 @@ namespace Game.Tests
 		{
 			return IndexOf(line) >= 0;
 		}
+
+		static string annFolder;
+
+		/// <summary>For the tests run in this process: player Ann, made through the menu by the program,
+		/// loaded as a level scene opened on its own loads the saved profile.</summary>
+		public static void LoadPlayerAnn()
+		{
+			if (annFolder == null)
+			{
+				annFolder = new GameRun().Play(Saves.Create(Saves.Boot(), "Ann", false).ToArray()).SaveFolder;
+			}
+			foreach (string file in Directory.GetFiles(annFolder, "*.dat"))
+			{
+				File.Copy(file, Path.Combine(GlobalSettings.Instance.FILE_LOCATION, Path.GetFileName(file)), true);
+			}
+			ProfileStructure.Load();
+			SaveStructure.Load();
+		}
 	}
 }

@@ -1,5 +1,5 @@
 // The main-menu screens: Play with the game-level chooser, options, achievements, exit, labels,
-// ads and the display notices.
+// ads and the display-mode confirmation.
 using System.Collections.Generic;
 using System.IO;
 using Xunit;
@@ -41,7 +41,8 @@ namespace Game.Tests
 				"slide Slider_Ambience_Volume 0.25", "slide Slider_Sound_Volume 0.75", "click ButtonOKOptions", "wait 1", "show Cursor",
 				"click Options_Button_MainMenu", "wait 1", "slide Slider_Music_Volume 0.1", "key Escape", "wait 1", "show Options(Clone)",
 				"click Options_Button_MainMenu", "wait 1", "slide Slider_Ambience_Volume 0.6", "key Return", "wait 1",
-				"click Options_Button_MainMenu", "wait 1", "click ButtonCreditOptions", "wait 1", "key Escape", "wait 1", "show Credit", "show Options(Clone)");
+				"click Options_Button_MainMenu", "wait 1", "click ButtonCreditOptions", "wait 1", "key Escape", "wait 1", "show Credit", "show Options(Clone)",
+				"click ButtonCreditOptions", "wait 1", "click Credit", "wait 1", "show Credit", "key Escape", "wait 1", "show Options(Clone)");
 			int ok = run.IndexOf("music: BGM1 (volume 0.50)");
 			Assert.True(ok > 0 && run.IndexOf("music: ambience_desert (volume 0.25)") > ok && run.IndexOf("sound: button_2") > ok);
 			Assert.Contains("active=yes", run.Line("Cursor:"));
@@ -52,9 +53,10 @@ namespace Game.Tests
 			Assert.Equal(0.75f, Saves.Read<float>(run, "setting.dat", "sfxVolume"));
 			Assert.Equal(0.6f, Saves.Read<float>(run, "setting.dat", "environmentVolume"));
 			Assert.True(Saves.Read<bool>(run, "setting.dat", "customCursor"));
-			// Credits park the keys: Escape leaves the options open.
-			Assert.Contains("active=yes", run.Line("Credit:"));
-			Assert.Contains("active=yes", Saves.Last(run, "Options(Clone):"));
+			// Escape or a click closes the credits and gives the keys back to the options.
+			List<string> shown = run.Lines.FindAll(delegate(string l) { return l.StartsWith("Credit:") || l.StartsWith("Options(Clone):"); });
+			Assert.Equal(new string[] { "Options(Clone): active=no", "Credit: active=no", "Options(Clone): active=yes", "Credit: active=no", "Options(Clone): active=no" },
+				shown.ConvertAll(delegate(string l) { return l.Substring(0, l.IndexOf(" position")); }).ToArray());
 		}
 
 		[Fact]
@@ -103,22 +105,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void LabelsDisplayNoticesAndBuyFullVersion()
+		public void LabelsDisplayModeConfirmationAndBuyFullVersion()
 		{
-			GameRun run = new GameRun().Play("wait 12", "show Play_Button_MainMenu", "show ChangePlayer_Button", "show ButtonOKNoWindowMode", "show Welcome",
+			GameRun run = new GameRun().Play("wait 12", "show Play_Button_MainMenu", "show ChangePlayer_Button", "show Welcome", "show NoWindowMode",
 				"call ConfirmAspectRatio ShowConfirm", "wait 3.1", "show CountDown", "click ButtonOKConfirm", "show ButtonOKConfirm",
 				"call ConfirmAspectRatio ShowConfirm", "wait 11", "show BgReturn", "show ButtonOKConfirm", "click ButtonOKReturn", "show BgReturn",
-				"click ButtonOKNoWindowModeAltEnt", "wait 1", "show NoWindowModeAltEnt", "call MainMenu BuyFullVersion");
+				"call MainMenu BuyFullVersion");
 			Assert.Contains("text=\"Play\"", run.Line("Play_Button_MainMenu:"));
 			Assert.Contains("text=\"< Change player >\"", run.Line("ChangePlayer_Button:"));
-			Assert.Contains("text=\"OK\"", run.Line("ButtonOKNoWindowMode:"));
 			Assert.Contains("text=\"Welcome,\"", run.Line("Welcome:"));
 			Assert.Contains("text=\"7\"", run.Line("CountDown:"));
 			Assert.Contains("hidden=yes", run.Line("ButtonOKConfirm:"));
 			Assert.Contains("hidden=no", run.Line("BgReturn:"));
 			Assert.Contains("hidden=yes", Saves.Last(run, "ButtonOKConfirm:"));
 			Assert.Contains("hidden=yes", Saves.Last(run, "BgReturn:"));
-			Assert.Contains("active=no", run.Line("NoWindowModeAltEnt:"));
+			Assert.True(run.Has("error: show NoWindowMode: no object named NoWindowMode"));
 			Assert.Equal("level: InAppPromo", run.Lines[run.Lines.Count - 1]);
 		}
 	}

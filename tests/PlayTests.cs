@@ -42,12 +42,9 @@ namespace Game.Tests
 		{
 			host = new Host(Path.Combine(Path.GetTempPath(), "play-" + Guid.NewGuid().ToString("N")));
 			EngineHost.Output = null;
-			ProfileStructure.playerName = new List<string> { "Ann" };
-			ProfileStructure.numLastId = 0;
+			GameRun.LoadPlayerAnn();
 			SaveStructure.gameLevel = 1;
 			SaveStructure.levelStatuses = new LevelStatus[45];
-			SaveStructure.achievement = new Dictionary<string, int>();
-			SaveStructure.achievementCount = new Dictionary<string, int>();
 			GlobalDefines.Instance.GameStatus = GameStatus.Demo;
 			GlobalDefines.Instance.NowLevel = level;
 			levelFile = GlobalSettings.Instance.FILE_LOCATION + "Level/level" + level + ".json";

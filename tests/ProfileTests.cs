@@ -61,9 +61,8 @@ namespace Game.Tests
 		{
 			List<string> c = Saves.Create(Saves.Boot(), "Ann", false);
 			c.Add("show UserName");
-			c.AddRange(new string[] { "click ChangePlayer_Button", "wait 1", "click ButtonNewPlayer", "wait 1", "key Backspace", "key Backspace",
-				"key Backspace", "key Backspace", "key Backspace", "key Backspace", "key Backspace", "key Backspace", "type Bob", "click ButtonCreateUser", "wait 1", "show UserName",
-				"click ChangePlayer_Button", "wait 1", "click Ann", "click ButtonSelectPlayer", "wait 1", "show UserName",
+			Saves.Create(c, "Bob", true).Add("show UserName");
+			c.AddRange(new string[] { "click ChangePlayer_Button", "wait 1", "click Ann", "click ButtonSelectPlayer", "wait 1", "show UserName",
 				"click ChangePlayer_Button", "wait 1", "click Bob", "key Return", "wait 1", "show UserName",
 				"click Play_Button_MainMenu", "wait 1", "click ButtonGameLevel1", "wait 3" });
 			GameRun run = new GameRun().Play(c.ToArray());
@@ -92,13 +91,12 @@ namespace Game.Tests
 				c.Add("key Backspace");
 			}
 			c.AddRange(new string[] { "show ButtonCreateUser", "key Return", "wait 1", "show CreateNewUser(Clone)", "type Ann", "key Return", "wait 1",
-				"show NameExisted(Clone)", "click ButtonOKNameExisted", "wait 1", "show NameExisted(Clone)", "show UserName", "key Escape", "wait 1", "show CreateNewUser(Clone)" });
+				"show NameExisted(Clone)", "click ButtonOKNameExisted", "wait 1", "show NameExisted(Clone)", "show UserName" });
 			GameRun run = new GameRun().Play(c.ToArray());
 			Assert.Contains("enabled=no", run.Line("ButtonCreateUser:"));
 			Assert.Contains("active=yes", run.Line("CreateNewUser(Clone):"));
 			Assert.Contains("active=yes", run.Line("NameExisted(Clone):"));
 			Assert.Contains("active=no", Saves.Last(run, "NameExisted(Clone):"));
-			Assert.Contains("active=no", Saves.Last(run, "CreateNewUser(Clone):"));
 			Assert.Contains("text=\"Ann\"", run.Line("UserName:"));
 			Assert.Equal(new List<string> { "Ann" }, Saves.Read<List<string>>(run, "profile_list.dat", "playerName"));
 		}
