@@ -61,8 +61,8 @@ namespace Game.Tests
 			GameRun run = new GameRun().Play(c.ToArray());
 			Assert.Contains("active=yes", run.Line("TutoGame:"));
 			List<string> texts = run.Lines.FindAll(delegate(string l) { return l.StartsWith("TutorialText:"); });
-			Assert.Contains("text=\"TUTORIAL_1_1\"", texts[0]);
-			Assert.Contains("text=\"TUTORIAL_1_2\"", texts[1]);
+			Assert.Contains("text=\"Welcome! Your workers", texts[0]);
+			Assert.Contains("text=\"Each job costs", texts[1]);
 			Assert.Contains("scale=(1424.00, 768.00, 1.00)", run.Line("TutorialMask:"));
 			List<string> popups = run.Lines.FindAll(delegate(string l) { return l.StartsWith("TutorialPopup:"); });
 			Assert.Contains("active=yes position=(-245.00, -40.00", popups[0]);

@@ -100,16 +100,23 @@ namespace Game.Tests
 			return GameObject.Find("LevelWhenOverHolder").transform.GetChild(level - 1);
 		}
 
-		[Fact]
-		public void APlayerFromTheMenuSeesMedalsAndPlaysTheChosenLevel()
+		/// <summary>A run of the program for player Ann saved with that level open.</summary>
+		GameRun SavedRun(int opened)
 		{
 			GameRun run = new GameRun();
 			NewHost();
-			SavePlayer(4, 4);
+			SavePlayer(opened, opened);
 			foreach (string file in new string[] { "profile_list.dat", "u_Ann.dat" })
 			{
 				File.Copy(Path.Combine(GlobalSettings.Instance.FILE_LOCATION, file), Path.Combine(run.SaveFolder, file), true);
 			}
+			return run;
+		}
+
+		[Fact]
+		public void APlayerFromTheMenuSeesMedalsAndPlaysTheChosenLevel()
+		{
+			GameRun run = SavedRun(4);
 			run.Play("wait 12", "click Play_Button_MainMenu", "wait 3", "show Dot1", "show Dot2", "show Dot3", "show Dot4", "show DotLevel4", "show DotLevel5",
 				"click DotLevel5", "wait 0.5", "click DotLevel2", "wait 0.3", "click PlayButton", "wait 2");
 			string[] medals = { "gold", "silver", "bronze", "present" };
@@ -217,6 +224,16 @@ namespace Game.Tests
 			List<string> lines = Play("open WorldMap", "wait 0.5");
 			Assert.Contains("level: InAppPromo", lines);
 			Assert.False(GlobalDefines.Instance.ShowEndOfDemo);
+		}
+
+		[Fact]
+		public void TheShippedSeventhLevelIsWonFromTheMapAndThenThePromoOpens()
+		{
+			GameRun run = SavedRun(7).Play("wait 12", "click Play_Button_MainMenu", "wait 3", "click DotLevel7", "click PlayButton", "wait 6",
+				"click ButtonOKNotification", "wait 1", "mouse 0 500 300", "wait 1", "click Tree", "click PineTree", "click Stone", "wait 25",
+				"click House", "wait 10", "click House1", "wait 16");
+			int won = run.IndexOf("level 7 won: Gold");
+			Assert.True(won >= 0 && won < run.IndexOf("level: InAppPromo"), string.Join("\n", run.Lines));
 		}
 
 		[Fact]
