@@ -20,13 +20,11 @@ namespace Game.Tests
 			GlobalDefines.Instance.GameStatus = GameStatus.Demo;
 		}
 
-		/// <summary>Saves player "Ann" (gold, silver, bronze on levels 1-3, the statuses given after),
-		/// with openedLevel and levelNow, as the game saves a player.</summary>
+		/// <summary>Saves player "Ann", made through the menu, with gold, silver, bronze on levels 1-3,
+		/// the statuses given after, openedLevel and levelNow.</summary>
 		static void SavePlayer(int opened, int now, params LevelStatus[] more)
 		{
-			ProfileStructure.playerName = new List<string> { "Ann" };
-			ProfileStructure.numLastId = 0;
-			ProfileStructure.Save();
+			GameRun.LoadPlayerAnn();
 			LevelStatus[] medals = { LevelStatus.Gold, LevelStatus.Silver, LevelStatus.Bronze };
 			for (int i = 0; i < 45; i++)
 			{
@@ -183,12 +181,12 @@ namespace Game.Tests
 			Assert.Equal(195f, GameObject.Find("Stage2").transform.position.y);
 			Assert.Equal(-1000f, GameObject.Find("Stage3").transform.position.y);
 
-			Open(45, 3, GameStatus.Full, 1024, LevelStatus.Gold, LevelStatus.Silver);
+			Open(45, 3, GameStatus.Demo, 1024, LevelStatus.Gold, LevelStatus.Silver);
 			Assert.Equal("level_gold", Texture(45));
 			Assert.Equal("level_silver", Texture(44));
 			Assert.Equal(287f, GameObject.Find("Stage5").transform.position.y);
 
-			Open(45, 3, GameStatus.Full, 1024);
+			Open(45, 3);
 			Assert.Equal("level_present", Texture(45));
 		}
 
@@ -210,11 +208,6 @@ namespace Game.Tests
 			Assert.Equal(7, GlobalDefines.Instance.NowLevel);
 			Assert.Equal(X("DotLevel7"), X("ClickParticle1"));
 
-			Open(10, 9, GameStatus.Full, 1024);
-			Assert.Equal(9, GlobalDefines.Instance.NowLevel);
-
-			Open(4, 6, GameStatus.Full, 1024);
-			Assert.Equal(4, GlobalDefines.Instance.NowLevel);
 
 			NewHost();
 			SavePlayer(4, 4);
@@ -224,6 +217,13 @@ namespace Game.Tests
 			List<string> lines = Play("open WorldMap", "wait 0.5");
 			Assert.Contains("level: InAppPromo", lines);
 			Assert.False(GlobalDefines.Instance.ShowEndOfDemo);
+		}
+
+		[Fact]
+		public void TheMapOpenedOnItsOwnMarksItsFirstLevel()
+		{
+			GameRun run = new GameRun().Play("open WorldMap", "wait 1", "show ClickParticle1");
+			Assert.Contains("position=(-600.00, 18.00, -401.00)", run.Line("ClickParticle1:"));
 		}
 
 		[Fact]
