@@ -12,6 +12,7 @@ namespace Example
 	{
 		bool opened;
 		readonly string saveFolder;
+		AutoSpriteControlBase hovered;
 
 		/// <summary>A fresh engine keeping its saved files in the given folder, with every scene registered.</summary>
 		public Host(string saveFolder)
@@ -74,10 +75,13 @@ namespace Example
 				Drag(new Vector3(Number(w[1]), Number(w[2]), 0f), new Vector3(Number(w[3]), Number(w[4]), 0f), Number(w[5]));
 				break;
 			case "call":
-				Call(Object(w[1]), w[2]);
+				Call(Object(w[1]), w[2], w);
 				break;
 			case "show":
-				EngineHost.Print(Describe(Object(w[1])));
+				EngineHost.Print(Describe(Object(line.Trim().Substring(5).Trim())));
+				break;
+			case "hover":
+				Hover(Control(Object(w[1])));
 				break;
 			default:
 				throw new ArgumentException("unknown command");
@@ -118,16 +122,38 @@ namespace Example
 			EngineHost.Frame();
 		}
 
-		static void Tap(GameObject go)
+		static AutoSpriteControlBase Control(GameObject go)
 		{
 			AutoSpriteControlBase control = go.GetComponent<AutoSpriteControlBase>();
 			if (control == null)
 			{
 				throw new ArgumentException(go.name + " has no control");
 			}
+			return control;
+		}
+
+		static void Pointer(AutoSpriteControlBase control, POINTER_INFO.INPUT_EVENT evt)
+		{
 			POINTER_INFO ptr = new POINTER_INFO();
-			ptr.evt = POINTER_INFO.INPUT_EVENT.TAP;
+			ptr.evt = evt;
 			control.OnInput(ref ptr);
+		}
+
+		static void Tap(GameObject go)
+		{
+			Pointer(Control(go), POINTER_INFO.INPUT_EVENT.TAP);
+			EngineHost.Frame();
+		}
+
+		/// <summary>The pointer moves onto the control, off the one it was over before.</summary>
+		void Hover(AutoSpriteControlBase control)
+		{
+			if (hovered != null && hovered != control)
+			{
+				Pointer(hovered, POINTER_INFO.INPUT_EVENT.MOVE_OFF);
+			}
+			hovered = control;
+			Pointer(control, POINTER_INFO.INPUT_EVENT.MOVE);
 			EngineHost.Frame();
 		}
 
@@ -155,24 +181,39 @@ namespace Example
 			EngineHost.Frame();
 		}
 
-		/// <summary>A scene button wired to a public method of a script on the object.</summary>
-		static void Call(GameObject go, string method)
+		/// <summary>A scene button wired to a public method of a script on the object, with the words after
+		/// the method as its arguments; a returned value is printed.</summary>
+		static void Call(GameObject go, string method, string[] w)
 		{
 			foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
 			{
-				MethodInfo m = script.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
-				if (m != null)
+				foreach (MethodInfo m in script.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
 				{
-					object result = m.Invoke(script, null);
+					ParameterInfo[] p = m.GetParameters();
+					if (m.Name != method || p.Length != w.Length - 3)
+					{
+						continue;
+					}
+					object[] args = new object[p.Length];
+					for (int i = 0; i < p.Length; i++)
+					{
+						Type t = p[i].ParameterType;
+						args[i] = t.IsEnum ? Enum.Parse(t, w[i + 3]) : Convert.ChangeType(w[i + 3], t, CultureInfo.InvariantCulture);
+					}
+					object result = m.Invoke(m.IsStatic ? null : script, args);
 					if (result is System.Collections.IEnumerator)
 					{
 						script.StartCoroutine((System.Collections.IEnumerator)result);
+					}
+					else if (m.ReturnType != typeof(void))
+					{
+						EngineHost.Print(method + ": " + (result == null ? "null" : result.ToString()));
 					}
 					EngineHost.Frame();
 					return;
 				}
 			}
-			throw new ArgumentException(go.name + " has no public method " + method);
+			throw new ArgumentException(go.name + " has no public method " + method + " taking " + (w.Length - 3) + " arguments");
 		}
 
 		static string Describe(GameObject go)
@@ -181,6 +222,10 @@ namespace Example
 			Vector3 p = go.transform.position;
 			s.Append(go.name).Append(": active=").Append(go.activeInHierarchy ? "yes" : "no");
 			s.Append(" position=").Append(p.ToString());
+			if (go.transform.eulerAngles != Vector3.zero)
+			{
+				s.Append(" rotation=").Append(go.transform.eulerAngles.ToString());
+			}
 			SpriteText text = go.GetComponent<SpriteText>();
 			AutoSpriteControlBase control = go.GetComponent<AutoSpriteControlBase>();
 			SpriteRoot sprite = go.GetComponent<SpriteRoot>();

@@ -50,20 +50,6 @@ public class TextSubtitle : MonoBehaviour
 		return true;
 	}
 
-	public string movieName = "developer";
-
-	/// <summary>
-	/// Loads the movie's subtitles and prints each line's text (a scene button's call).
-	/// </summary>
-	public void LoadMovieSubtitle()
-	{
-		if (LoadSubtitle(movieName))
-		{
-			for (int i = 1; i <= GetCount(); i++)
-				Debug.Log("[TextSubtitle] SUB_" + i + ": " + GetText("SUB_" + i, 3));
-		}
-	}
-
 	public	static int	GetCount()
 	{
 		if (_textTable == null)

@@ -285,7 +285,7 @@ public class UserInterface : MonoBehaviour
 	/// <summary>
 	/// True when every objective item is done: a building at its maxUpgrade, a resource used up.
 	/// </summary>
-	public static bool ObjectivesDone(BlockBehaviour[] items)
+	private static bool ObjectivesDone(BlockBehaviour[] items)
 	{
 		foreach (BlockBehaviour item in items)
 		{
@@ -326,7 +326,7 @@ public class UserInterface : MonoBehaviour
 	/// <summary>
 	/// The medal of a won level: the timer's score; game level 0 has no timer medals (Gold).
 	/// </summary>
-	public static LevelStatus MedalOf(string score, int gameLevel)
+	private static LevelStatus MedalOf(string score, int gameLevel)
 	{
 		if (gameLevel == 0 || score == "Gold")
 		{
@@ -364,7 +364,7 @@ public class UserInterface : MonoBehaviour
 	/// <summary>
 	/// Keeps the better medal of the level and opens the next one (45 at most).
 	/// </summary>
-	public static void SaveProgress(int level, LevelStatus medal)
+	private static void SaveProgress(int level, LevelStatus medal)
 	{
 		if (medal > SaveStructure.levelStatuses[level - 1])
 		{

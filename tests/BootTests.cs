@@ -35,7 +35,7 @@ namespace Game.Tests
 			GameRun found = new GameRun();
 			Directory.CreateDirectory(Path.Combine(found.SaveFolder, "obb"));
 			File.WriteAllText(Path.Combine(found.SaveFolder, "obb", "main.1.com.game.obb"), "");
-			found.Play("platform android", "wait 3");
+			found.Play("platform android", "online yes", "wait 3");
 			Assert.True(found.IndexOf("level: ACheckingSystem") < found.IndexOf("ad: interstitial loaded"));
 			Assert.True(found.Has("level: ASplashScreen"));
 		}

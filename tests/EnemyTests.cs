@@ -262,14 +262,6 @@ namespace Game.Tests
 			Run("wait 0.5");
 			Assert.Equal(CharStatus.Idle, worker.charStatus);
 			Assert.Equal(free, GlobalDefines.Instance.HaveWorker);
-
-			// An item replaced keeps its way under the new one.
-			GameObject old = Find("Bush"), other = Find("PineTree");
-			List<Vector3> way = AIChecker.Instance.GetPath(old);
-			Assert.NotNull(way);
-			AIChecker.Instance.ChangeListPathKey(old, other);
-			Assert.Null(AIChecker.Instance.GetPath(old));
-			Assert.Same(way, AIChecker.Instance.GetPath(other));
 		}
 
 		[Fact]

@@ -88,7 +88,7 @@ namespace Game.Tests
 			cmds.Insert(0, "platform android");
 			GameRun offline = WithPlayer("android").Play(cmds.ToArray());
 			Assert.Contains("active=no", offline.Line("ExitGame(Clone):"));
-			Assert.True(offline.Has("quit") && !offline.Has("ad: interstitial shown"));
+			Assert.True(offline.Has("quit") && !offline.Has("ad: interstitial loaded"));
 
 			cmds.Insert(1, "online yes");
 			GameRun phone = WithPlayer("android").Play(cmds.ToArray());

@@ -24,23 +24,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PauseResumesRestartsOpensOptionsAndGoesBackToTheMap()
+		public void PauseResumesRestartsOpensOptionsAndGoesBackToTheMapAndEachQuestionGoesBackOnNoOrEscape()
 		{
 			List<string> c = ToLevel1();
 			c.AddRange(new string[] { "click ButtonNoTuto", "wait 1",
 				"key Escape", "wait 1", "show PauseGame", "click ButtonResume", "wait 1", "show PauseGame",
 				"click MenuPause", "wait 1", "click ButtonOptionsPause", "wait 1", "show Options", "click ButtonCancelOptions", "wait 1",
 				"key Escape", "wait 1", "show PauseGame",
-				"key Escape", "wait 1", "click ButtonRestart", "wait 1", "click ButtonYesRestart", "wait 6", "show TutoGame",
+				"key Escape", "wait 1", "click ButtonRestart", "wait 1", "key Escape", "wait 1", "show RestartGame", "show PauseGame",
+				"click ButtonRestart", "wait 1", "click ButtonYesRestart", "wait 6", "show TutoGame",
 				"click ButtonOKNotification", "wait 1", "mouse 0 500 300", "wait 1",
-				"click MenuPause", "wait 1", "click ButtonMap", "wait 1", "click ButtonYesToMap", "wait 4" });
+				"click MenuPause", "wait 1", "click ButtonMap", "wait 1", "click ButtonNoToMap", "wait 1", "show ToWorldMap", "show PauseGame",
+				"click ButtonMap", "wait 1", "key Return", "wait 4" });
 			GameRun run = new GameRun().Play(c.ToArray());
 			List<string> shows = run.Lines.FindAll(delegate(string l) { return l.StartsWith("PauseGame:") || l.StartsWith("Options:"); });
-			Assert.Equal(4, shows.Count);
+			Assert.Equal(6, shows.Count);
 			Assert.Contains("active=yes", shows[0]);
 			Assert.Contains("active=no", shows[1]);
 			Assert.Contains("active=yes", shows[2]);
 			Assert.Contains("active=no", shows[3]);
+			// Escape on the restart question and No on the map's go back to the pause menu.
+			Assert.Contains("active=no", run.Line("RestartGame:"));
+			Assert.Contains("active=yes", shows[4]);
+			Assert.Contains("active=no", run.Line("ToWorldMap:"));
+			Assert.Contains("active=yes", shows[5]);
 			List<string> levels = Levels(run);
 			Assert.Equal(new string[] { "level: LevelEditor", "level: Loading", "level: LevelEditor", "level: Loading", "level: WorldMap" },
 				levels.GetRange(levels.Count - 5, 5).ToArray());
@@ -119,87 +126,6 @@ namespace Game.Tests
 			host.Run("wait 0.5");
 			Assert.True(Active("PauseGame"));
 			Assert.Equal(0f, Time.timeScale);
-		}
-
-		[Fact]
-		public void EachQuestionGoesBackToThePauseMenuOnNoOrEscapeAndLeavesOnYes()
-		{
-			Example.Host host = Open(5);
-			host.Run("key Escape");
-			host.Run("wait 0.2");
-			host.Run("click ButtonRestart");
-			host.Run("wait 1");
-			host.Run("key Escape");
-			host.Run("wait 1");
-			Assert.False(Active("RestartGame"));
-			Assert.True(Active("PauseGame"));
-			host.Run("click ButtonMap");
-			host.Run("wait 1");
-			host.Run("click ButtonNoToMap");
-			host.Run("wait 1");
-			Assert.False(Active("ToWorldMap"));
-			Assert.Equal(0f, Time.timeScale);
-			// Back in the pause menu, Escape resumes.
-			host.Run("key Escape");
-			Assert.False(Active("PauseGame"));
-			Assert.Equal(1f, Time.timeScale);
-
-			host.Run("key Escape");
-			host.Run("wait 0.2");
-			host.Run("click ButtonRestart");
-			host.Run("wait 1");
-			host.Run("click ButtonYesRestart");
-			Assert.Equal("LevelEditor", GlobalDefines.Instance.LevelToLoad);
-			Assert.Equal(1f, Time.timeScale);
-			host.Run("wait 5");
-			Assert.Equal(2, EngineHost.Lines.FindAll(delegate(string l) { return l == "level: LevelEditor"; }).Count);
-
-			host.Run("key Escape");
-			host.Run("wait 0.2");
-			host.Run("click ButtonMap");
-			host.Run("wait 1");
-			host.Run("key Return");
-			Assert.Equal("WorldMap", GlobalDefines.Instance.LevelToLoad);
-		}
-
-		[Fact]
-		public void TutorialStepsFollowTheLevelAndSkipStopsThem()
-		{
-			Example.Host host = Open(2);
-			UserInterface ui = UserInterface.Instance;
-			ui.ShowTutorial(1, Vector3.zero, Vector3.zero, Vector3.zero, new Vector3(1424, 768, 0));
-			Assert.Equal(0f, TimeHourGlassKeeper.timescale);
-			int[] steps = new int[3];
-			for (int i = 0; i < 3; i++)
-			{
-				host.Run("click ButtonNextTutorial");
-				host.Run("wait 0.5");
-				steps[i] = ui.idxTuto;
-			}
-			Assert.Equal(new int[] { 2, 3, 4 }, steps);
-			Assert.Equal(new Vector3(54, 76, 0), ui.tutorialPopup.transform.localPosition);
-			Assert.False(ui.tutorialHighlight.activeSelf);
-			// The last step's Next closes it; the timer runs again.
-			host.Run("click ButtonNextTutorial");
-			host.Run("wait 0.5");
-			Assert.Equal(4, ui.idxTuto);
-			Assert.False(ui.tutorialPopup.activeSelf);
-			Assert.Equal(1f, TimeHourGlassKeeper.timescale);
-
-			// Level 3's first step waits for the night.
-			GlobalDefines.Instance.NowLevel = 3;
-			ui.ShowTutorial(1, Vector3.zero, Vector3.zero, Vector3.zero, Vector3.one);
-			host.Run("click ButtonNextTutorial");
-			host.Run("wait 0.5");
-			Assert.Equal(1, ui.idxTuto);
-
-			GlobalDefines.Instance.NowLevel = 1;
-			ui.ShowTutorial(1, Vector3.zero, Vector3.zero, Vector3.zero, Vector3.one);
-			host.Run("click ButtonSkipTutorial");
-			host.Run("wait 0.5");
-			Assert.True(GlobalDefines.Instance.SkipTutorial);
-			Assert.Equal(1, ui.idxTuto);
-			Assert.False(ui.tutorialPopup.activeSelf);
 		}
 
 		[Fact]

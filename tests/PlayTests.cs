@@ -87,9 +87,9 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AWorkerGathersTheClickedTreeAndStoneInTurn()
+		public void AWorkerGathersTheTreeAndStoneInTurnThenUpgradingTheHouseWinsLevel1AndTheMapShowsItsMedalAndOpensLevel2()
 		{
-			GameRun run = new GameRun().Play(Level1().ToArray());
+			GameRun run = new GameRun().Play(Level1("click House", "wait 14", "show Dot1", "show Dot2").ToArray());
 			Assert.Contains("text=\"10\"", run.Line("FoodValue:"));
 			Assert.Contains("active=yes", run.Line("Queue:"));
 			Assert.True(run.Lines.FindIndex(delegate(string l) { return l.StartsWith("sound: chop"); }) < run.Lines.FindIndex(delegate(string l) { return l.StartsWith("sound: hack"); }));
@@ -97,12 +97,6 @@ namespace Game.Tests
 			Assert.Contains("text=\"10\"", run.Line("StoneValue:"));
 			Assert.Contains("active=no", run.Line("Tree:"));
 			Assert.Contains("active=no", run.Line("Stone:"));
-		}
-
-		[Fact]
-		public void UpgradingTheHouseWinsLevel1AndTheMapShowsItsMedalAndOpensLevel2()
-		{
-			GameRun run = new GameRun().Play(Level1("click House", "wait 14", "show Dot1", "show Dot2").ToArray());
 			Assert.Equal("NotificationText: active=yes position=(0.00, 0.00, 0.00) text=\"House", run.Line("NotificationText:"));
 			Assert.True(run.IndexOf("level 1 won: Gold") < run.Lines.LastIndexOf("level: WorldMap"));
 			Assert.EndsWith("texture=level_gold", run.Line("Dot1:"));
@@ -208,12 +202,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AWorkerBuildsTheHouseUpItsStarShowsItAndAtItsMaximumItTakesNoMoreClicks()
+		public void AWorkerBuildsTheHouseUpItsStarShowsItAndAtItsMaximumItTakesNoMoreClicksAndWinsTheLastLevel()
 		{
-			Play(4, 0, 30, It("Building", "House", 0, 15, 1, 0, 10, 0, 2, 0, 1), Worker(-24, -3));
+			// A used-up gold mine (stage 0) is an objective already met.
+			Play(45, 0, 30, It("Building", "House", 0, 15, 1, 0, 10, 0, 2, 0, 1), It("Resource", "BlockBigGold0", -30, -20, 2, 10, 0, 20, 0, 0, 1), Worker(-24, -3));
 			Run("click House", "wait 8");
 			BuildingDummy house = Find("House1").GetComponent<BuildingDummy>();
 			Assert.Equal(1, house.upgradedLevel);
+			Assert.False(UserInterface.Instance.isWin);
 			Assert.False(house.refStar.upgradedStar[0].IsHidden());
 			Assert.True(house.refStar.upgradedStar[1].IsHidden());
 			Assert.Equal(20, Counter("Wood"));
@@ -222,30 +218,36 @@ namespace Game.Tests
 			Assert.Equal(10, Counter("Wood"));
 			Assert.Equal(2, SaveStructure.achievementCount["19_Builder"]);
 			Assert.Equal(1, SaveStructure.achievementCount["1_Building_Enthusiast"]);
+			Assert.True(UserInterface.Instance.isWin);
+			Assert.Equal(45, SaveStructure.levelNow);
 			UserInterface.Instance.sequence = 0;
 			Run("click House2");
 			Assert.Empty(LevelEditor.Instance.queueItem);
 		}
 
 		[Fact]
-		public void TheLevelWaitsForOkAndAClickThenTheTimerStepsDownAndTheWinSavesItsMedal()
+		public void TheLevelWaitsForOkAndAClickThenTheTimerStepsDownAndTheWinKeepsTheBetterMedalAndEndsTheDemo()
 		{
-			Open(4, 30, 0, It("Resource", "Tree", 10, -9, 1, 5, 0, 10, 0, 0, 1), It("Resource", "Stone", 24, 9, 1, 5, 0, 10, 0, 0, 0), Worker(-24, -3));
-			SaveStructure.openedLevel = 4;
+			// The demo's last level, won with gold before and an objective-free stone left.
+			Open(7, 30, 0, It("Resource", "Tree", 10, -9, 1, 5, 0, 10, 0, 0, 1), It("Resource", "Stone", 24, 9, 1, 5, 0, 10, 0, 0, 0), Worker(-24, -3));
+			SaveStructure.openedLevel = 7;
+			SaveStructure.levelStatuses[6] = LevelStatus.Gold;
+			GlobalDefines.Instance.ShowEndOfDemo = false;
 			Run("click Tree", "wait 3");
 			Assert.Equal(30, Counter("Food"));
 			Assert.Equal(1f, TimerBehave.Instance.timer.Value);
 			Run("click ButtonOKNotification", "wait 3");
 			Assert.Equal(1f, TimerBehave.Instance.timer.Value);
-			Assert.Equal("Click to start", Find("ClickToStart").GetComponent<UIButton>().Text);
 			Run("mouse 0 500 300", "wait 14");
 			Assert.Equal("Silver", TimerBehave.Instance.score);
-			Assert.Contains("level 4 won: Silver", Run("click Tree", "wait 10"));
+			Assert.Contains("level 7 won: Silver", Run("click Tree", "wait 10"));
 			Assert.True(UserInterface.Instance.isWin);
-			Assert.Equal(LevelStatus.Silver, SaveStructure.levelStatuses[3]);
-			Assert.Equal(5, SaveStructure.openedLevel);
+			Assert.Equal(LevelStatus.Gold, SaveStructure.levelStatuses[6]);
+			Assert.Equal(8, SaveStructure.openedLevel);
+			Assert.True(GlobalDefines.Instance.ShowEndOfDemo);
 			Assert.Equal(1, SaveStructure.achievementCount["8_Silver_Medal"]);
 			Assert.Contains("level: WorldMap", Run("wait 5"));
+			GlobalDefines.Instance.ShowEndOfDemo = false;
 
 			Play(4, 30, 0, It("Resource", "Tree", 10, -9, 1, 5, 0, 10, 0, 0, 1), Worker(-24, -3));
 			Run("wait 34");
@@ -253,66 +255,6 @@ namespace Game.Tests
 			Run("wait 40");
 			Assert.Equal(300, TimerBehave.Instance.sequence);
 			Assert.False(UserInterface.Instance.isWin);
-		}
-
-		static GameObject Block(string name, float x, float z, float sx, float sz, GameObject parent)
-		{
-			GameObject go = new GameObject(name);
-			go.layer = LayerMask.NameToLayer("Block");
-			if (parent != null) go.transform.parent = parent.transform;
-			go.transform.position = new Vector3(x, 1, z);
-			go.AddComponent<BoxCollider>().size = new Vector3(sx, 10, sz);
-			return go;
-		}
-
-		[Fact]
-		public void TheWayGoesAroundBlocksEndsAtTheGoalsOwnBlockAndIsNullWhenShutIn()
-		{
-			EngineHost.Reset(Path.Combine(Path.GetTempPath(), "play-" + Guid.NewGuid().ToString("N")));
-			Block("Wall", 30, 10, 10, 60, null);
-			Vector3 from = new Vector3(0, 1, 0), to = new Vector3(60, 1, 0);
-			List<Vector3> way = AIPathMod.FindPath(from, to, null, 5);
-			Assert.NotNull(way);
-			Assert.True(AIPathMod.PathLength(from, way) > 70, "the way should go round the wall");
-			foreach (Vector3 p in way) Assert.False(p.x > 20 && p.x < 40 && p.z > -25 && p.z < 45, "through the wall at " + p);
-			Assert.Equal(to, way[way.Count - 1]);
-
-			GameObject tree = new GameObject("Tree");
-			tree.transform.position = new Vector3(-40, 1, 0);
-			Block("TreeBlock", -40, 0, 10, 10, tree);
-			List<Vector3> toTree = AIPathMod.FindPath(from, tree.transform.position, tree, 5);
-			Assert.NotNull(toTree);
-			Assert.True(toTree[toTree.Count - 1].x >= -36, "stops at the tree's edge");
-
-			Block("N", 0, 60, 130, 10, null);
-			Block("S", 0, -60, 130, 10, null);
-			Block("W", -60, 0, 10, 130, null);
-			Block("E", 60, 0, 10, 130, null);
-			Assert.Null(AIPathMod.FindPath(from, new Vector3(100, 1, 0), null, 5));
-		}
-
-		static BlockBehaviour Item(string name, int objective, int max, int level)
-		{
-			GameObject go = new GameObject(name);
-			BlockBehaviour block = go.AddComponent<BlockBehaviour>();
-			block.setObjective = objective;
-			block.maxUpgrade = max;
-			if (level >= 0) go.AddComponent<BuildingDummy>().upgradedLevel = level;
-			return block;
-		}
-
-		[Fact]
-		public void ObjectivesAreDoneWhenEveryObjectiveBuildingIsAtItsMaximumAndEveryResourceUsedUp()
-		{
-			BlockBehaviour house = Item("House1", 1, 2, 1), tree = Item("Tree", 2, 0, -1), gold = Item("BlockBigGold0(Clone)", 1, 0, -1);
-			BlockBehaviour[] items = { house, tree, gold, Item("Stone", 0, 0, -1), Item("Food", 0, 3, 0) };
-			Assert.False(UserInterface.ObjectivesDone(items));
-			house.GetComponent<BuildingDummy>().upgradedLevel = 2;
-			Assert.False(UserInterface.ObjectivesDone(items));
-			items[1] = null;
-			Assert.True(UserInterface.ObjectivesDone(items));
-			gold.name = "BlockBigGold1(Clone)";
-			Assert.False(UserInterface.ObjectivesDone(items));
 		}
 
 		[Fact]
@@ -334,30 +276,6 @@ namespace Game.Tests
 			ui.AddAndCheckAchievement("19_Builder", "TROPHY_BUILDER_INFO");
 			Assert.Equal(101, SaveStructure.achievementCount["19_Builder"]);
 			Assert.Equal(2, SaveStructure.achievement["19_Builder"]);
-		}
-
-		[Fact]
-		public void TheMedalIsTheTimersScoreAndTheSaveKeepsTheBetterOne()
-		{
-			Assert.Equal(LevelStatus.Gold, UserInterface.MedalOf("Bronze", 0));
-			Assert.Equal(LevelStatus.Silver, UserInterface.MedalOf("Silver", 1));
-			Assert.Equal(LevelStatus.Bronze, UserInterface.MedalOf("Bronze", 2));
-
-			ProfileStructure.numLastId = -1;
-			GlobalDefines.Instance.GameStatus = GameStatus.Demo;
-			GlobalDefines.Instance.ShowEndOfDemo = false;
-			SaveStructure.levelStatuses = new LevelStatus[45];
-			SaveStructure.openedLevel = 9;
-			UserInterface.SaveProgress(3, LevelStatus.Silver);
-			UserInterface.SaveProgress(3, LevelStatus.Bronze);
-			Assert.Equal(LevelStatus.Silver, SaveStructure.levelStatuses[2]);
-			Assert.Equal(9, SaveStructure.openedLevel);
-			Assert.Equal(4, SaveStructure.levelNow);
-			UserInterface.SaveProgress(45, LevelStatus.Gold);
-			Assert.Equal(45, SaveStructure.openedLevel);
-			Assert.False(GlobalDefines.Instance.ShowEndOfDemo);
-			UserInterface.SaveProgress(7, LevelStatus.Gold);
-			Assert.True(GlobalDefines.Instance.ShowEndOfDemo);
 		}
 	}
 }

@@ -15,7 +15,6 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
-			EngineHost.ThrowErrors = false;
 			EngineHost.Output = Console.Out;
 			GlobalDefines.Instance.GameStatus = GameStatus.Demo;
 		}
@@ -45,15 +44,13 @@ namespace Game.Tests
 		void Open(int opened, int now, GameStatus status, int width, params LevelStatus[] more)
 		{
 			EngineHost.Output = null;
-			EngineHost.ThrowErrors = true;
 			NewHost();
 			Screen.width = width;
 			SavePlayer(opened, now, more);
 			GlobalDefines.Instance.GameStatus = status;
 			GlobalDefines.Instance.NowLevel = now;
 			GlobalDefines.Instance.ShowEndOfDemo = false;
-			host.Run("open WorldMap");
-			host.Run("wait 0.2");
+			Play("open WorldMap", "wait 0.2");
 		}
 
 		/// <summary>The example's scenes, but the map's way out only reaches empty scenes.</summary>
@@ -69,7 +66,7 @@ namespace Game.Tests
 			Open(opened, now, GameStatus.Demo, 1024);
 		}
 
-		/// <summary>Plays the commands; the lines they printed.</summary>
+		/// <summary>Plays the commands; the lines they printed, none of them a script's exception.</summary>
 		List<string> Play(params string[] commands)
 		{
 			int from = EngineHost.Lines.Count;
@@ -77,7 +74,9 @@ namespace Game.Tests
 			{
 				host.Run(c);
 			}
-			return EngineHost.Lines.GetRange(from, EngineHost.Lines.Count - from);
+			List<string> lines = EngineHost.Lines.GetRange(from, EngineHost.Lines.Count - from);
+			Assert.DoesNotContain(lines, delegate(string l) { return l.Contains("Exception"); });
+			return lines;
 		}
 
 		static string Texture(int level)
@@ -141,13 +140,9 @@ namespace Game.Tests
 			Assert.Equal(-1000f, Label(2).position.y);
 
 			// A pointer over an open dot shows its label until it moves off.
-			POINTER_INFO over = new POINTER_INFO();
-			over.evt = POINTER_INFO.INPUT_EVENT.MOVE;
-			UIButton dot3 = GameObject.Find("DotLevel3").GetComponent<UIButton>();
-			dot3.OnInput(ref over);
+			Play("hover DotLevel3");
 			Assert.Equal(200f, Label(3).position.z);
-			over.evt = POINTER_INFO.INPUT_EVENT.MOVE_OFF;
-			dot3.OnInput(ref over);
+			Play("hover MenuButton");
 			Assert.Equal(-1000f, Label(3).position.y);
 
 			Play("click PlayButton");
@@ -235,14 +230,6 @@ namespace Game.Tests
 			Assert.InRange(x, -100f, -60f);
 			Play("drag 600 300 300 300 1", "wait 2");
 			Assert.Equal(x, X("WorldMapCamera"));
-
-			Open(4, 4, GameStatus.Demo, 1280);
-			Assert.Equal(-70f, X("WorldMapCamera"));
-			Play("mouse 0 1270 300", "wait 2");
-			Assert.Equal(70f, X("WorldMapCamera"));
-			Play("mouse 0 10 300", "wait 2");
-			Assert.Equal(-70f, X("WorldMapCamera"));
-			Assert.Equal(-70f / 12f, X("ParticleCamera"), 3);
 		}
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for the AdMob plug-in's AndroidAdMobController: a plain ad service. An interstitial loads one
-// frame after it is asked for, and once shown closes after a few seconds as if a person watched it;
-// the banner shows or hides. Each ad event prints one line "ad: WHAT".
+// frame after it is asked for while the phone is online (offline nothing loads), and once shown closes
+// after a few seconds as if a person watched it; the banner shows or hides. Each ad event prints one
+// line "ad: WHAT".
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,7 +39,7 @@ public class AndroidAdMobController : Singletone<AndroidAdMobController>
 
 	public void LoadInterstitialAd()
 	{
-		if (loading || loaded || showing)
+		if (loading || loaded || showing || Application.internetReachability == NetworkReachability.NotReachable)
 		{
 			return;
 		}

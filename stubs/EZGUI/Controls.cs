@@ -1,8 +1,9 @@
 // Stand-in for the UI kit's (EZGUI) controls: IUIObject, IKeyFocusable, POINTER_INFO, the EZ
 // delegates, UIButton, UITextField, UISlider, UIStateToggleBtn, UIProgressBar, UIListItem,
 // UIScrollList, UIPanel and UIManager, with only the members the game's scripts call.
-// Written from the callers in src/. The host taps a control by calling its OnInput with a
-// POINTER_INFO whose evt is TAP, and types into the focused field with UIManager.instance.TypeText.
+// Written from the callers in src/. The host taps or hovers a control by calling its OnInput with a
+// POINTER_INFO whose evt is TAP, or MOVE and MOVE_OFF, and types into the focused field with
+// UIManager.instance.TypeText.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -25,7 +26,7 @@ public delegate void EZKeyboardCommitDelegate (IKeyFocusable control);
 
 /// <summary>One pointer event sent to a control.</summary>
 public struct POINTER_INFO {
-	public enum INPUT_EVENT { NO_CHANGE, PRESS, RELEASE, TAP, MOVE, MOVE_OFF, RELEASE_OFF }
+	public enum INPUT_EVENT { PRESS, RELEASE, TAP, MOVE, MOVE_OFF, RELEASE_OFF }
 
 	public INPUT_EVENT evt;
 	public IUIObject targetObj;
@@ -132,13 +133,6 @@ public class AutoSpriteControlBase : SpriteBase, IUIObject {
 			OnTap();
 			break;
 		}
-	}
-
-	/// <summary>Sends a TAP to this control.</summary>
-	public void Tap () {
-		POINTER_INFO ptr = new POINTER_INFO();
-		ptr.evt = POINTER_INFO.INPUT_EVENT.TAP;
-		OnInput(ref ptr);
 	}
 
 	protected virtual void OnTap () {
@@ -284,10 +278,6 @@ public class UIScrollList : MonoBehaviour {
 	public UISlider slider;
 	protected List<UIListItem> items = new List<UIListItem>();
 	protected UIListItem selected;
-
-	public int Count {
-		get { return items.Count; }
-	}
 
 	public UIListItem SelectedItem {
 		get { return selected; }

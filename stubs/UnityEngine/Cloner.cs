@@ -85,7 +85,7 @@ namespace UnityEngine
 				bool own = t.Assembly == stubs;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					if (!own && !f.IsPublic) continue;
 					if (!own && !Saved(f.FieldType)) continue;
 					f.SetValue(target, Repoint(f.GetValue(source), map));
@@ -98,7 +98,7 @@ namespace UnityEngine
 			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
 			if (t.IsArray) return Saved(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Saved(t.GetGenericArguments()[0]);
-			return t.IsSerializable && !typeof(IDictionary).IsAssignableFrom(t);
+			return t.IsDefined(typeof(SerializableAttribute), false) && !typeof(IDictionary).IsAssignableFrom(t);
 		}
 
 		static object Repoint(object value, Dictionary<Object, Object> map)

@@ -219,8 +219,6 @@ namespace UnityEngine
 				if (byteRate > 0) length = (float)(data.Length - 44) / byteRate;
 			}
 		}
-
-		public AudioClip() { }
 	}
 
 	public class AudioSource : Behaviour
@@ -250,9 +248,6 @@ namespace UnityEngine
 			Announce(clip, volumeField);
 		}
 
-		public void Stop() { playingUntil = -1f; }
-
-		public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
 		public void PlayOneShot(AudioClip oneShot, float volumeScale)
 		{
 			if (oneShot != null) EngineHost.Print("sound: " + oneShot.name);
@@ -262,7 +257,8 @@ namespace UnityEngine
 		{
 			if (c == null) return;
 			EngineHost.Print(loop ? "music: " + c.name + " (volume " + v.ToString("0.00", CultureInfo.InvariantCulture) + ")" : "sound: " + c.name);
-		}	}
+		}
+	}
 
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
@@ -290,7 +286,6 @@ namespace UnityEngine
 		public float time;
 		public bool enabled;
 		public WrapMode wrapMode;
-		public float length { get { return clip.length; } }
 	}
 
 	/// <summary>Runs a clip for its length (times its speed), sending its events to the object as it passes them.</summary>

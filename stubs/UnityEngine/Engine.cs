@@ -33,10 +33,7 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None, Backspace, Tab, Return, Escape, Space, KeypadEnter, UpArrow, DownArrow, LeftArrow, RightArrow,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		Mouse0, Mouse1, Mouse2
+		Backspace, Return, Escape, KeypadEnter, Y, Mouse0, Mouse1, Mouse2
 	}
 
 	public static class Input
@@ -164,7 +161,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { WindowsPlayer, LinuxPlayer, Android, IPhonePlayer }
+	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
 	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
@@ -307,8 +304,8 @@ namespace UnityEngine
 		public static void LogError(object message) { Log(message); }
 	}
 
-	public enum FullScreenMovieControlMode { Full, CancelOnInput, Hidden }
-	public enum FullScreenMovieScalingMode { None, AspectFit, Fill }
+	public enum FullScreenMovieControlMode { CancelOnInput }
+	public enum FullScreenMovieScalingMode { AspectFit, Fill }
 
 	public static class Handheld
 	{
@@ -360,5 +357,5 @@ namespace UnityEngine
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, LowerCenter }
+	public enum TextAnchor { UpperCenter, LowerCenter }
 }

@@ -401,13 +401,9 @@ namespace UnityEngine
 			catch (TargetInvocationException e)
 			{
 				Debug.LogError(b.GetType().Name + "." + m.Name + ": " + e.InnerException);
-				if (ThrowErrors) throw e.InnerException;
 				return null;
 			}
 		}
-
-		/// <summary>Tests set this so that an exception in a script fails them.</summary>
-		public static bool ThrowErrors;
 
 		internal static bool CallMessage(Component c, string name, object value)
 		{
@@ -486,7 +482,6 @@ namespace UnityEngine
 				catch (Exception ex)
 				{
 					Debug.LogError("Coroutine " + s.owner.GetType().Name + "." + s.methodName + ": " + ex);
-					if (ThrowErrors) throw;
 					s.done = true;
 					return;
 				}

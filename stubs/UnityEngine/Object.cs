@@ -81,7 +81,7 @@ namespace UnityEngine
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
+	public enum Space { World }
 
 	public sealed class GameObject : Object
 	{
@@ -231,7 +231,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return transform.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName, SendMessageOptions options) { gameObjectField.SendMessage(methodName, options); }
 	}
 
@@ -281,7 +280,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Invoke(string methodName, float time) { invokes.Add(new InvokeState(methodName, Time.time + time, -1f)); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new InvokeState(methodName, Time.time + time, repeatRate)); }
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(delegate(InvokeState i) { return i.methodName == methodName; }); }
 

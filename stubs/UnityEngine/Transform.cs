@@ -93,12 +93,11 @@ namespace UnityEngine
 			Vector3 v = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void Translate(Vector3 translation, Space relativeTo)
 		{
-			position = position + (relativeTo == Space.World ? translation : TransformDirection(translation));
+			position = position + translation;
 		}
 
 		public new T GetComponentInChildren<T>()
@@ -114,7 +113,7 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public new T[] GetComponentsInChildren<T>(bool includeInactive)
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> list = new List<T>();
 			Collect(list, includeInactive);
