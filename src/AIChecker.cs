@@ -61,15 +61,20 @@ public class AIChecker : MonoBehaviour
 
 	/// <summary>
 	/// A trapped worker or wizard whose way to the target is open again becomes Idle and counts
-	/// again.
+	/// again; a way opened in play counts as a blocked road opened.
 	/// </summary>
-	public void CheckPathAlreadyClear(CharacterBehavior character, Vector3 target)
+	public void CheckPathAlreadyClear(CharacterBehavior character, Vector3 target, bool isOpenedInPlay = true)
 	{
 		if (character == null || character.charStatus != CharStatus.Trapped || FindWay(character.transform.position, target, null) == null)
 		{
 			return;
 		}
 		character.charStatus = CharStatus.Idle;
+		if (isOpenedInPlay)
+		{
+			UserInterface.Instance.AddAndCheckAchievement("12_Road_Maintenance", "TROPHY_ROAD_MAINTENANCE_INFO");
+			UserInterface.Instance.AddAndCheckAchievement("13_No_Bumpy_Roads", "TROPHY_NO_BUMPY_ROADS_INFO");
+		}
 		if (LevelEditor.Instance.worker.Contains(character))
 		{
 			GlobalDefines.Instance.HaveWorker++;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -42,11 +43,20 @@ public class AIPathMod : MonoBehaviour
 			path.Clear();
 			targetReached = true;
 			Debug.Log(name + ": no way to " + (goal != null ? goal.name : target.ToString()));
-			SendMessage("OnPathFailed", SendMessageOptions.DontRequireReceiver);
+			StartCoroutine(ReportPathFailed());
 			return;
 		}
 		path = found;
 		targetReached = false;
+	}
+
+	/// <summary>
+	/// A search answers on a later frame, after the caller has done with the queue.
+	/// </summary>
+	IEnumerator ReportPathFailed()
+	{
+		yield return null;
+		SendMessage("OnPathFailed", SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void Update()

@@ -321,7 +321,8 @@ public class CharacterBehavior : MonoBehaviour
 
 	/// <summary>
 	/// Hands the length of the way to the queued item at the index to LevelEditor.StoreWorkerDistance;
-	/// a worker with no way hands nothing.
+	/// a worker with no way hands the longest, so that when no one has a way one still goes, and
+	/// its failed way gives the item back as with a single worker.
 	/// </summary>
 	public void CheckDistance(List<UIButton> queue, int index)
 	{
@@ -331,10 +332,7 @@ public class CharacterBehavior : MonoBehaviour
 		}
 		if (TeleportDistance(queue[index])) return;
 		List<Vector3> way = AIPathMod.FindPath(transform.position, queue[index].transform.position, queue[index].gameObject, GetComponent<AIPathMod>().cellSize);
-		if (way != null)
-		{
-			LevelEditor.Instance.StoreWorkerDistance(this, (int)AIPathMod.PathLength(transform.position, way));
-		}
+		LevelEditor.Instance.StoreWorkerDistance(this, (way != null) ? (int)AIPathMod.PathLength(transform.position, way) : int.MaxValue);
 	}
 
 	/// <summary>
@@ -357,10 +355,15 @@ public class CharacterBehavior : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The duplicated worker fades for a second and goes; an item it was walking to is queued again.
+	/// The duplicated worker finishes the work it is at, then fades for a second and goes; an item
+	/// it was walking to is queued again.
 	/// </summary>
 	IEnumerator FadeAndGo()
 	{
+		while (charStatus == CharStatus.Walking_To_Building && buttonProcessItem != null && buttonProcessItem.GetComponent<BlockBehaviour>().isProcessing)
+		{
+			yield return null;
+		}
 		GetComponent<AIPathMod>().canMove = false;
 		if (charStatus == CharStatus.Walking_To_Building && buttonProcessItem != null && !buttonProcessItem.GetComponent<BlockBehaviour>().isProcessing)
 		{
@@ -505,7 +508,7 @@ public class CharacterBehavior : MonoBehaviour
 
 	/// <summary>
 	/// A wizard's work: a poisoned item loses its poison, its tag and its poison sprite; a frozen
-	/// house gets its own form back. The wizard dispatch is free again.
+	/// house gets its own form back. The wizard dispatch is free again; a cured building counts for Good Doer.
 	/// </summary>
 	void CureItem(UIButton item, BlockBehaviour block)
 	{
@@ -525,6 +528,10 @@ public class CharacterBehavior : MonoBehaviour
 			}
 		}
 		LevelEditor.Instance.wizardSequence = 0;
+		if (item.GetComponent<BuildingDummy>() != null)
+		{
+			UserInterface.Instance.AddAndCheckAchievement("22_Good_Doer", "TROPHY_GOOD_DOER_INFO");
+		}
 	}
 
 	/// <summary>
@@ -537,6 +544,7 @@ public class CharacterBehavior : MonoBehaviour
 			if (LevelEditor.Instance.worker.Contains(this))
 			{
 				GlobalDefines.Instance.HaveWorker--;
+				UserInterface.Instance.AddAndCheckAchievement("21_Oops", "TROPHY_OOPS_INFO");
 			}
 			else if (LevelEditor.Instance.wizard.Contains(this))
 			{

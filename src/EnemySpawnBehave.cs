@@ -13,6 +13,11 @@ public class EnemySpawnBehave : MonoBehaviour
 	public int sequence = 0;
 	[HideInInspector]
 	public UIButton target = null;
+	/// <summary>
+	/// A goblin that has held an item in this level.
+	/// </summary>
+	[HideInInspector]
+	public bool hasHeld = false;
 
 	protected CharacterBehavior character;
 	protected float waited = 0.0f;
@@ -134,6 +139,7 @@ public class EnemySpawnBehave : MonoBehaviour
 		else
 		{
 			target.controlIsEnabled = false;
+			hasHeld = true;
 		}
 	}
 
@@ -151,6 +157,7 @@ public class EnemySpawnBehave : MonoBehaviour
 			{
 				UserInterface.Instance.AddAndCheckAchievement("15_Goblins_Everywhere", "TROPHY_GOBLINS_EVERYWHERE_INFO");
 				UserInterface.Instance.AddAndCheckAchievement("16_Shoo_Shoo", "TROPHY_SHOO_SHOO_INFO");
+				UserInterface.Instance.AddAndCheckAchievement("18_No_Mercy", "TROPHY_NO_MERCY_INFO");
 			}
 		}
 		sequence = 400;

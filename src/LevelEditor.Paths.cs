@@ -16,7 +16,7 @@ public partial class LevelEditor : MonoBehaviour
 		yield return new WaitForSeconds(0.5f);
 		foreach (CharacterBehavior eachWorker in worker)
 		{
-			AIChecker.Instance.CheckPathAlreadyClear(eachWorker, workerHouseCheckPoint);
+			AIChecker.Instance.CheckPathAlreadyClear(eachWorker, workerHouseCheckPoint, false);
 		}
 		List<BlockBehaviour> items = new List<BlockBehaviour>(resourcesParent.GetComponentsInChildren<BlockBehaviour>());
 		items.AddRange(buildingParent.GetComponentsInChildren<BlockBehaviour>());

@@ -348,10 +348,40 @@ public class UserInterface : MonoBehaviour
 		string[] keys = { "7_Bronze_Medal", "8_Silver_Medal", "9_Hero" };
 		string[] texts = { "TROPHY_BRONZE_MEDAL_INFO", "TROPHY_SILVER_MEDAL_INFO", "TROPHY_HERO_INFO" };
 		AddAndCheckAchievement(keys[(int)medal - 1], texts[(int)medal - 1]);
+		bool untouched = LevelEditor.Instance.goblin.Count > 0;
+		foreach (CharacterBehavior goblin in LevelEditor.Instance.goblin)
+		{
+			if (goblin.GetComponent<EnemySpawnBehave>().hasHeld) untouched = false;
+		}
+		if (untouched)
+		{
+			AddAndCheckAchievement("20_Untouchable", "TROPHY_UNTOUCHABLE_INFO");
+		}
 		if (GlobalDefines.Instance.GameStatus != GameStatus.Editor)
 		{
 			SaveProgress(level, medal);
+			CountAllLevels();
 			StartCoroutine(LeaveAfterWin());
+		}
+	}
+
+	/// <summary>
+	/// Every level with a medal counts for The Champion, every one with gold for You Are Legendary.
+	/// </summary>
+	void CountAllLevels()
+	{
+		LevelStatus least = LevelStatus.Gold;
+		foreach (LevelStatus status in SaveStructure.levelStatuses)
+		{
+			if (status < least) least = status;
+		}
+		if (least >= LevelStatus.Bronze)
+		{
+			AddAndCheckAchievement("10_The_Champion", "TROPHY_THE_CHAMPION_INFO");
+		}
+		if (least == LevelStatus.Gold)
+		{
+			AddAndCheckAchievement("11_You_Are_Legendary", "TROPHY_YOU_ARE_LEGENDARY_INFO");
 		}
 	}
 
@@ -421,12 +451,13 @@ public class UserInterface : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Levels 1 to 3 ask for their tutorial when play starts, unless it is skipped.
+	/// Levels 1 to 3 ask for their tutorial when play starts, unless it is skipped now or the
+	/// player's saved choice skips it.
 	/// </summary>
 	protected void AskTutorial()
 	{
 		int level = GlobalDefines.Instance.NowLevel;
-		if (level >= 1 && level <= 3 && !GlobalDefines.Instance.SkipTutorial && spawnTutoGame != null)
+		if (level >= 1 && level <= 3 && !GlobalDefines.Instance.SkipTutorial && !SaveStructure.skipTutorial && spawnTutoGame != null)
 		{
 			Transform go = PathologicalGames.PoolManager.Pools["PoolObject"].Spawn(spawnTutoGame);
 			go.name = "TutoGame";

@@ -116,6 +116,8 @@ namespace Game.Tests
 			Assert.True(pine.controlIsEnabled);
 			Assert.Equal(1, Count("16_Shoo_Shoo"));
 			Assert.Equal(1, Count("15_Goblins_Everywhere"));
+			Assert.Equal(1, Count("18_No_Mercy"));
+			Assert.Equal(2, Count("22_Good_Doer"));
 			CharacterBehavior witch = LevelEditor.Instance.witch[0];
 			Run("click WitchButton", "wait 8");
 			Assert.Equal(witch.startPosition, witch.transform.position);
@@ -188,6 +190,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheTwinFinishesTheWorkItIsAtBeforeItGoes()
+		{
+			Open(2, true, null);
+			Run("click PowerUpDuplicate", "wait 0.5");
+			CharacterBehavior twin = Worker(2);
+			Run("wait 1.5", "click Bush", "click Worker1", "click PineTree", "wait 9");
+			// Its time is up while it works the pine tree: it goes only when the tree is done.
+			Assert.DoesNotContain(twin, LevelEditor.Instance.worker);
+			Assert.True(Find("PineTree").GetComponent<BlockBehaviour>().isProcessing);
+			Run("wait 6");
+			Assert.Null(Find("PineTree"));
+			Assert.True(twin == null);
+			NoErrors();
+		}
+
+		[Fact]
 		public void TheFirstLevelsOfferNoPowerUpsAndAPortalNeedsAPair()
 		{
 			Open(1, true, null);
@@ -248,6 +266,7 @@ namespace Game.Tests
 			worker.SetCharacterTrapped();
 			worker.SetCharacterTrapped();
 			Assert.Equal(free - 1, GlobalDefines.Instance.HaveWorker);
+			Assert.Equal(1, Count("21_Oops"));
 			// Walled in with the tree, it stays trapped.
 			worker.transform.position = new Vector3(45, 1, 29);
 			AIChecker.Instance.CheckPathAlreadyClear(worker, LevelEditor.Instance.workerHouseCheckPoint);
@@ -262,6 +281,8 @@ namespace Game.Tests
 			Run("wait 0.5");
 			Assert.Equal(CharStatus.Idle, worker.charStatus);
 			Assert.Equal(free, GlobalDefines.Instance.HaveWorker);
+			Assert.Equal(1, Count("12_Road_Maintenance"));
+			Assert.Equal(1, Count("13_No_Bumpy_Roads"));
 
 			// An item replaced keeps its way under the new one.
 			GameObject old = Find("Bush"), other = Find("PineTree");

@@ -24,7 +24,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PauseResumesRestartsOpensOptionsAndGoesBackToTheMap()
+		public void PauseResumesRestartsOpensOptionsAndGoesBackToTheMapAndNoLastsThroughAProgramRestart()
 		{
 			List<string> c = ToLevel1();
 			c.AddRange(new string[] { "click ButtonNoTuto", "wait 1",
@@ -44,9 +44,12 @@ namespace Game.Tests
 			List<string> levels = Levels(run);
 			Assert.Equal(new string[] { "level: LevelEditor", "level: Loading", "level: LevelEditor", "level: Loading", "level: WorldMap" },
 				levels.GetRange(levels.Count - 5, 5).ToArray());
-			// No was saved: the restarted level does not ask again.
+			// No was saved: the restarted level does not ask again, nor after a restart of the program.
 			Assert.True(run.Has("error: show TutoGame: no object named TutoGame"));
 			Assert.DoesNotContain(run.Lines, delegate(string l) { return l.Contains("Exception"); });
+			run.Play("wait 12", "click Play_Button_MainMenu", "wait 8", "click DotLevel1", "click PlayButton", "wait 6",
+				"click ButtonOKNotification", "wait 1", "mouse 0 500 300", "wait 1", "show TutoGame");
+			Assert.True(run.Has("level: LevelEditor") && run.Has("error: show TutoGame: no object named TutoGame"));
 		}
 
 		[Fact]

@@ -187,6 +187,16 @@ namespace Game.Tests
 			Assert.Equal(0, Marks());
 			Assert.Equal(CharStatus.Idle, Char(0).charStatus);
 			Assert.Equal(new Vector3(30, 1, -9), Char(0).transform.position);
+
+			// With two idle workers too, the walled tree is refunded and the next item starts.
+			items = new List<string>(Walls(20, -9));
+			items.AddRange(new string[] { Worker(-30, 20), Worker(0, 20), It("Resource", "Tree", 20, -9, 1, 5, 0, 10, 0, 0, 1), It("Resource", "Stone", 0, -20, 1, 5, 0, 10, 0, 0, 0) });
+			Play(4, 30, 0, items.ToArray());
+			Assert.Contains("Worker: no way to Tree", Run("click Tree", "click Stone", "wait 1"));
+			Assert.Equal(25, Counter("Food"));
+			Assert.Equal(1, Marks());
+			Assert.Empty(LevelEditor.Instance.queueItem);
+			Assert.Contains(LevelEditor.Instance.worker, delegate(CharacterBehavior w) { return w.charStatus == CharStatus.Walking_To_Building; });
 		}
 
 		[Fact]
@@ -208,7 +218,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AWorkerBuildsTheHouseUpItsStarShowsItAndAtItsMaximumItTakesNoMoreClicks()
+		public void AWorkerBuildsTheHouseUpItsStarShowsItAtItsMaximumItTakesNoMoreClicksAndTheWorkerHouseAddsAWorker()
 		{
 			Play(4, 0, 30, It("Building", "House", 0, 15, 1, 0, 10, 0, 2, 0, 1), Worker(-24, -3));
 			Run("click House", "wait 8");
@@ -225,6 +235,12 @@ namespace Game.Tests
 			UserInterface.Instance.sequence = 0;
 			Run("click House2");
 			Assert.Empty(LevelEditor.Instance.queueItem);
+
+			// The worker house's upgrade adds a worker, whose scripts start before they run.
+			Play(4, 0, 0, It("Building", "Worker1", -30, 0, 1, 0, 0, 0, 1, 0, 0), Worker(-24, -3));
+			List<string> lines = Run("click Worker1", "wait 6");
+			Assert.Equal(2, LevelEditor.Instance.worker.Count);
+			Assert.DoesNotContain(lines, delegate(string l) { return l.Contains("Exception"); });
 		}
 
 		[Fact]
@@ -253,6 +269,17 @@ namespace Game.Tests
 			Run("wait 40");
 			Assert.Equal(300, TimerBehave.Instance.sequence);
 			Assert.False(UserInterface.Instance.isWin);
+		}
+
+		[Fact]
+		public void AWinBeforeAGoblinHoldsAnythingIsUntouchableAndTheLastLevelWonInGoldIsChampionAndLegendary()
+		{
+			Play(4, 30, 0, It("Resource", "Tree", 10, -9, 1, 5, 0, 10, 0, 0, 1), Worker(-24, -3), It("Goblin", "Goblin", 40, 30, 0, 0, 0, 0, 0, 0, 0));
+			for (int i = 0; i < 45; i++) SaveStructure.levelStatuses[i] = (i == 3) ? LevelStatus.Present : LevelStatus.Gold;
+			Assert.Contains("level 4 won: Gold", Run("click Tree", "wait 8"));
+			Assert.Equal(1, SaveStructure.achievement["20_Untouchable"]);
+			Assert.Equal(1, SaveStructure.achievement["10_The_Champion"]);
+			Assert.Equal(1, SaveStructure.achievement["11_You_Are_Legendary"]);
 		}
 
 		static GameObject Block(string name, float x, float z, float sx, float sz, GameObject parent)

@@ -129,7 +129,9 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Behaviours()) RunCoroutines(b, false);
 			foreach (MonoBehaviour b in Behaviours())
 			{
-				if (Live(b)) Call(b, "LateUpdate");
+				if (!Live(b)) continue;
+				if (b.startPending) RunStart(b);
+				Call(b, "LateUpdate");
 			}
 			foreach (GameObject go in SceneObjects())
 			{
