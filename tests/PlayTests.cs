@@ -86,7 +86,7 @@ namespace Game.Tests
 		[Fact]
 		public void AWorkerGathersTheTreeAndStoneInTurnThenUpgradingTheHouseWinsLevel1AndTheMapShowsItsMedalAndOpensLevel2()
 		{
-			GameRun run = new GameRun().Play(Level1("click House", "wait 14", "show Dot1", "show Dot2").ToArray());
+			GameRun run = new GameRun().Play(Level1("click House", "wait 3", "show Shadow", "show HouseTimer", "wait 11", "show Dot1", "show Dot2").ToArray());
 			Assert.Contains("text=\"10\"", run.Line("FoodValue:"));
 			Assert.Contains("active=yes", run.Line("Queue:"));
 			Assert.True(run.Lines.FindIndex(delegate(string l) { return l.StartsWith("sound: chop"); }) < run.Lines.FindIndex(delegate(string l) { return l.StartsWith("sound: hack"); }));
@@ -95,6 +95,9 @@ namespace Game.Tests
 			Assert.Contains("active=no", run.Line("Tree:"));
 			Assert.Contains("active=no", run.Line("Stone:"));
 			Assert.Equal("NotificationText: active=yes position=(0.00, 0.00, 0.00) text=\"House", run.Line("NotificationText:"));
+			// The shadow and the work's timer keep their angle; the timer is drawn over the map.
+			Assert.Contains("rotation=(30.00, 45.00, 0.00)", run.Line("Shadow:"));
+			Assert.Contains("rotation=(30.00, 45.00, 0.00) queue=6300", run.Line("HouseTimer:"));
 			Assert.True(run.IndexOf("level 1 won: Gold") < run.Lines.LastIndexOf("level: WorldMap"));
 			Assert.EndsWith("texture=level_gold", run.Line("Dot1:"));
 			Assert.EndsWith("texture=level_present", run.Line("Dot2:"));
