@@ -38,14 +38,14 @@ namespace Game.Tests
 			SaveStructure.Save();
 		}
 
-		/// <summary>The map opened for that player at level now (as the menu leaves it), in the edition given.</summary>
-		void Open(int opened, int now, GameStatus status, int width, params LevelStatus[] more)
+		/// <summary>The map opened for that player at level now (as the menu leaves it), in the Demo.</summary>
+		void Open(int opened, int now, params LevelStatus[] more)
 		{
 			EngineHost.Output = null;
 			NewHost();
-			Screen.width = width;
+			Screen.width = 1024;
 			SavePlayer(opened, now, more);
-			GlobalDefines.Instance.GameStatus = status;
+			GlobalDefines.Instance.GameStatus = GameStatus.Demo;
 			GlobalDefines.Instance.NowLevel = now;
 			GlobalDefines.Instance.ShowEndOfDemo = false;
 			Play("open WorldMap", "wait 0.2");
@@ -57,11 +57,6 @@ namespace Game.Tests
 			host = new Host(Path.Combine(Path.GetTempPath(), "worldmap-" + Guid.NewGuid().ToString("N")));
 			EngineHost.RegisterScene("LevelEditor", delegate { });
 			EngineHost.RegisterScene("MainMenu", delegate { });
-		}
-
-		void Open(int opened, int now)
-		{
-			Open(opened, now, GameStatus.Demo, 1024);
 		}
 
 		/// <summary>Plays the commands; the lines they printed, none of them a script's exception.</summary>
@@ -176,7 +171,7 @@ namespace Game.Tests
 			Assert.Equal(195f, GameObject.Find("Stage2").transform.position.y);
 			Assert.Equal(-1000f, GameObject.Find("Stage3").transform.position.y);
 
-			Open(45, 3, GameStatus.Demo, 1024, LevelStatus.Gold, LevelStatus.Silver);
+			Open(45, 3, LevelStatus.Gold, LevelStatus.Silver);
 			Assert.Equal("level_gold", Texture(45));
 			Assert.Equal("level_silver", Texture(44));
 			Assert.Equal(287f, GameObject.Find("Stage5").transform.position.y);
