@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Sets render queues: Stone2 at 2900, Castle at 2800 and everything else at 1500.
 /// </summary>
-[RequireComponent (typeof (Material))]
+[RequireComponent (typeof (MeshRenderer))]
 public class BottomLayer : MonoBehaviour 
 {
 	public void Start ()

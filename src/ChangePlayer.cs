@@ -155,7 +155,7 @@ public class ChangePlayer : MonoBehaviour {
 			}
 			if (Input.GetKeyUp(KeyCode.Return) || Input.GetKeyUp(KeyCode.KeypadEnter))  
 			{
-				if(!UIManager.instance.blockInput && selectButton.controlIsEnabled) {
+				if(!UIManager.instance.blockInput && selectButton.controlIsEnabled && sequence == 0) {
 					SelectAndCloseChangePlayer();
 					sequence = 100;
 				}

@@ -414,13 +414,15 @@ public class CharacterBehavior : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Off the pad it came out of, the character is through: the pads take it again.
+	/// Off the pad it came out of, or off a pad it went no way through, the character is through:
+	/// the pads take it again.
 	/// </summary>
 	void OnTriggerExit(Collider other)
 	{
-		if (arrivalPad != null && other.gameObject == arrivalPad)
+		if (other.tag == "Teleport" && (arrivalPad == null || other.gameObject == arrivalPad))
 		{
 			arrivalPad = null;
+			GetComponent<TeleportBehave>().TeleportSuccess();
 			GetComponent<TeleportBehave>().countTeleport = 0;
 			isStillTeleporting = false;
 		}

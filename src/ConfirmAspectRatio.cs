@@ -42,6 +42,7 @@ public class ConfirmAspectRatio : MonoBehaviour {
 	void	Confirm ( IUIObject obj)
 	{
 		bg.Hide(true);
+		bg.GetComponent<BoxCollider>().enabled = false;
 		okBtn.Hide(true);
 		countDown.Hide(true);
 		

@@ -48,6 +48,7 @@ public class CreateNewUser : MonoBehaviour {
 	private void CancelCreatePlayer(IUIObject obj)
 	{
 		SettingStructure.DismissObject(this.gameObject);
+		ChangePlayer.Instance.sequence = 0;
 	}
 	
 	private void CreatePlayer(IUIObject obj)
@@ -198,9 +199,9 @@ public class CreateNewUser : MonoBehaviour {
 		if (btnCreate.gameObject.activeInHierarchy)
 		{
 			userNameInput = field.Content;
-			// Enter creates only a non-empty name below MaxPlayer. Otherwise focus goes back to
+			// Enter creates only a non-blank name below MaxPlayer. Otherwise focus goes back to
 			// the field so typing can continue.
-			if(userNameInput != string.Empty && ProfileStructure.playerName.Count < GlobalDefines.Instance.MaxPlayer) {
+			if(userNameInput.Trim() != string.Empty && ProfileStructure.playerName.Count < GlobalDefines.Instance.MaxPlayer) {
 				CheckPlayerExist();
 			}
 			else {

@@ -4,7 +4,8 @@ using UnityEngine;
 public class HoldAndHover : UnityEngine.MonoBehaviour {
     private GameObject objHover;
     /// <summary>
-    /// 1024 is bit 10; OnEnable inverts it so the raycast skips that layer.
+    /// 1024 is bit 10; OnEnable inverts it so the raycast skips that layer, and OnDisable inverts
+    /// it back.
     /// </summary>
     private Int32 layerMask = 1024;
 
@@ -21,6 +22,7 @@ public class HoldAndHover : UnityEngine.MonoBehaviour {
     }
 
     private void OnDisable() {
+        this.layerMask = ~this.layerMask;
         this.UnsubscribeEvent();
         return;
     }
@@ -40,6 +42,11 @@ public class HoldAndHover : UnityEngine.MonoBehaviour {
         var ray = this.camera.ScreenPointToRay(new Vector3(gesture.position.x, gesture.position.y, 0f));
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, Single.PositiveInfinity, this.layerMask)) {
+            // The lit block goes dark when the finger moves onto another object.
+            if (this.objHover != null && this.objHover != hit.transform.gameObject) {
+                this.objHover.GetComponent<BlockBehaviour>().DisableOver(this.objHover);
+                this.objHover = null;
+            }
             // OverObject runs only when the hit block changes, not on every swipe frame.
             if (hit.transform.gameObject.GetComponent<BlockBehaviour>() != null && this.objHover != hit.transform.gameObject) {
                 this.objHover = hit.transform.gameObject;

@@ -35,6 +35,8 @@ public partial class LevelEditor : MonoBehaviour
 		// Resources.Load returns null when no prefab matches the id, and the cast and Instantiate
 		// then fail.
 		this.spawnObject = (UIButton)UnityEngine.Object.Instantiate(Resources.Load("LevelEditor/Resources/" + id, typeof(UIButton)));
+		// Named after its prefab, so the next stage's id is found again.
+		this.spawnObject.name = id;
 		this.spawnObject.SetValueChangedDelegate(new EZValueChangedDelegate(this.SetDragitem));
 		this.spawnObject.transform.parent = this.resourcesParent.transform;
 		this.spawnObject.transform.localPosition = obj.transform.localPosition;

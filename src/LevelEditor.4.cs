@@ -19,6 +19,7 @@ public partial class LevelEditor : MonoBehaviour {
 		if (obj.name.Contains("Worker")){
 			if (obj.name.Contains("2")){buildingToUpgrade = "Worker3";}
 			else if (obj.name.Contains("1")){buildingToUpgrade = "Worker2";}
+			else {buildingToUpgrade = "Worker1";}
 			
 			// Each worker-building upgrade also adds one more worker at the worker house check
 			// point. Its button starts disabled.
@@ -241,12 +242,12 @@ public partial class LevelEditor : MonoBehaviour {
 	}
     
     /// <summary>
-    /// The delay gives the new building time to settle before it takes clicks. Poison is applied
-    /// only once the collider is back on.
+    /// The delay gives the new building time to settle before it takes clicks; a hidden one takes
+    /// none. Poison is applied only once the collider is back on.
     /// </summary>
     IEnumerator EnableColliderForUpgrade(UIButton obj){
         yield return new WaitForSeconds(0.15f);
-        obj.GetComponent<BoxCollider>().enabled = true;
+        obj.GetComponent<BoxCollider>().enabled = !obj.GetComponent<BlockBehaviour>().hidden;
         if (obj.GetComponent<BlockBehaviour>().poison > 0){SetPoison(obj);}
     }
 	
@@ -354,7 +355,7 @@ public partial class LevelEditor : MonoBehaviour {
 	/// showing.
 	/// </summary>
 	public void DismissLeftPanel(){
-		if (leftPanel.transform.localPosition.x > 0){
+		if (leftPanel.transform.localPosition.x < 0){
 		}else {
 			leftPanel.Dismiss();
 		}

@@ -318,11 +318,12 @@ public partial class LevelEditor : MonoBehaviour {
 		// -> แบบที่ต้องใช้ 2 คนขึ้นไป
 		if (buttonProcessItem.GetComponent<BlockBehaviour>().workerWaitingCount >= buttonProcessItem.GetComponent<BlockBehaviour>().workerNeeded) {
 			// -> จำนวนคนพร้อมทำงานต้องมากกว่าหรือเท่ากันจำนวนคนที่ต้องการ
-			int workerAvailable = worker.Count(eachWorker => eachWorker.charStatus == CharStatus.WaitingToWork && eachWorker.processBuildingSequence == 50);
+			// Only the workers waiting at this item count, and only they are sent to it.
+			int workerAvailable = worker.Count(eachWorker => eachWorker.charStatus == CharStatus.WaitingToWork && eachWorker.processBuildingSequence == 50 && eachWorker.buttonProcessItem == buttonProcessItem);
 			if (workerAvailable >= buttonProcessItem.GetComponent<BlockBehaviour>().workerNeeded) {
 				bool flag = false;
 				foreach (CharacterBehavior eachWorker in worker) {
-					if (eachWorker.charStatus != CharStatus.WaitingToWork) continue;
+					if (eachWorker.charStatus != CharStatus.WaitingToWork || eachWorker.processBuildingSequence != 50 || eachWorker.buttonProcessItem != buttonProcessItem) continue;
 					// Exactly one worker, the first one found, leads the task; every later worker
 					// is marked as a helper. CheckCloserDistance skips workers whose isHelping
 					// flag is set.

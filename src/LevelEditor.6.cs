@@ -363,6 +363,14 @@ public partial class LevelEditor : MonoBehaviour
                         spawnWorker.transform.parent = isometricParent.transform;
                         workerSpawn.Add(spawnWorker.GetComponent<CharacterBehavior>());
 						worker.Add(spawnWorker.GetComponent<CharacterBehavior>());
+						// During a speed-up the clone's dust is doubled as the others' was, since
+						// the speed-up's end halves every worker's.
+						if (speedUpSequence == 100) {
+							spawnWorker.GetComponentInChildren<ParticleEmitter>().minSize *= 2;
+							spawnWorker.GetComponentInChildren<ParticleEmitter>().maxSize *= 2;
+							spawnWorker.GetComponentInChildren<ParticleEmitter>().minEmission *= 2;
+							spawnWorker.GetComponentInChildren<ParticleEmitter>().maxEmission *= 2;
+						}
 					}
 					// A new clone would otherwise play at default speed. These lines apply any
 					// active speed-up and build-up rates to all workers, including the clone.
@@ -634,7 +642,7 @@ public partial class LevelEditor : MonoBehaviour
 						}
 					}
 					queueItem.Clear();
-				} else if (queueItem.Count == 0) {
+				} else {
 					GameObject[] queueObject = GameObject.FindGameObjectsWithTag("Queue");
 					foreach (GameObject eachQueue in queueObject){
 						eachQueue.transform.parent.GetComponent<UIButton>().controlIsEnabled = true;

@@ -6,6 +6,7 @@ using UnityEngine;
 public class MudBehave : MonoBehaviour 
 {
 	protected float normalSpeed = 0.0f;
+	protected int walkersInMud = 0;
 
 	void Start()
 	{
@@ -14,6 +15,12 @@ public class MudBehave : MonoBehaviour
 	
 	void OnTriggerEnter(Collider collideObject)
 	{
+		// A path point entering is not a walker, as on exit.
+		if (collideObject.name.Contains("PathPoint"))
+		{
+			return;
+		}
+
 		// Fairies and wizards are not slowed by the mud.
 		if (!(collideObject.name.Contains("Fairy")) && !(collideObject.name.Contains("Wizard")))
 		{
@@ -21,10 +28,13 @@ public class MudBehave : MonoBehaviour
 			// on entry.
 			normalSpeed = collideObject.transform.transform.GetComponent<CharacterBehavior>().defaultSpeed;
 			collideObject.transform.transform.GetComponent<AIPathMod>().speed = collideObject.transform.transform.GetComponent<AIPathMod>().speed/2;
-			InvokeRepeating("PlayLeftFootAtMud", 0, 0.7f);
-			// Both sounds repeat every 0.7 s; the 0.5 s offset makes the footsteps alternate.
-			InvokeRepeating("PlayRightFootAtMud", 0.5f, 0.7f);
-			
+			// The footsteps start with the first walker in the mud and stop when the last one leaves.
+			if (walkersInMud++ == 0)
+			{
+				InvokeRepeating("PlayLeftFootAtMud", 0, 0.7f);
+				// Both sounds repeat every 0.7 s; the 0.5 s offset makes the footsteps alternate.
+				InvokeRepeating("PlayRightFootAtMud", 0.5f, 0.7f);
+			}
 		}
 	}
 	
@@ -54,9 +64,11 @@ public class MudBehave : MonoBehaviour
 
 		if (!(collideObject.name.Contains("Fairy")) && !(collideObject.name.Contains("Wizard")))
 		{
-			
-			CancelInvoke ("PlayLeftFootAtMud");
-			CancelInvoke ("PlayRightFootAtMud");
+			if (--walkersInMud == 0)
+			{
+				CancelInvoke ("PlayLeftFootAtMud");
+				CancelInvoke ("PlayRightFootAtMud");
+			}
 			
 			collideObject.transform.transform.GetComponent<AIPathMod>().speed = normalSpeed;
 		}

@@ -248,8 +248,7 @@ public class Options : MonoBehaviour
 
 			SettingStructure.DismissObject( gameObject );
 
-			// The cursor switch waits 0.2 s of scaled time; if timeScale is 0 here it does not
-			// complete until time resumes.
+			// The cursor switch waits 0.2 s of real time, so it completes in the pause too.
 			StartCoroutine( "WaitAWhileToChangeCursor" );
 		}
 		else
@@ -258,7 +257,9 @@ public class Options : MonoBehaviour
 
 	IEnumerator WaitAWhileToChangeCursor()
 	{
-		yield return new WaitForSeconds( 0.2f );
+		float start = Time.realtimeSinceStartup;
+		while( Time.realtimeSinceStartup - start < 0.2f )
+			yield return null;
 
 		if( toggleCustomCursor.StateName == "Off" )
 			CustomCursor.Instance.SetCurrentCursor( 1 );
@@ -306,7 +307,7 @@ public class Options : MonoBehaviour
 					//Enter
 					if( Input.GetKeyUp( KeyCode.Return ) || Input.GetKeyUp( KeyCode.KeypadEnter ) )
 					{
-						if( !UIManager.instance.blockInput )
+						if( !UIManager.instance.blockInput && sequence == 0 )
 						{
 							CloseOptions( btnOK );
 							sequence = 100;

@@ -35,8 +35,8 @@ public class TeleportBehave : MonoBehaviour
 		
 		if (collideObject.tag == "Teleport")
 		{
-			// countTeleport is never reset here, so after one pad trigger a non-goblin ignores
-			// every pad for good.
+			// countTeleport is reset when the character steps off the pad (CharacterBehavior), so
+			// a non-goblin reacts once to each pad it stands on.
 			if (countTeleport > 0 && !this.gameObject.name.Contains("Goblin")) return;
 
 			if (gameObject.GetComponent<CharacterBehavior>().charStatus != CharStatus.Trapped)

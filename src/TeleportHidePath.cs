@@ -40,7 +40,7 @@ public class TeleportHidePath : UnityEngine.MonoBehaviour {
             }
         }
         if (LevelEditor.Instance.listOfPathPoint != null) {
-            for (var colorIndex = AIChecker.Instance.idxHidePathPoint[1]; colorIndex < LevelEditor.Instance.listOfPathPoint.Count; colorIndex++) {
+            for (var colorIndex = AIChecker.Instance.idxHidePathPoint[1]; colorIndex <= LevelEditor.Instance.listOfPathPoint.Count; colorIndex++) {
                 LevelEditor.Instance.listOfPathPoint[colorIndex - 1].SetColor(new Color(1f, 0f, 0f, LevelEditor.Instance.listOfPathPoint[colorIndex - 1].color.a));
             }
         }

@@ -136,6 +136,10 @@ public class TimerBehave : UnityEngine.MonoBehaviour
 
 	void SetTimeLimit(IKeyFocusable ctrl)
 	{
+		// A limit that is not a whole number gives way to the one kept.
+		int limit;
+		if (!int.TryParse(timeLimit.Text, out limit))
+			timeLimit.Text = EditorStructure.timerLeft.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		SetSilverTime();
 		SetGoldTime();
 	}

@@ -63,10 +63,10 @@ public class ToWorldMap : MonoBehaviour
 				PauseGame.Instance.sequence = 0;
 				sequence = 100;
 			}
-			// Enter is checked in the same frame as Escape, so pressing both runs both branches.
+			// Enter is checked in the same frame as Escape; once Escape has set 100 it is skipped.
 			if (Input.GetKeyUp(KeyCode.Return) || Input.GetKeyUp(KeyCode.KeypadEnter))
 			{
-				if (UIManager.instance.blockInput == false)
+				if (UIManager.instance.blockInput == false && sequence == 0)
 				{
 					GotoWorldMap();
 					sequence = 100;

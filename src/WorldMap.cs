@@ -96,10 +96,14 @@ public class WorldMap : MonoBehaviour {
 		AudioMaxi.FadeInBGM();
 		
 		// No object tagged GameController means the usual setup has not run, so profile, save and
-		// settings are loaded here.
+		// settings are loaded here, and openedLevel is read again from the save (a player who has
+		// chosen no game level yet, 0, keeps the value read above).
 		if(GameObject.FindGameObjectWithTag("GameController") == null){
 			ProfileStructure.Load();
 			SaveStructure.Load();
+			if(SaveStructure.openedLevel > 0){
+				openedLevel = SaveStructure.openedLevel;
+			}
 			Instantiate(Resources.Load("SettingStructure")).name = "SettingStructure";
 		}
 		

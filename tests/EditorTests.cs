@@ -59,6 +59,17 @@ namespace Game.Tests
 			Assert.Contains("text=\"1\"", run.Line("TxtWorkerStatus:"));
 		}
 
+		[Fact]
+		public void ATreeGivenAStartLevelInTheEditorIsGatheredOnceForEachStageInTheTry()
+		{
+			GameRun run = new GameRun().Play(Saves.Create(Saves.Boot(), "Ann", false).ToArray());
+			run.Play("open LevelEditor", "wait 1", "call LevelEditor SetMaxUpgrade", "click Tree", "call LevelEditor LeftStartLevelClick", "mouse 1 900 700",
+				"click PlayMode", "wait 2", "click ButtonOKNotification", "wait 0.5", "mouse 0 500 300", "wait 0.5",
+				"click Tree", "wait 15", "click Tree", "wait 15", "click Tree", "wait 15", "show WoodValue");
+			Assert.Contains("text=\"30\"", run.Line("WoodValue:"));
+			Assert.DoesNotContain(run.Lines, delegate(string l) { return l.Contains("Exception"); });
+		}
+
 		// ---- in-process: a fresh engine on the example's scenes ----
 
 		Example.Host Open(string levelJson, int multiplier)

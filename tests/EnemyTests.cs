@@ -121,8 +121,13 @@ namespace Game.Tests
 			Assert.False(witch.characterSkin.enabled);
 			Assert.Equal(1, Count("17_Witch_Hunter"));
 
-			// With the portals open a worker goes through them to the walled tree and back.
-			Run("click PowerUpTeleport", "wait 0.5", "click Tree", "wait 3");
+			// With the portals open, workers put on a pad go home; off it, the pads take them again: a
+			// worker goes through them to the walled tree and back.
+			Run("click PowerUpTeleport", "wait 0.5");
+			foreach (CharacterBehavior w in LevelEditor.Instance.worker) w.transform.position = new Vector3(-15, 1, 9.75f);
+			Run("wait 2");
+			Assert.True(Worker(0).transform.position.x < -20 && Worker(1).transform.position.x < -20);
+			Run("click Tree", "wait 3");
 			Assert.Contains(LevelEditor.Instance.worker, delegate(CharacterBehavior w) { return w.transform.position.x > 35; });
 			Run("wait 6");
 			Assert.Null(Find("Tree"));
@@ -158,7 +163,7 @@ namespace Game.Tests
 			Assert.Equal(0f, TimeFreezeKeeper.timescale);
 			Assert.Equal(0f, TimeHourGlassKeeper.timescale);
 			Assert.Equal(3, editor.worker.Count);
-			Assert.NotNull(Find("BlockBigGold(Clone)"));
+			Assert.NotNull(Find("BlockBigGold"));
 			Assert.True(editor.isMagnetMode);
 			Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Multiplier"));
 			Assert.False(Find("PowerUpSpeedUp").GetComponent<UIButton>().controlIsEnabled);
@@ -244,6 +249,11 @@ namespace Game.Tests
 			Run("click PowerUpTeleport", "wait 0.5", "click Tree", "wait 5");
 			Assert.True(editor.listOfPathPoint[0].IsHidden());
 			Assert.False(editor.listOfPathPoint[points - 1].IsHidden());
+			Assert.Equal(new Color(1, 0, 0, 1), editor.listOfPathPoint[points - 1].color);
+			// A path point in the mud slows no one.
+			editor.listOfPathPoint[points - 1].transform.position = Find("Mud").transform.position;
+			Run("wait 0.1");
+			NoErrors();
 
 			// Without the portals the walled tree is out of reach.
 			Open(1, false, ShippedLevel.Replace("\"Teleport\"", "\"Bush\""));
@@ -283,9 +293,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AFingerOverAnItemLightsItsButtonUntilTheSwipeEnds()
+		public void AFingerOverAnItemLightsItsButtonUntilItMovesOnOrTheSwipeEnds()
 		{
 			Open(2, true, null);
+			// Switched off and on again, the hover still looks past the ground.
+			HoldAndHover hover = UnityEngine.Object.FindObjectOfType<HoldAndHover>();
+			hover.enabled = false;
+			hover.enabled = true;
 			UIButton bush = Find("Bush").GetComponent<UIButton>();
 			Input.mousePosition = new Vector3(100, 100, 0);
 			Input.SetKey(KeyCode.Mouse0, true);
@@ -297,10 +311,16 @@ namespace Game.Tests
 				EngineHost.Frame();
 			}
 			Assert.Equal(UIButton.CONTROL_STATE.OVER, bush.controlState);
+			// Straight on from the bush to a stone: the bush goes dark as the stone lights.
+			UIButton stone = Array.Find(GameObject.FindGameObjectsWithTag("Resource"), delegate(GameObject g) { return g.transform.position == new Vector3(33.75f, 1, 20.25f); }).GetComponent<UIButton>();
+			Input.mousePosition = new Vector3(512 + 10 * 33.75f, 384 + 10 * 20.25f, 0);
+			EngineHost.Frame();
+			Assert.Equal(UIButton.CONTROL_STATE.NORMAL, bush.controlState);
+			Assert.Equal(UIButton.CONTROL_STATE.OVER, stone.controlState);
 			Input.SetKey(KeyCode.Mouse0, false);
 			EngineHost.Frame();
 			EngineHost.Frame();
-			Assert.Equal(UIButton.CONTROL_STATE.NORMAL, bush.controlState);
+			Assert.Equal(UIButton.CONTROL_STATE.NORMAL, stone.controlState);
 		}
 	}
 }

@@ -122,5 +122,13 @@ namespace Game.Tests
 			Assert.True(run.Has("error: show NoWindowMode: no object named NoWindowMode"));
 			Assert.Equal("level: InAppPromo", run.Lines[run.Lines.Count - 1]);
 		}
+
+		[Fact]
+		public void TheConfirmedDisplayModeLeavesNoCoverOverTheMenu()
+		{
+			Example.Host host = new Example.Host(Path.Combine(Path.GetTempPath(), "menu-" + System.Guid.NewGuid().ToString("N")));
+			foreach (string c in new string[] { "open MainMenu", "wait 1", "call ConfirmAspectRatio ShowConfirm", "click ButtonOKConfirm" }) host.Run(c);
+			Assert.False(UnityEngine.GameObject.Find("BgConfirm").GetComponent<UnityEngine.BoxCollider>().enabled);
+		}
 	}
 }

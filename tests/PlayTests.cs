@@ -152,7 +152,15 @@ namespace Game.Tests
 			Run("wait 3.5");
 			Assert.Equal(20, Counter("Gold"));
 			Assert.Null(Find("BlockBigGold"));
-			Assert.NotNull(Find("BlockBigGold3(Clone)"));
+			Assert.NotNull(Find("BlockBigGold3"));
+
+			// A worker waiting at another two-worker item stays there when this one's pair is complete.
+			Play(45, 30, 0, It("Resource", "Tree", 40, 30, 2, 5, 0, 10, 0, 0, 0), It("Resource", "Stone", 0, -20, 2, 5, 0, 10, 0, 0, 0),
+				It("Building", "House", 0, 15, 1, 0, 99, 0, 1, 0, 1), Worker(35, 30), Worker(30, 25), Worker(-44, -4));
+			Run("click Tree", "click Stone", "wait 12");
+			Assert.True(Find("Tree").GetComponent<BlockBehaviour>().isProcessing);
+			Assert.Equal(CharStatus.WaitingToWork, Char(2).charStatus);
+			Assert.Same(Find("Stone").GetComponent<UIButton>(), Char(2).buttonProcessItem);
 		}
 
 		// Four houses shut in the place.

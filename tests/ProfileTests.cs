@@ -82,7 +82,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void BlankOrTakenNamesMakeNoPlayer()
+		public void BlankOrTakenNamesOrCancelMakeNoPlayerAndCancelGivesTheMenuItsKeysBack()
 		{
 			List<string> c = Saves.Create(Saves.Boot(), "Ann", false);
 			c.AddRange(new string[] { "click ChangePlayer_Button", "wait 1", "click ButtonNewPlayer", "wait 1" });
@@ -91,13 +91,15 @@ namespace Game.Tests
 				c.Add("key Backspace");
 			}
 			c.AddRange(new string[] { "show ButtonCreateUser", "key Return", "wait 1", "show CreateNewUser(Clone)", "type Ann", "key Return", "wait 1",
-				"show NameExisted(Clone)", "click ButtonOKNameExisted", "wait 1", "show NameExisted(Clone)", "show UserName" });
+				"show NameExisted(Clone)", "click ButtonOKNameExisted", "wait 1", "show NameExisted(Clone)", "show UserName",
+				"click ButtonCancelUser", "wait 1", "key Escape", "wait 1", "show ChangePlayer(Clone)" });
 			GameRun run = new GameRun().Play(c.ToArray());
 			Assert.Contains("enabled=no", run.Line("ButtonCreateUser:"));
 			Assert.Contains("active=yes", run.Line("CreateNewUser(Clone):"));
 			Assert.Contains("active=yes", run.Line("NameExisted(Clone):"));
 			Assert.Contains("active=no", Saves.Last(run, "NameExisted(Clone):"));
 			Assert.Contains("text=\"Ann\"", run.Line("UserName:"));
+			Assert.Contains("active=no", Saves.Last(run, "ChangePlayer(Clone):"));
 			Assert.Equal(new List<string> { "Ann" }, Saves.Read<List<string>>(run, "profile_list.dat", "playerName"));
 		}
 
