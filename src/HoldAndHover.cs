@@ -1,16 +1,12 @@
-using System;
 using UnityEngine;
 
-public class HoldAndHover : UnityEngine.MonoBehaviour {
+public class HoldAndHover : MonoBehaviour {
     private GameObject objHover;
     /// <summary>
     /// 1024 is bit 10; OnEnable inverts it so the raycast skips that layer, and OnDisable inverts
     /// it back.
     /// </summary>
-    private Int32 layerMask = 1024;
-
-    public HoldAndHover() {
-    }
+    private int layerMask = 1024;
 
     /// <summary>
     /// Handlers are removed on both disable and destroy so the static EasyTouch events stop calling
@@ -18,20 +14,17 @@ public class HoldAndHover : UnityEngine.MonoBehaviour {
     /// </summary>
     private void OnDestroy() {
         this.UnsubscribeEvent();
-        return;
     }
 
     private void OnDisable() {
         this.layerMask = ~this.layerMask;
         this.UnsubscribeEvent();
-        return;
     }
 
     private void OnEnable() {
         this.layerMask = ~this.layerMask;
-        EasyTouch.On_Swipe += new EasyTouch.SwipeHandler(this.On_Swipe);
-        EasyTouch.On_SwipeEnd += new EasyTouch.SwipeEndHandler(this.On_SwipeEnd);
-        return;
+        EasyTouch.On_Swipe += this.On_Swipe;
+        EasyTouch.On_SwipeEnd += this.On_SwipeEnd;
     }
 
     private void On_Swipe(Gesture gesture) {
@@ -41,7 +34,7 @@ public class HoldAndHover : UnityEngine.MonoBehaviour {
         }
         var ray = this.camera.ScreenPointToRay(new Vector3(gesture.position.x, gesture.position.y, 0f));
         RaycastHit hit;
-        if (Physics.Raycast(ray, out hit, Single.PositiveInfinity, this.layerMask)) {
+        if (Physics.Raycast(ray, out hit, float.PositiveInfinity, this.layerMask)) {
             // The lit block goes dark when the finger moves onto another object.
             if (this.objHover != null && this.objHover != hit.transform.gameObject) {
                 this.objHover.GetComponent<BlockBehaviour>().DisableOver(this.objHover);
@@ -56,7 +49,6 @@ public class HoldAndHover : UnityEngine.MonoBehaviour {
             this.objHover.GetComponent<BlockBehaviour>().DisableOver(this.objHover);
             this.objHover = null;
         }
-        return;
     }
 
     private void On_SwipeEnd(Gesture gesture) {
@@ -64,12 +56,10 @@ public class HoldAndHover : UnityEngine.MonoBehaviour {
             this.objHover.GetComponent<BlockBehaviour>().DisableOver(this.objHover);
             this.objHover = null;
         }
-        return;
     }
 
     private void UnsubscribeEvent() {
-        EasyTouch.On_Swipe -= new EasyTouch.SwipeHandler(this.On_Swipe);
-        EasyTouch.On_SwipeEnd -= new EasyTouch.SwipeEndHandler(this.On_SwipeEnd);
-        return;
+        EasyTouch.On_Swipe -= this.On_Swipe;
+        EasyTouch.On_SwipeEnd -= this.On_SwipeEnd;
     }
 }

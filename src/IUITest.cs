@@ -24,8 +24,4 @@ public class IUITest : MonoBehaviour
 
 public abstract class ITest : IUITest
 {
-    protected ITest()
-    {
-
-    }
 }

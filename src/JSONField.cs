@@ -1,15 +1,12 @@
-using System;
-
 /// <summary>
 /// Pairs a field name with its value for saved data, stored as passed.
 /// </summary>
 public class JSONField {
-    public String name;
+    public string name;
     public IJSONFieldValue value;
 
-    public JSONField(String n, IJSONFieldValue val) {
-        this.name = n;
-        this.value = val;
-        return;
+    public JSONField(string name, IJSONFieldValue value) {
+        this.name = name;
+        this.value = value;
     }
 }

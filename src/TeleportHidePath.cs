@@ -1,12 +1,8 @@
-using System;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
-public class TeleportHidePath : UnityEngine.MonoBehaviour {
+public class TeleportHidePath : MonoBehaviour {
     protected int idx = -1;
-
-    public TeleportHidePath() {
-    }
 
     private void OnTriggerStay(Collider other) {
         // Worker, Goblin and Wizard colliders are skipped; only colliders whose parent name
@@ -20,7 +16,7 @@ public class TeleportHidePath : UnityEngine.MonoBehaviour {
         }
         // The parent is expected to be named "PathPoint" plus its number, e.g. "PathPoint12" gives
         // 12.
-        this.idx = Int32.Parse(other.transform.parent.name.Substring("PathPoint".Length));
+        this.idx = int.Parse(other.transform.parent.name.Substring("PathPoint".Length));
         if (!AIChecker.Instance.idxHidePathPoint.Contains(this.idx)) {
             AIChecker.Instance.idxHidePathPoint.Add(this.idx);
         }
@@ -28,11 +24,7 @@ public class TeleportHidePath : UnityEngine.MonoBehaviour {
         if (AIChecker.Instance.idxHidePathPoint.Count <= 1) {
             return;
         }
-        AIChecker.Instance.idxHidePathPoint.Sort(
-            delegate(Int32 s1, Int32 s2) {
-                return s1.CompareTo(s2);
-            }
-        );
+        AIChecker.Instance.idxHidePathPoint.Sort();
         for (var hideIndex = AIChecker.Instance.idxHidePathPoint[0]; hideIndex < AIChecker.Instance.idxHidePathPoint[1]; hideIndex++) {
             if (LevelEditor.Instance.listOfPathPoint != null) {
                 // Path point numbers start at 1, so point n sits at list index n - 1.
@@ -46,6 +38,5 @@ public class TeleportHidePath : UnityEngine.MonoBehaviour {
         }
         // Cleared so the next pair of reached points starts a fresh span.
         AIChecker.Instance.idxHidePathPoint.Clear();
-        return;
     }
 }
