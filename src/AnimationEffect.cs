@@ -5,16 +5,16 @@ public class AnimationEffect : MonoBehaviour {
 	/// Attaches a named particle to the character's animated child so it follows the animation;
 	/// only goblins and workers get an offset.
 	/// </summary>
-	public static void SpawnSparkleStone(GameObject charBehave)
+	public static void SpawnSparkleStone(GameObject character)
 	{
 		GameObject obj = GameObject.Instantiate(Resources.Load("Particle/Sparkle Stone")) as GameObject;
 		if (obj != null)
 		{
 			obj.name = "Sparkle Stone";
-			obj.transform.parent = charBehave.GetComponentInChildren<Animation>().transform;
-			if (charBehave.name.Contains("Goblin")) {
+			obj.transform.parent = character.GetComponentInChildren<Animation>().transform;
+			if (character.name.Contains("Goblin")) {
 				obj.transform.localPosition = new Vector3(0, 0, 6);
-			} else if (charBehave.name.Contains("Worker")) {
+			} else if (character.name.Contains("Worker")) {
 				obj.transform.localPosition = new Vector3(0, 0, 4);
 			}
 			
@@ -58,32 +58,32 @@ public class AnimationEffect : MonoBehaviour {
 	}
 	
 
-	public static void SpawnSparkleWood(GameObject charBehave)
+	public static void SpawnSparkleWood(GameObject character)
 	{
 		GameObject obj = GameObject.Instantiate(Resources.Load("Particle/Sparkle Wood")) as GameObject;
 		if (obj != null)
 		{
 			obj.name = "Sparkle Wood";
-			obj.transform.parent = charBehave.GetComponentInChildren<Animation>().transform;
-			if (charBehave.name.Contains("Goblin")) {
+			obj.transform.parent = character.GetComponentInChildren<Animation>().transform;
+			if (character.name.Contains("Goblin")) {
 				obj.transform.localPosition = new Vector3(0, 0, 6);
-			} else if (charBehave.name.Contains("Worker")) {
+			} else if (character.name.Contains("Worker")) {
 				obj.transform.localPosition = new Vector3(0, 0, 4);
 			}
 			
 		}
 	}
 	
-	public static void SpawnSparkleTree(GameObject charBehave)
+	public static void SpawnSparkleTree(GameObject character)
 	{
 		GameObject obj = GameObject.Instantiate(Resources.Load("Particle/Sparkle Tree")) as GameObject;
 		if (obj != null)
 		{
 			obj.name = "Sparkle Tree";
-			obj.transform.parent = charBehave.GetComponentInChildren<Animation>().transform;
-			if (charBehave.name.Contains("Goblin")) {
+			obj.transform.parent = character.GetComponentInChildren<Animation>().transform;
+			if (character.name.Contains("Goblin")) {
 				obj.transform.localPosition = new Vector3(0, 0, 6);
-			} else if (charBehave.name.Contains("Worker")) {
+			} else if (character.name.Contains("Worker")) {
 				obj.transform.localPosition = new Vector3(0, 0, 4);
 			}
 			

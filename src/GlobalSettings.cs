@@ -45,7 +45,7 @@ public class GlobalSettings {
 	#region Setting variables
 
 	protected string _FileLocation = string.Empty;
-	protected bool isFinisedLoad = false;
+	protected bool isFinishedLoad = false;
 	protected bool isCompressed = false;
 	protected string developerName = "Example Studio";
 	protected string gameName = "Save The Prince";
@@ -56,8 +56,8 @@ public class GlobalSettings {
 	#region Getter/Setter
 	public string FILE_LOCATION { get { return _FileLocation; } }
 	public bool IS_FINISHED_LOAD { 
-		get { return isFinisedLoad; }
-		set { isFinisedLoad = value; }
+		get { return isFinishedLoad; }
+		set { isFinishedLoad = value; }
 	}
 	public bool IS_COMPRESSED { get { return isCompressed; } }
 	public string TAG_TO_ENCRYPT { get { return tagToEncrypt; } }

@@ -60,15 +60,15 @@ public class Movie : MonoBehaviour
 	{
 		if (Screen.fullScreen) {
 			if (SettingStructure.keepAspectRatio) {
-				Resolution[] a = Screen.resolutions;
+				Resolution[] resolutions = Screen.resolutions;
 				// Scans from the end of the list; 1366x768 fails because 1366 is not a multiple of
 				// 16.
-				for (int i = a.Length - 1; i > -1; i--) {
-					if (a [i].width % 16 == 0
-						&& a [i].height % 10 == 0
-						&& a [i].width >= 1024
-						&& a [i].height >= 768) {
-						Screen.SetResolution (a [i].width, a [i].height, true);
+				for (int i = resolutions.Length - 1; i > -1; i--) {
+					if (resolutions [i].width % 16 == 0
+						&& resolutions [i].height % 10 == 0
+						&& resolutions [i].width >= 1024
+						&& resolutions [i].height >= 768) {
+						Screen.SetResolution (resolutions [i].width, resolutions [i].height, true);
 						SettingStructure.keepAspectRatio = true;
 						SettingStructure.fullscreen = true;
 						return;
@@ -106,9 +106,9 @@ public class Movie : MonoBehaviour
 			GlobalDefines.Instance.IdxImageLoading = Random.Range (1, 11);
 			image.renderer.material.mainTexture = Resources.Load ("Loading/image" + GlobalDefines.Instance.IdxImageLoading) as Texture;
 			FadeSpriteEx2d.Do (image, Ex2dAnimation.ANIM_MODE.To, new Color (1.0f, 1.0f, 1.0f, 1.0f), Ex2dAnimation.linear, 0.5f, 0, null, null);
-			exSprite limit = GameObject.FindGameObjectWithTag ("Finish").GetComponent<exSprite> ();
-			limit.GetComponent<BoxCollider>().enabled = true;
-			FadeSpriteEx2d.Do (limit, Ex2dAnimation.ANIM_MODE.To, new Color (1.0f, 1.0f, 1.0f, 1.0f), Ex2dAnimation.linear, 0.5f, 0, null, LoadLevel);
+			exSprite blackSprite = GameObject.FindGameObjectWithTag ("Finish").GetComponent<exSprite> ();
+			blackSprite.GetComponent<BoxCollider>().enabled = true;
+			FadeSpriteEx2d.Do (blackSprite, Ex2dAnimation.ANIM_MODE.To, new Color (1.0f, 1.0f, 1.0f, 1.0f), Ex2dAnimation.linear, 0.5f, 0, null, LoadLevel);
 			// 300 has no case, so this block runs only once.
 			sequence = 300;
 			break;

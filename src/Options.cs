@@ -118,12 +118,12 @@ public class Options : MonoBehaviour
 
 	void ClickCredit( IUIObject obj )
 	{
-		Transform go = PathologicalGames.PoolManager.Pools[ "PoolObject" ].Spawn( spawnCredits );
-		if( go != null )
+		Transform credits = PathologicalGames.PoolManager.Pools[ "PoolObject" ].Spawn( spawnCredits );
+		if( credits != null )
 		{
-			go.name = "Credit";
-			go.transform.parent = this.transform.parent;
-			go.transform.localPosition = new Vector3( 0f, 0f, -55f );
+			credits.name = "Credit";
+			credits.parent = this.transform.parent;
+			credits.localPosition = new Vector3( 0f, 0f, -55f );
 		}
 
 		// Parks Update so Escape or Enter cannot close Options while credits are showing.

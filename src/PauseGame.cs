@@ -85,32 +85,32 @@ public class PauseGame : MonoBehaviour
 		}
 		else if( obj.name.Contains( "Restart" ) )
 		{
-			Transform go = PathologicalGames.PoolManager.Pools[ "PoolObject" ].Spawn( spawnToRestart );
-			if( go != null )
+			Transform restartGame = PathologicalGames.PoolManager.Pools[ "PoolObject" ].Spawn( spawnToRestart );
+			if( restartGame != null )
 			{
-				go.name = "RestartGame";
-				go.transform.parent = this.transform.parent;
-				go.transform.localPosition = new Vector3( 0f, 0f, -50f );
+				restartGame.name = "RestartGame";
+				restartGame.parent = this.transform.parent;
+				restartGame.localPosition = new Vector3( 0f, 0f, -50f );
 			}
 		}
 		else if( obj.name.Contains( "Map" ) )
 		{
-			Transform go = PathologicalGames.PoolManager.Pools[ "PoolObject" ].Spawn( spawnToWorldMap );
-			if( go != null )
+			Transform toWorldMap = PathologicalGames.PoolManager.Pools[ "PoolObject" ].Spawn( spawnToWorldMap );
+			if( toWorldMap != null )
 			{
-				go.name = "ToWorldMap";
-				go.transform.parent = this.transform.parent;
-				go.transform.localPosition = new Vector3( 0f, 0f, -50f );
+				toWorldMap.name = "ToWorldMap";
+				toWorldMap.parent = this.transform.parent;
+				toWorldMap.localPosition = new Vector3( 0f, 0f, -50f );
 			}
 		}
 		else
 		{
-			Transform go = PathologicalGames.PoolManager.Pools[ "PoolObject" ].Spawn( spawnToOptions );
-			if( go != null )
+			Transform options = PathologicalGames.PoolManager.Pools[ "PoolObject" ].Spawn( spawnToOptions );
+			if( options != null )
 			{
-				go.name = "Options";
-				go.transform.parent = this.transform.parent;
-				go.transform.localPosition = new Vector3( 0f, 0f, -50f );
+				options.name = "Options";
+				options.parent = this.transform.parent;
+				options.localPosition = new Vector3( 0f, 0f, -50f );
 			}
 		}
 

@@ -53,8 +53,8 @@ public class Streaming : MonoBehaviour
 
 		// Checked again one frame after FetchOBB; if the main file is still absent, no scene is
 		// loaded.
-		string mainPath1 = GooglePlayDownloader.GetMainOBBPath(expPath);
-		if (mainPath1 != null)
+		string mainPathAfterFetch = GooglePlayDownloader.GetMainOBBPath(expPath);
+		if (mainPathAfterFetch != null)
 		{
 			GotoScene();
 			yield break;
