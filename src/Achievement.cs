@@ -61,8 +61,7 @@ public class Achievement : MonoBehaviour {
 					if( counter.Success )
 					{
 						SpriteText description = eachItem.GetComponent<UIButton>().spriteText;
-                        string descTemp = description.Text;
-						description.Text = descTemp + System.Environment.NewLine+"("+ SaveStructure.achievementCount[ eachObject.name ] +"/"+int.Parse(counter.Groups[1].Value)+")";
+						description.Text = description.Text + System.Environment.NewLine+"("+ SaveStructure.achievementCount[ eachObject.name ] +"/"+int.Parse(counter.Groups[1].Value)+")";
 					}
 				}
             }

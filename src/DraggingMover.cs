@@ -24,7 +24,7 @@ public class DraggingMover : MonoBehaviour
 		// A button child drags its parent, which is the placed object.
 		if (gameObject.name.Contains("Button"))
 		{
-			target = gameObject.transform.parent.transform;
+			target = gameObject.transform.parent;
 			height = 0;
 		}
 		else

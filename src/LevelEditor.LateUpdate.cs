@@ -556,7 +556,7 @@ public partial class LevelEditor : MonoBehaviour
 							if (!eachQueue.transform.parent.name.Contains("Direct")) {
 								// The restore position is the item position expressed in the
 								// Leveling Camera's frame and doubled.
-								UserInterface.Instance.RestoreItem(eachQueue.transform.parent.GetComponent<BlockBehaviour>(), GameObject.FindGameObjectWithTag ("Leveling Camera").transform.InverseTransformDirection(eachQueue.transform.parent.transform.position) * 2);
+								UserInterface.Instance.RestoreItem(eachQueue.transform.parent.GetComponent<BlockBehaviour>(), GameObject.FindGameObjectWithTag ("Leveling Camera").transform.InverseTransformDirection(eachQueue.transform.parent.position) * 2);
 							}
 							Destroy (eachQueue.gameObject);
 						}
@@ -590,7 +590,7 @@ public partial class LevelEditor : MonoBehaviour
 						eachQueue.transform.parent.GetComponent<UIButton>().controlIsEnabled = true;
 						eachQueue.transform.parent.GetComponent<UIButton>().GetComponent<BoxCollider>().enabled = true;
 						if (!eachQueue.transform.parent.name.Contains("Direct")) {
-							UserInterface.Instance.RestoreItem(eachQueue.transform.parent.GetComponent<BlockBehaviour>(), GameObject.FindGameObjectWithTag ("Leveling Camera").transform.InverseTransformDirection(eachQueue.transform.parent.transform.position) * 2);
+							UserInterface.Instance.RestoreItem(eachQueue.transform.parent.GetComponent<BlockBehaviour>(), GameObject.FindGameObjectWithTag ("Leveling Camera").transform.InverseTransformDirection(eachQueue.transform.parent.position) * 2);
 						}
 						Destroy (eachQueue.gameObject);
 					}
@@ -649,7 +649,7 @@ public partial class LevelEditor : MonoBehaviour
 						eachQueue.transform.parent.GetComponent<UIButton>().GetComponent<BoxCollider>().enabled = true;
 						
 						if (!eachQueue.transform.parent.name.Contains("Direct")) {
-							UserInterface.Instance.RestoreItem(eachQueue.transform.parent.GetComponent<BlockBehaviour>(), GameObject.FindGameObjectWithTag ("Leveling Camera").transform.InverseTransformDirection(eachQueue.transform.parent.transform.position) * 2);
+							UserInterface.Instance.RestoreItem(eachQueue.transform.parent.GetComponent<BlockBehaviour>(), GameObject.FindGameObjectWithTag ("Leveling Camera").transform.InverseTransformDirection(eachQueue.transform.parent.position) * 2);
 						}
 
 						if (eachQueue.tag.Contains("Building") && eachQueue.GetComponent<BuildingDummy>().icon != null) {

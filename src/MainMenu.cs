@@ -38,7 +38,7 @@ public class MainMenu : MonoBehaviour {
         instance = this;
 
         if(GlobalDefines.Instance.GameStatus != GameStatus.Free && demoSprite)
-            demoSprite.gameObject.SetActive(false);
+            demoSprite.SetActive(false);
 
         // The settings object is created only when no GameController-tagged object exists, so
         // returning to the menu does not make a second copy.
@@ -118,7 +118,7 @@ public class MainMenu : MonoBehaviour {
     /// </summary>
     IEnumerator CallNextEffect() {
         yield return new WaitForSeconds(1.5f);
-        Crash.Do(defaultHolder.gameObject, new Vector3(-5.0f, 0.0f, 0.0f), 0.5f, 0.0f, null, null);
+        Crash.Do(defaultHolder, new Vector3(-5.0f, 0.0f, 0.0f), 0.5f, 0.0f, null, null);
     }
 
     void ClickChangePlayer(IUIObject obj) {

@@ -26,8 +26,8 @@ public class MudBehave : MonoBehaviour
 		{
 			// The walker's default speed is stored here and restored on exit, not the speed it had
 			// on entry.
-			normalSpeed = collideObject.transform.transform.GetComponent<CharacterBehavior>().defaultSpeed;
-			collideObject.transform.transform.GetComponent<AIPathMod>().speed = collideObject.transform.transform.GetComponent<AIPathMod>().speed/2;
+			normalSpeed = collideObject.transform.GetComponent<CharacterBehavior>().defaultSpeed;
+			collideObject.transform.GetComponent<AIPathMod>().speed = collideObject.transform.GetComponent<AIPathMod>().speed/2;
 			// The footsteps start with the first walker in the mud and stop when the last one leaves.
 			if (walkersInMud++ == 0)
 			{
@@ -70,7 +70,7 @@ public class MudBehave : MonoBehaviour
 				CancelInvoke ("PlayRightFootAtMud");
 			}
 			
-			collideObject.transform.transform.GetComponent<AIPathMod>().speed = normalSpeed;
+			collideObject.transform.GetComponent<AIPathMod>().speed = normalSpeed;
 		}
 	}
 }

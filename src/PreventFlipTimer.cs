@@ -17,6 +17,6 @@ public class PreventFlipTimer : MonoBehaviour
 	public void LateUpdate()
 	{
 		// A flipped parent has negative x; mirroring the child again cancels it out.
-		myTransform.localScale = (transform.parent.transform.localScale.x < 0 ? scaleValue : defaultScaleValue);
+		myTransform.localScale = (transform.parent.localScale.x < 0 ? scaleValue : defaultScaleValue);
 	}
 }

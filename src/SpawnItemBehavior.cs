@@ -38,16 +38,15 @@ public class SpawnItemBehavior : MonoBehaviour
 			refBuilding.processBuildingSequence = 0;
 		}
 		
-		UIButton[] buttonArr = GetComponentsInChildren<UIButton>();
-		foreach (UIButton button in buttonArr)
+		foreach (UIButton button in GetComponentsInChildren<UIButton>())
 		{
 			button.Hide(true);
 		}
 		
-		UIButton[] btnList = base.gameObject.GetComponentsInChildren<UIButton>();
+		UIButton[] btnList = gameObject.GetComponentsInChildren<UIButton>();
 		// Only the first child named "Queue" is destroyed; the break stops after one.
-		var soul = btnList.Where(button => button.name == "Queue");
-		foreach (UIButton currButton in soul)
+		var queueButtons = btnList.Where(button => button.name == "Queue");
+		foreach (UIButton currButton in queueButtons)
 		{
 			Destroy(currButton.gameObject);
 			break;
@@ -84,8 +83,7 @@ public class SpawnItemBehavior : MonoBehaviour
 		
 		yield return new WaitForSeconds(0.2f);
 		
-		UIButton[] allUiBtnObj = this.GetComponentsInChildren<UIButton>();
-		foreach (UIButton obj in allUiBtnObj)
+		foreach (UIButton obj in this.GetComponentsInChildren<UIButton>())
 		{
 			obj.Hide(false);
 		}
@@ -154,9 +152,9 @@ public class SpawnItemBehavior : MonoBehaviour
 	private IEnumerator SpawnValueToHouse()
 	{
 		// A random delay of 0.1 to 0.5 s spreads out items that are collected together.
-		yield return new WaitForSeconds(Random.Range(0.1f, 0.5f));;
+		yield return new WaitForSeconds(Random.Range(0.1f, 0.5f));
 		
-		effectMagnet = PathologicalGames.PoolManager.Pools["PoolObject"].Spawn(UserInterface.Instance.spawnEffectMagnet, base.gameObject.transform.position, Quaternion.identity);
+		effectMagnet = PathologicalGames.PoolManager.Pools["PoolObject"].Spawn(UserInterface.Instance.spawnEffectMagnet, gameObject.transform.position, Quaternion.identity);
 		if (effectMagnet != null)
 		{
 			effectMagnet.name = "EffectMagnet";
@@ -174,7 +172,7 @@ public class SpawnItemBehavior : MonoBehaviour
 		AudioMaxi.PlaySFX("magnet");
 		// Removed from the queue before the resource is added, so the item is not collected twice.
 		LevelEditor.Instance.queueItem.Remove(this.GetComponent<UIButton>());
-		UserInterface.Instance.AddResource(base.gameObject.name, this.GetComponent<BlockBehaviour>().gives, LevelEditor.Instance.workerHousePos, true);
+		UserInterface.Instance.AddResource(gameObject.name, this.GetComponent<BlockBehaviour>().gives, LevelEditor.Instance.workerHousePos, true);
 		
 		foreach (UIButton eachBtn in transform.GetComponentsInChildren<UIButton>())
 		{
@@ -182,7 +180,7 @@ public class SpawnItemBehavior : MonoBehaviour
 			{
 				FadeSprite.Do(eachBtn, EZAnimation.ANIM_MODE.To, new Color(1, 1, 1, 0), EZAnimation.linear, 1.0f, 0f, null, null);
 				// Despawns the parent after 1 s, once the base has faded out.
-				PathologicalGames.PoolManager.Pools["PoolObject"].Despawn(transform.parent.transform, 1.0f);
+				PathologicalGames.PoolManager.Pools["PoolObject"].Despawn(transform.parent, 1.0f);
 				break;
 			}
 		}

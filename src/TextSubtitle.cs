@@ -5,7 +5,6 @@ using System.Collections;
 public class TextSubtitle : MonoBehaviour 
 {
 	private	static Hashtable _textTable;
-	private	static int _index = 0;
 
 	public	static bool	LoadSubtitle(string filename)
 	{
@@ -67,7 +66,7 @@ public class TextSubtitle : MonoBehaviour
 			{
 				string text = (string) _textTable[key];
 				if (text.Length > 0)
-					key = (string) _textTable[key];
+					key = text;
 			}
 		}
 

@@ -107,7 +107,7 @@ public class WorldMap : MonoBehaviour {
 			Instantiate(Resources.Load("SettingStructure")).name = "SettingStructure";
 		}
 		
-		isWideScreen = (Screen.width > 1024) ? true : false;
+		isWideScreen = Screen.width > 1024;
 		// With limitToMove 70, the start position is x -70 when wider than 1024 pixels and -140
 		// otherwise, matching the clamp range below.
 		destToMove = (isWideScreen) ? new Vector3(-1 * limitToMove,0,0) : new Vector3(-2 * limitToMove,0,0);
@@ -152,7 +152,7 @@ public class WorldMap : MonoBehaviour {
 		// Unlocked dots are pulled 400 units toward the camera and get a click handler. Locked
 		// dots get neither.
 		for(int i = 0; i < openedLevel; i++){
-			dotLevelStat[i].transform.parent.transform.localPosition += Vector3.back * 400f;
+			dotLevelStat[i].transform.parent.localPosition += Vector3.back * 400f;
 			dotLevelStat[i].transform.parent.GetComponent<UIButton>().SetValueChangedDelegate(ClickLevel);
 			dotLevelStat[i].transform.parent.GetComponent<UIButton>().SetInputDelegate(OverLevel);
 		}
@@ -364,7 +364,7 @@ public class WorldMap : MonoBehaviour {
 			{
 				
 				// Recomputed every frame so the clamp range follows screen size changes.
-				isWideScreen = (Screen.width > 1024) ? true : false;
+				isWideScreen = Screen.width > 1024;
 				destToMove = (isWideScreen) ? new Vector3(-1 * limitToMove,0,0) : new Vector3(-2 * limitToMove,0,0);
 				
 				// Within 70 pixels of either screen edge the scroll speed is set to 1, i.e. 125
