@@ -5,7 +5,7 @@ using UnityEngine;
 public partial class LevelEditor : MonoBehaviour
 {
 	/// <summary>
-	/// Picks the prefab for amount stage value, copies the original's settings onto it and returns
+	/// Picks the prefab for the given stage value, copies the original's settings onto it and returns
 	/// with spawnObject cleared. The original piece is left in place.
 	/// </summary>
 	public void UpgradeResourceForm(UIButton obj, int value)
@@ -34,10 +34,10 @@ public partial class LevelEditor : MonoBehaviour
 		}
 		// Resources.Load returns null when no prefab matches the id, and the cast and Instantiate
 		// then fail.
-		this.spawnObject = (UIButton)UnityEngine.Object.Instantiate(Resources.Load("LevelEditor/Resources/" + id, typeof(UIButton)));
+		this.spawnObject = (UIButton)Instantiate(Resources.Load("LevelEditor/Resources/" + id, typeof(UIButton)));
 		// Named after its prefab, so the next stage's id is found again.
 		this.spawnObject.name = id;
-		this.spawnObject.SetValueChangedDelegate(new EZValueChangedDelegate(this.SetDragitem));
+		this.spawnObject.SetValueChangedDelegate(this.SetDragitem);
 		this.spawnObject.transform.parent = this.resourcesParent.transform;
 		this.spawnObject.transform.localPosition = obj.transform.localPosition;
 		this.spawnObject.transform.localScale = obj.transform.localScale;
@@ -46,7 +46,7 @@ public partial class LevelEditor : MonoBehaviour
 		if (obj.name.Contains("BlockBigGold"))
 		{
 			// A gold block at stage 0 gets no collider.
-			this.spawnObject.GetComponent<BoxCollider>().enabled = !(value == 0);
+			this.spawnObject.GetComponent<BoxCollider>().enabled = value != 0;
 		}
 		if (this.spawnObject.GetComponent<ResourceDummy>().progressBarResource)
 		{
@@ -78,7 +78,7 @@ public partial class LevelEditor : MonoBehaviour
 			// GetComponentsInChildren includes the root, so the root is tagged too if its name
 			// contains "Objective". setObjective 2 gives "Objective2". Unity throws if that tag is
 			// not defined in the project.
-			foreach (Transform item in this.spawnObject.GetComponent<BlockBehaviour>().GetComponentsInChildren<Transform>())
+			foreach (Transform item in this.spawnObject.GetComponentsInChildren<Transform>())
 			{
 				if (item.name.Contains("Objective"))
 				{
@@ -92,11 +92,11 @@ public partial class LevelEditor : MonoBehaviour
 
 	public void UpgradeToFrozen(UIButton obj)
 	{
-		string text = obj.name + "Frozen";
-		this.spawnObject = (UIButton)UnityEngine.Object.Instantiate(Resources.Load("LevelEditor/Building/" + text, typeof(UIButton)));
+		string frozenName = obj.name + "Frozen";
+		this.spawnObject = (UIButton)Instantiate(Resources.Load("LevelEditor/Building/" + frozenName, typeof(UIButton)));
 		// The name is set explicitly so later name checks see no "(Clone)" suffix.
-		this.spawnObject.name = text;
-		this.spawnObject.SetValueChangedDelegate(new EZValueChangedDelegate(this.SetDragitem));
+		this.spawnObject.name = frozenName;
+		this.spawnObject.SetValueChangedDelegate(this.SetDragitem);
 		this.spawnObject.transform.parent = this.buildingParent.transform;
 		this.spawnObject.transform.localPosition = obj.transform.localPosition;
 		this.spawnObject.transform.localScale = obj.transform.localScale;
@@ -131,7 +131,7 @@ public partial class LevelEditor : MonoBehaviour
 		this.spawnObject.GetComponent<BlockBehaviour>().setObjective = obj.GetComponent<BlockBehaviour>().setObjective;
 		if (this.spawnObject.GetComponent<BlockBehaviour>().setObjective > 0)
 		{
-			foreach (Transform item in this.spawnObject.GetComponent<BlockBehaviour>().GetComponentsInChildren<Transform>())
+			foreach (Transform item in this.spawnObject.GetComponentsInChildren<Transform>())
 			{
 				if (item.name.Contains("Objective"))
 				{
@@ -143,11 +143,11 @@ public partial class LevelEditor : MonoBehaviour
 		// Animation in its hierarchy must carry a UIButton.
 		obj.GetComponent<BuildingDummy>().frozenRef = this.spawnObject;
 		this.spawnObject.GetComponentsInChildren<Animation>()[0].GetComponent<UIButton>().Hide(true);
-		base.StartCoroutine(this.EnableColliderForUpgrade(obj.GetComponent<BuildingDummy>().frozenRef));
+		StartCoroutine(this.EnableColliderForUpgrade(obj.GetComponent<BuildingDummy>().frozenRef));
 		obj.GetComponent<BuildingDummy>().frozenRef.GetComponentsInChildren<Animation>()[0].GetComponent<UIButton>().Hide(false);
 		obj.GetComponent<BuildingDummy>().frozenRef.GetComponentsInChildren<Animation>()[0].GetComponent<UIButton>().SetColor(new Color(1f, 1f, 1f, 1f));
 		// Unity destroys at the end of the frame, so obj's components are still readable above.
-		UnityEngine.Object.Destroy(obj.gameObject);
+		Destroy(obj.gameObject);
 		this.spawnObject = null;
 	}
 
@@ -171,9 +171,9 @@ public partial class LevelEditor : MonoBehaviour
 				id = "House1";
 			}
 		}
-		this.spawnObject = (UIButton)UnityEngine.Object.Instantiate(Resources.Load("LevelEditor/Building/" + id, typeof(UIButton)));
+		this.spawnObject = (UIButton)Instantiate(Resources.Load("LevelEditor/Building/" + id, typeof(UIButton)));
 		this.spawnObject.name = id;
-		this.spawnObject.SetValueChangedDelegate(new EZValueChangedDelegate(this.SetDragitem));
+		this.spawnObject.SetValueChangedDelegate(this.SetDragitem);
 		this.spawnObject.transform.parent = this.buildingParent.transform;
 		this.spawnObject.transform.localPosition = obj.transform.localPosition;
 		this.spawnObject.transform.localScale = obj.transform.localScale;
@@ -209,7 +209,7 @@ public partial class LevelEditor : MonoBehaviour
 		this.spawnObject.GetComponent<BlockBehaviour>().setObjective = obj.GetComponent<BlockBehaviour>().setObjective;
 		if (this.spawnObject.GetComponent<BlockBehaviour>().setObjective > 0)
 		{
-			foreach (Transform item in this.spawnObject.GetComponent<BlockBehaviour>().GetComponentsInChildren<Transform>())
+			foreach (Transform item in this.spawnObject.GetComponentsInChildren<Transform>())
 			{
 				if (item.name.Contains("Objective"))
 				{
@@ -217,10 +217,10 @@ public partial class LevelEditor : MonoBehaviour
 				}
 			}
 		}
-		base.StartCoroutine(this.EnableColliderForUpgrade(this.spawnObject));
+		StartCoroutine(this.EnableColliderForUpgrade(this.spawnObject));
 		this.spawnObject = null;
 		// Destroy runs after every read of obj, and the actual removal is deferred to the end of
 		// the frame.
-		UnityEngine.Object.Destroy(obj.gameObject);
+		Destroy(obj.gameObject);
 	}
 }

@@ -123,16 +123,16 @@ public partial class LevelEditor : MonoBehaviour
 										if (GlobalDefines.Instance.NowLevel == 20) {
 											switch (queueItem[queueSelected].GetComponent<BlockBehaviour>().workerWaitingCount) {
 												case 1:
-												idleWorkers[0].GoToProcessing(queueItem[queueSelected], new Vector3(checkPos.x, checkPos.y, checkPos.z + (40f)));
+												idleWorkers[0].GoToProcessing(queueItem[queueSelected], new Vector3(checkPos.x, checkPos.y, checkPos.z + 40f));
 												break;
 												case 2:
-												idleWorkers[0].GoToProcessing(queueItem[queueSelected], new Vector3(checkPos.x, checkPos.y, checkPos.z + (20f)));
+												idleWorkers[0].GoToProcessing(queueItem[queueSelected], new Vector3(checkPos.x, checkPos.y, checkPos.z + 20f));
 												break;
 												case 3:
 												idleWorkers[0].GoToProcessing(queueItem[queueSelected], new Vector3(checkPos.x, checkPos.y, checkPos.z));
 												break;
 												case 4:
-												idleWorkers[0].GoToProcessing(queueItem[queueSelected], new Vector3(checkPos.x, checkPos.y, checkPos.z - (20f)));
+												idleWorkers[0].GoToProcessing(queueItem[queueSelected], new Vector3(checkPos.x, checkPos.y, checkPos.z - 20f));
 												break;
 											}
 										} else if (GlobalDefines.Instance.NowLevel == 45) {
@@ -459,11 +459,11 @@ public partial class LevelEditor : MonoBehaviour
                         // An idle BigGold block is upgraded and replaced right away. One still
                         // being processed is only flagged, so the work in progress is not
                         // destroyed under the worker.
-                        if (!eachBlock.GetComponent<BlockBehaviour>().isProcessing && eachBlock.name.Contains("BigGold")){
+                        if (!eachBlock.isProcessing && eachBlock.name.Contains("BigGold")){
                             UpgradeResourceForm(eachBlock.GetComponent<UIButton>(), 4);
                             Destroy (eachBlock.gameObject);
-                        } else if (eachBlock.GetComponent<BlockBehaviour>().isProcessing && eachBlock.name.Contains("BigGold")){
-                            eachBlock.GetComponent<BlockBehaviour>().isMarkToFullMode = true;
+                        } else if (eachBlock.isProcessing && eachBlock.name.Contains("BigGold")){
+                            eachBlock.isMarkToFullMode = true;
                         }
 					}
                     goldFullSequence = 100;
@@ -551,7 +551,7 @@ public partial class LevelEditor : MonoBehaviour
 						GameObject[] queueObject = GameObject.FindGameObjectsWithTag("Queue");
 						foreach (GameObject eachQueue in queueObject){
 							eachQueue.transform.parent.GetComponent<UIButton>().controlIsEnabled = true;
-							eachQueue.transform.parent.GetComponent<UIButton>().GetComponent<BoxCollider>().enabled = true;
+							eachQueue.transform.parent.GetComponent<BoxCollider>().enabled = true;
 
 							if (!eachQueue.transform.parent.name.Contains("Direct")) {
 								// The restore position is the item position expressed in the
@@ -574,7 +574,7 @@ public partial class LevelEditor : MonoBehaviour
 					foreach (GameObject eachObj in objectTeleport){
 	                    eachObj.GetComponentInChildren<DynamicGridObstacle>().gameObject.layer = LayerMask.NameToLayer("Block");
 	                    eachObj.GetComponentInChildren<PackedSprite>().Hide(true);
-	                    eachObj.GetComponentInChildren<DynamicGridObstacle>().transform.localPosition = new Vector3(0f, 0f, 0f);
+	                    eachObj.GetComponentInChildren<DynamicGridObstacle>().transform.localPosition = Vector3.zero;
 					}
 					// The portals go back to the Item layer once the workers have stepped clear.
 					StartCoroutine(WaitWorkerFleeFromTeleport());
@@ -582,13 +582,13 @@ public partial class LevelEditor : MonoBehaviour
 					GameObject[] objectBrokenPath = GameObject.FindGameObjectsWithTag("BrokenPath");
 					foreach (GameObject eachObj in objectBrokenPath){
 						eachObj.GetComponentInChildren<PackedSprite>().Hide(true);
-						eachObj.GetComponentInChildren<DynamicGridObstacle>().transform.localPosition = new Vector3(0f, 0f, 0f);
+						eachObj.GetComponentInChildren<DynamicGridObstacle>().transform.localPosition = Vector3.zero;
 					}
 					
 					GameObject[] queueObject = GameObject.FindGameObjectsWithTag("Queue");
 					foreach (GameObject eachQueue in queueObject){
 						eachQueue.transform.parent.GetComponent<UIButton>().controlIsEnabled = true;
-						eachQueue.transform.parent.GetComponent<UIButton>().GetComponent<BoxCollider>().enabled = true;
+						eachQueue.transform.parent.GetComponent<BoxCollider>().enabled = true;
 						if (!eachQueue.transform.parent.name.Contains("Direct")) {
 							UserInterface.Instance.RestoreItem(eachQueue.transform.parent.GetComponent<BlockBehaviour>(), GameObject.FindGameObjectWithTag ("Leveling Camera").transform.InverseTransformDirection(eachQueue.transform.parent.position) * 2);
 						}
@@ -604,14 +604,14 @@ public partial class LevelEditor : MonoBehaviour
             case 200:
                 if (!isTeleportMode)
                 {
-					bool finalCheck = true;
+					bool noWorkerTeleporting = true;
 					foreach (CharacterBehavior eachWorker in worker) {
 						if (eachWorker.isStillTeleporting) {
-							finalCheck = false;
+							noWorkerTeleporting = false;
 							break;
 						}
 					}
-					if (finalCheck) {
+					if (noWorkerTeleporting) {
 						teleportSequence = 100;
 						isTeleportMode = false;
 					}
@@ -646,7 +646,7 @@ public partial class LevelEditor : MonoBehaviour
 					GameObject[] queueObject = GameObject.FindGameObjectsWithTag("Queue");
 					foreach (GameObject eachQueue in queueObject){
 						eachQueue.transform.parent.GetComponent<UIButton>().controlIsEnabled = true;
-						eachQueue.transform.parent.GetComponent<UIButton>().GetComponent<BoxCollider>().enabled = true;
+						eachQueue.transform.parent.GetComponent<BoxCollider>().enabled = true;
 						
 						if (!eachQueue.transform.parent.name.Contains("Direct")) {
 							UserInterface.Instance.RestoreItem(eachQueue.transform.parent.GetComponent<BlockBehaviour>(), GameObject.FindGameObjectWithTag ("Leveling Camera").transform.InverseTransformDirection(eachQueue.transform.parent.position) * 2);
@@ -672,8 +672,8 @@ public partial class LevelEditor : MonoBehaviour
     private IEnumerator WaitWorkerFleeFromTeleport()
     {
         yield return new WaitForSeconds(0.5f);
-        GameObject[] object_teleport = GameObject.FindGameObjectsWithTag("Teleport");
-        foreach (GameObject eachObj in object_teleport)
+        GameObject[] objectTeleport = GameObject.FindGameObjectsWithTag("Teleport");
+        foreach (GameObject eachObj in objectTeleport)
         {
             eachObj.layer = LayerMask.NameToLayer("Item");
             eachObj.GetComponentInChildren<PackedSprite>().Hide(true);

@@ -321,16 +321,16 @@ public partial class LevelEditor : MonoBehaviour {
 			// Only the workers waiting at this item count, and only they are sent to it.
 			int workerAvailable = worker.Count(eachWorker => eachWorker.charStatus == CharStatus.WaitingToWork && eachWorker.processBuildingSequence == 50 && eachWorker.buttonProcessItem == buttonProcessItem);
 			if (workerAvailable >= buttonProcessItem.GetComponent<BlockBehaviour>().workerNeeded) {
-				bool flag = false;
+				bool leaderChosen = false;
 				foreach (CharacterBehavior eachWorker in worker) {
 					if (eachWorker.charStatus != CharStatus.WaitingToWork || eachWorker.processBuildingSequence != 50 || eachWorker.buttonProcessItem != buttonProcessItem) continue;
 					// Exactly one worker, the first one found, leads the task; every later worker
 					// is marked as a helper. CheckCloserDistance skips workers whose isHelping
 					// flag is set.
-					if (!flag) {
+					if (!leaderChosen) {
 						// -> คนแรก
 						eachWorker.isHelping = false;
-						flag = true;
+						leaderChosen = true;
 					} else {
 						// -> คนที่ 2 ไป
 						eachWorker.isHelping = true;
@@ -357,13 +357,13 @@ public partial class LevelEditor : MonoBehaviour {
 			}
 		}
 		// Wizards get the same treatment but play "idle" instead of "diam1".
-		foreach (CharacterBehavior eachWorker in wizard) {
-			eachWorker.GetComponent<AIPathMod>().canMove = false;
-			eachWorker.GetComponentInChildren<Animation>().Play("idle");
+		foreach (CharacterBehavior eachWizard in wizard) {
+			eachWizard.GetComponent<AIPathMod>().canMove = false;
+			eachWizard.GetComponentInChildren<Animation>().Play("idle");
 			if (level == 17) {
-				eachWorker.GoToProcessing(GameObject.Find("Boat").GetComponent<UIButton>());
+				eachWizard.GoToProcessing(GameObject.Find("Boat").GetComponent<UIButton>());
 			} else if (level == 20) {
-				eachWorker.GoToProcessing(GameObject.Find("AirShip2").GetComponent<UIButton>());
+				eachWizard.GoToProcessing(GameObject.Find("AirShip2").GetComponent<UIButton>());
 			}
 		}
 	}
@@ -525,16 +525,16 @@ public partial class LevelEditor : MonoBehaviour {
 		// Shuffling randomises the order in which eligible buildings are clicked on each pass.
 		FlockHelper.Shuffle(buildings);
 		foreach (BlockBehaviour eachBuilding in buildings) {
-			if (eachBuilding != null && eachBuilding.GetComponent<UIButton>().controlIsEnabled && eachBuilding.IsHaveAllResources() && !(eachBuilding.GetComponent<UIButton>()).IsHidden()) {
+			if (eachBuilding != null && eachBuilding.GetComponent<UIButton>().controlIsEnabled && eachBuilding.IsHaveAllResources() && !eachBuilding.GetComponent<UIButton>().IsHidden()) {
 				SetDragitem(eachBuilding.GetComponent<UIButton>());
 				yield return new WaitForSeconds(0.3f);
 			}
 		}
 
-		var objects = resourcesParent.GetComponentsInChildren<BlockBehaviour>();
-		FlockHelper.Shuffle(objects);
-		foreach (BlockBehaviour eachResource in objects) {
-			if (eachResource != null && eachResource.GetComponent<UIButton>().controlIsEnabled && eachResource.IsHaveAllResources() && !(eachResource.GetComponent<UIButton>()).IsHidden()) {
+		var resources = resourcesParent.GetComponentsInChildren<BlockBehaviour>();
+		FlockHelper.Shuffle(resources);
+		foreach (BlockBehaviour eachResource in resources) {
+			if (eachResource != null && eachResource.GetComponent<UIButton>().controlIsEnabled && eachResource.IsHaveAllResources() && !eachResource.GetComponent<UIButton>().IsHidden()) {
 				SetDragitem(eachResource.GetComponent<UIButton>());
 				yield return new WaitForSeconds(0.3f);
 			}

@@ -23,31 +23,31 @@ public partial class LevelEditor : MonoBehaviour {
 			
 			// Each worker-building upgrade also adds one more worker at the worker house check
 			// point. Its button starts disabled.
-			GameObject go = Instantiate(Resources.Load("Worker")) as GameObject;
-			if (go!=null){
-				go.name = "Worker";
-				go.GetComponentInChildren<UIButton>().SetValueChangedDelegate(SetDragitem);
-				go.GetComponentInChildren<UIButton>().SetControlState(UIButton.CONTROL_STATE.DISABLED);
-				go.transform.parent = isometricParent.transform;
-				go.transform.localPosition = workerHouseCheckPoint;
-				worker.Add(go.GetComponent<CharacterBehavior>());
+			GameObject newWorker = Instantiate(Resources.Load("Worker")) as GameObject;
+			if (newWorker!=null){
+				newWorker.name = "Worker";
+				newWorker.GetComponentInChildren<UIButton>().SetValueChangedDelegate(SetDragitem);
+				newWorker.GetComponentInChildren<UIButton>().SetControlState(UIButton.CONTROL_STATE.DISABLED);
+				newWorker.transform.parent = isometricParent.transform;
+				newWorker.transform.localPosition = workerHouseCheckPoint;
+				worker.Add(newWorker.GetComponent<CharacterBehavior>());
 			}
 			
 			// Every worker is reset, not just the new one, so all of them share one speed. Work,
 			// repair and transaksi clips follow the build timescale.
-			foreach (CharacterBehavior worker in worker){
-        worker.GetComponentInChildren<Animation>().animation["work"].speed = TimeBuildKeeper.timescale;
-        worker.GetComponentInChildren<Animation>().animation["repair_1"].speed = TimeBuildKeeper.timescale;
-        worker.GetComponentInChildren<Animation>().animation["repair_2"].speed = TimeBuildKeeper.timescale;
-        worker.GetComponentInChildren<Animation>().animation["transaksi"].speed = TimeBuildKeeper.timescale;
-        foreach (AnimationState anim in worker.animationSfx.animation){anim.speed = TimeBuildKeeper.timescale;}
+			foreach (CharacterBehavior eachWorker in worker){
+        eachWorker.GetComponentInChildren<Animation>().animation["work"].speed = TimeBuildKeeper.timescale;
+        eachWorker.GetComponentInChildren<Animation>().animation["repair_1"].speed = TimeBuildKeeper.timescale;
+        eachWorker.GetComponentInChildren<Animation>().animation["repair_2"].speed = TimeBuildKeeper.timescale;
+        eachWorker.GetComponentInChildren<Animation>().animation["transaksi"].speed = TimeBuildKeeper.timescale;
+        foreach (AnimationState anim in eachWorker.animationSfx.animation){anim.speed = TimeBuildKeeper.timescale;}
 			}
 			
 			// Movement clips (lari, jalan) follow the speed timescale, which is separate from the
 			// build timescale.
-			foreach (CharacterBehavior worker in worker){
-        worker.GetComponentInChildren<Animation>().animation["lari"].speed = TimeSpeedKeeper.timescale;
-        worker.GetComponentInChildren<Animation>().animation["jalan"].speed = TimeSpeedKeeper.timescale;
+			foreach (CharacterBehavior eachWorker in worker){
+        eachWorker.GetComponentInChildren<Animation>().animation["lari"].speed = TimeSpeedKeeper.timescale;
+        eachWorker.GetComponentInChildren<Animation>().animation["jalan"].speed = TimeSpeedKeeper.timescale;
 			}
 			
 		}else if (obj.name.Contains("Wood")){
@@ -65,15 +65,15 @@ public partial class LevelEditor : MonoBehaviour {
 			else if (obj.name.Contains("1")){buildingToUpgrade = "WizardCamp2";}
 			else {buildingToUpgrade = "WizardCamp1";}
 			
-			GameObject go2 = Instantiate(Resources.Load("Wizard")) as GameObject;
-			if (go2!=null){
-				go2.name = "Wizard";
-				go2.GetComponentInChildren<UIButton>().SetValueChangedDelegate(SetDragitem);
-				go2.transform.parent = isometricParent.transform;
+			GameObject newWizard = Instantiate(Resources.Load("Wizard")) as GameObject;
+			if (newWizard!=null){
+				newWizard.name = "Wizard";
+				newWizard.GetComponentInChildren<UIButton>().SetValueChangedDelegate(SetDragitem);
+				newWizard.transform.parent = isometricParent.transform;
 				// The new wizard spawns on the first worker, so the worker list must not be empty
 				// here.
-				go2.transform.localPosition = worker[0].transform.localPosition;
-				wizard.Add(go2.GetComponent<CharacterBehavior>());
+				newWizard.transform.localPosition = worker[0].transform.localPosition;
+				wizard.Add(newWizard.GetComponent<CharacterBehavior>());
 			}
 			
 		}else if (obj.name.Contains("Market")){
@@ -110,15 +110,15 @@ public partial class LevelEditor : MonoBehaviour {
 		
 		// Both counts are rebuilt from scratch each upgrade. Trapped characters are never counted.
 		GlobalDefines.Instance.HaveWorker = 0;
-		foreach (CharacterBehavior worker in worker){
-			if (worker.charStatus != CharStatus.Trapped){
+		foreach (CharacterBehavior eachWorker in worker){
+			if (eachWorker.charStatus != CharStatus.Trapped){
 				GlobalDefines.Instance.HaveWorker ++;
 			}
 		}
 		
 		GlobalDefines.Instance.HaveWizard = 0;
-		foreach (CharacterBehavior wizard in wizard){
-			if (wizard.charStatus != CharStatus.Trapped){
+		foreach (CharacterBehavior eachWizard in wizard){
+			if (eachWizard.charStatus != CharStatus.Trapped){
 				GlobalDefines.Instance.HaveWizard ++;
 			}
 		}
@@ -137,8 +137,8 @@ public partial class LevelEditor : MonoBehaviour {
 			// upgrades this only happens when the localized name text has no digit in it.
 			AIChecker.Instance.ChangeListPathKey(obj.gameObject, spawnObject.gameObject);
 		}else{
-			Match isMatch = Regex.Match(TextManager.GetText(obj.gameObject.name, false), @"(\d+)");
-			if (!isMatch.Success){
+			Match digitMatch = Regex.Match(TextManager.GetText(obj.gameObject.name, false), @"(\d+)");
+			if (!digitMatch.Success){
 				AIChecker.Instance.ChangeListPathKey(obj.gameObject, spawnObject.gameObject);
 			}
 		}
@@ -203,7 +203,7 @@ public partial class LevelEditor : MonoBehaviour {
 		// Tags every child whose name contains "Objective" as "Objective" plus the objective
 		// number.
 		if (spawnObject.GetComponent<BlockBehaviour>().setObjective > 0){
-			foreach(Transform item in spawnObject.GetComponent<BlockBehaviour>().GetComponentsInChildren<Transform>()){
+			foreach(Transform item in spawnObject.GetComponentsInChildren<Transform>()){
 				if (item.name.Contains("Objective")){
 					item.tag = "Objective" + spawnObject.GetComponent<BlockBehaviour>().setObjective;
 				}

@@ -464,9 +464,7 @@ public partial class LevelEditor : MonoBehaviour
 	public void SetPoison (SpriteRoot obj) {
 		// Only the first child sprite whose name contains "Poison" is shown, scaled to cover the
 		// whole parent button.
-		PackedSprite[] tempChilds = obj.GetComponentsInChildren<PackedSprite>();
-		
-		foreach (PackedSprite tempChild in tempChilds) {
+		foreach (PackedSprite tempChild in obj.GetComponentsInChildren<PackedSprite>()) {
 			if (tempChild.name.Contains("Poison")) {
 				FadeSpriteAlpha.Do(tempChild, EZAnimation.ANIM_MODE.To, new Color(1, 1, 1, 1), EZAnimation.linear, 0.5f);
 				tempChild.transform.localScale = new Vector3(obj.width / tempChild.width, obj.height / tempChild.height, 1);
@@ -613,8 +611,7 @@ public partial class LevelEditor : MonoBehaviour
 	}
 	
 	public void PlayPressed (bool editorMode) {
-		// Workers are blocked from going idle during setup; this stays false within the shown
-		// code.
+		// Workers are blocked from going idle during setup; nothing sets this true.
 		workerCanBeginIdle = false;
 		
 		UserInterface.Instance.menuPauseBtn.SetControlState(UIButton.CONTROL_STATE.NORMAL);
@@ -727,9 +724,8 @@ foreach (CharacterBehavior tempWizard in wizard) {
 			if (tempBuilding.name.Contains("Worker")) {
 				workerHousePos = tempBuilding.transform.position;	
 			
-BlockBehaviour temp;	
-					temp = tempBuilding.GetComponent<BlockBehaviour>();
-					temp.startLevel = (temp.startLevel == 3) ? 2 : temp.startLevel;}
+BlockBehaviour workerHouseBlock = tempBuilding.GetComponent<BlockBehaviour>();
+					workerHouseBlock.startLevel = (workerHouseBlock.startLevel == 3) ? 2 : workerHouseBlock.startLevel;}
 					
 			if (tempBuilding.GetComponent<BlockBehaviour>().poison > 0) {
 				tempBuilding.tag = "Poison";
@@ -773,12 +769,12 @@ BlockBehaviour temp;
 			}
 			
 			// check building for upgrade
-			SetBuildingUpgrade(tempBuilding.GetComponent<BlockBehaviour>(), tempBuilding.GetComponent<BuildingDummy>().upgradedLevel);
+			SetBuildingUpgrade(tempBuilding.GetComponent<BlockBehaviour>(), tempBuilding.upgradedLevel);
 		}
 		
-		foreach (AIPathMod chosenTree in resourcesParent.GetComponentsInChildren<AIPathMod>()) {
-			chosenTree.transform.localEulerAngles = new Vector3(0, 225, 0);
-			chosenTree.GetComponentInChildren<Animation>().Play("idle");	
+		foreach (AIPathMod resourceCharacter in resourcesParent.GetComponentsInChildren<AIPathMod>()) {
+			resourceCharacter.transform.localEulerAngles = new Vector3(0, 225, 0);
+			resourceCharacter.GetComponentInChildren<Animation>().Play("idle");	
 		}
 		
 		// RESOURCE .. only
@@ -807,10 +803,10 @@ BlockBehaviour temp;
 		foreach (CharacterBehavior tempGoblin in goblin) {
 			tempGoblin.startPosition = tempGoblin.transform.position;
 			
-			foreach (UIButton temps in tempGoblin.GetComponentsInChildren<UIButton>()) {
-				if (temps.name.Contains("Button"))
-			{temps.GetComponent<BoxCollider>().enabled = false;
-			temps.controlIsEnabled = false;}
+			foreach (UIButton childButton in tempGoblin.GetComponentsInChildren<UIButton>()) {
+				if (childButton.name.Contains("Button"))
+			{childButton.GetComponent<BoxCollider>().enabled = false;
+			childButton.controlIsEnabled = false;}
 			}
 			
 			// Enemies start invisible and idle with sequence 100, and their start position is
@@ -828,9 +824,9 @@ BlockBehaviour temp;
 		foreach (CharacterBehavior tempWitch in witch) {
 			tempWitch.startPosition = tempWitch.transform.position;
 			
-			foreach (UIButton temps in tempWitch.GetComponentsInChildren<UIButton>()) {
-				if (temps.name.Contains("Button"))
-				temps.GetComponent<BoxCollider>().enabled = false;
+			foreach (UIButton childButton in tempWitch.GetComponentsInChildren<UIButton>()) {
+				if (childButton.name.Contains("Button"))
+				childButton.GetComponent<BoxCollider>().enabled = false;
 			}
 			
 			tempWitch.GetComponent<EnemySpawnBehave>().sequence = 100;
@@ -846,9 +842,9 @@ BlockBehaviour temp;
 			tempTeleport.GetComponentInChildren<PackedSprite>().Hide(true);	
 		}
 		
-		foreach (GameObject tempTeleport in GameObject.FindGameObjectsWithTag("BrokenPath")) {
-			tempTeleport.layer = LayerMask.NameToLayer("Item");
-			tempTeleport.GetComponentInChildren<PackedSprite>().Hide(true);	
+		foreach (GameObject tempBrokenPath in GameObject.FindGameObjectsWithTag("BrokenPath")) {
+			tempBrokenPath.layer = LayerMask.NameToLayer("Item");
+			tempBrokenPath.GetComponentInChildren<PackedSprite>().Hide(true);	
 		}
 		
 	

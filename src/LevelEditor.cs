@@ -193,7 +193,7 @@ public partial class LevelEditor : MonoBehaviour
 			ProfileStructure.Load();
 			SaveStructure.Load();
 			
-			GameObject settingStructure = (GameObject)Instantiate(Resources.Load("SettingStructure")) as GameObject;
+			GameObject settingStructure = Instantiate(Resources.Load("SettingStructure")) as GameObject;
 			settingStructure.name = "SettingStructure";
 		}
 		
@@ -457,7 +457,7 @@ public partial class LevelEditor : MonoBehaviour
 			{
 				// If the "Worker" prefab fails to load, the cast yields null and the entry is
 				// skipped without adding to the list.
-				GameObject charHolder = (GameObject)Instantiate(Resources.Load("Worker")) as GameObject;
+				GameObject charHolder = Instantiate(Resources.Load("Worker")) as GameObject;
 				if (charHolder != null)
 				{
 					charHolder.name = data.name;
@@ -472,7 +472,7 @@ public partial class LevelEditor : MonoBehaviour
 				}
 			} else if (data.part == Part.Wizard)
 			{
-				GameObject charHolder = (GameObject)Instantiate(Resources.Load("Wizard")) as GameObject;
+				GameObject charHolder = Instantiate(Resources.Load("Wizard")) as GameObject;
 				if (charHolder != null)
 				{
 					charHolder.name = data.name;
@@ -487,7 +487,7 @@ public partial class LevelEditor : MonoBehaviour
 				}
 			} else if (data.part == Part.Goblin)
 			{
-				GameObject charHolder = (GameObject)Instantiate(Resources.Load("Goblin")) as GameObject;
+				GameObject charHolder = Instantiate(Resources.Load("Goblin")) as GameObject;
 				if (charHolder != null)
 				{
 					charHolder.name = data.name;
@@ -505,7 +505,7 @@ public partial class LevelEditor : MonoBehaviour
 				}
 			} else if (data.part == Part.Witch)
 			{
-				GameObject charHolder = (GameObject)Instantiate(Resources.Load("Witch")) as GameObject;
+				GameObject charHolder = Instantiate(Resources.Load("Witch")) as GameObject;
 				if (charHolder != null)
 				{
 					charHolder.name = data.name;
