@@ -108,7 +108,7 @@ public class AIPathMod : MonoBehaviour
 	/// A* on a grid of square cells: a cell is blocked when a Block-layer collider stands over its
 	/// middle, unless it belongs to the goal object, whose cells end the way. Null when no way.
 	/// </summary>
-	public static List<Vector3> FindPath(Vector3 from, Vector3 to, GameObject goal, float cell)
+	public static List<Vector3> FindPath(Vector3 from, Vector3 to, GameObject goal, float cellSize)
 	{
 		int mask = 1 << LayerMask.NameToLayer("Block");
 		Dictionary<long, int> state = new Dictionary<long, int>();
@@ -116,8 +116,8 @@ public class AIPathMod : MonoBehaviour
 		Dictionary<long, float> cost = new Dictionary<long, float>();
 		List<long> open = new List<long>();
 		HashSet<long> inOpen = new HashSet<long>();
-		int sx = Mathf.RoundToInt(from.x / cell), sz = Mathf.RoundToInt(from.z / cell);
-		int gx = Mathf.RoundToInt(to.x / cell), gz = Mathf.RoundToInt(to.z / cell);
+		int sx = Mathf.RoundToInt(from.x / cellSize), sz = Mathf.RoundToInt(from.z / cellSize);
+		int gx = Mathf.RoundToInt(to.x / cellSize), gz = Mathf.RoundToInt(to.z / cellSize);
 		long start = Key(sx, sz);
 		cost[start] = 0;
 		open.Add(start);
@@ -138,13 +138,13 @@ public class AIPathMod : MonoBehaviour
 			open.Remove(current);
 			inOpen.Remove(current);
 			int cx = X(current), cz = Z(current);
-			bool atGoal = (cx == gx && cz == gz) || (current != start && Cell(state, current, cell, mask, goal) == 2);
+			bool atGoal = (cx == gx && cz == gz) || (current != start && Cell(state, current, cellSize, mask, goal) == 2);
 			if (atGoal)
 			{
 				List<Vector3> way = new List<Vector3>();
 				for (long k = current; k != start; k = cameFrom[k])
 				{
-					way.Insert(0, new Vector3(X(k) * cell, from.y, Z(k) * cell));
+					way.Insert(0, new Vector3(X(k) * cellSize, from.y, Z(k) * cellSize));
 				}
 				if (cx == gx && cz == gz)
 				{
@@ -158,12 +158,12 @@ public class AIPathMod : MonoBehaviour
 				for (int dz = -1; dz <= 1; dz++)
 				{
 					long n = Key(cx + dx, cz + dz);
-					if ((dx == 0 && dz == 0) || Cell(state, n, cell, mask, goal) == 1)
+					if ((dx == 0 && dz == 0) || Cell(state, n, cellSize, mask, goal) == 1)
 					{
 						continue;
 					}
 					// No cutting across the corner of a block.
-					if (dx != 0 && dz != 0 && (Cell(state, Key(cx + dx, cz), cell, mask, goal) == 1 || Cell(state, Key(cx, cz + dz), cell, mask, goal) == 1))
+					if (dx != 0 && dz != 0 && (Cell(state, Key(cx + dx, cz), cellSize, mask, goal) == 1 || Cell(state, Key(cx, cz + dz), cellSize, mask, goal) == 1))
 					{
 						continue;
 					}
@@ -182,7 +182,7 @@ public class AIPathMod : MonoBehaviour
 	}
 
 	// 0 free, 1 blocked, 2 the goal's own block.
-	static int Cell(Dictionary<long, int> state, long key, float cell, int mask, GameObject goal)
+	static int Cell(Dictionary<long, int> state, long key, float cellSize, int mask, GameObject goal)
 	{
 		int s;
 		if (state.TryGetValue(key, out s))
@@ -191,7 +191,7 @@ public class AIPathMod : MonoBehaviour
 		}
 		s = 0;
 		RaycastHit hit;
-		if (Physics.Raycast(new Ray(new Vector3(X(key) * cell, 10000, Z(key) * cell), Vector3.down), out hit, float.PositiveInfinity, mask))
+		if (Physics.Raycast(new Ray(new Vector3(X(key) * cellSize, 10000, Z(key) * cellSize), Vector3.down), out hit, float.PositiveInfinity, mask))
 		{
 			s = 1;
 			for (Transform t = hit.transform; t != null && goal != null; t = t.parent)

@@ -89,7 +89,7 @@ public class ChangePlayer : MonoBehaviour {
 			deleteButton.controlIsEnabled = false;
 			cancelButton.controlIsEnabled = false;
 			selectButton.controlIsEnabled = false;
-			// Mended: the backdrop, which also closes the menu, closed it empty.
+			// The backdrop also closes the menu, so it is off while there is no profile.
 			blendButton.controlIsEnabled = false;
 		}
 		else {

@@ -447,12 +447,12 @@ public class CharacterBehavior : MonoBehaviour
 		if (!LevelEditor.Instance.isTeleportMode || isTeleporting) return null;
 		List<GameObject> pads = new List<GameObject>(GameObject.FindGameObjectsWithTag("Teleport"));
 		pads.Sort(delegate(GameObject a, GameObject b) { return Vector3.Distance(transform.position, a.transform.position).CompareTo(Vector3.Distance(transform.position, b.transform.position)); });
-		float cell = GetComponent<AIPathMod>().cellSize;
+		float cellSize = GetComponent<AIPathMod>().cellSize;
 		foreach (GameObject pad in pads)
 		{
 			GameObject other = OtherPad(pad);
-			List<Vector3> into = (other != null) ? AIPathMod.FindPath(transform.position, pad.transform.position, pad, cell) : null;
-			List<Vector3> outOf = (into != null) ? AIPathMod.FindPath(other.transform.position, goal, goalObject, cell) : null;
+			List<Vector3> into = (other != null) ? AIPathMod.FindPath(transform.position, pad.transform.position, pad, cellSize) : null;
+			List<Vector3> outOf = (into != null) ? AIPathMod.FindPath(other.transform.position, goal, goalObject, cellSize) : null;
 			if (outOf != null)
 			{
 				length = AIPathMod.PathLength(transform.position, into) + AIPathMod.PathLength(other.transform.position, outOf);

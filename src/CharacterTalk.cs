@@ -1,5 +1,5 @@
 /// <summary>
-/// Who speaks a line of a Conversation; no speaker is named anywhere, so it has no member.
+/// Who speaks a line of a Conversation.
 /// </summary>
 public enum CharacterTalk {
 }

@@ -37,7 +37,7 @@ public abstract class Ex2dAnimation {
 	protected void Begin(ANIM_MODE m, Interpolator interp, float dur, float del, CompletionDelegate startDel, CompletionDelegate compDel)
 	{
 		mode = m;
-		interpolator = interp == null ? new Interpolator(linear) : interp;
+		interpolator = interp == null ? linear : interp;
 		duration = dur;
 		delay = del;
 		startDelegate = startDel;

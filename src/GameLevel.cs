@@ -1,6 +1,5 @@
 /// <summary>
-/// The game level (difficulty) a player chose; only ever cast from SaveStructure.gameLevel, so it
-/// names no member.
+/// The game level (difficulty) a player chose, stored as SaveStructure.gameLevel.
 /// </summary>
 public enum GameLevel {
 }

@@ -40,7 +40,7 @@ public class GlobalDefines {
 	public EditorMode EditorMode = EditorMode.None;
 	public OptionMode OptionMode = OptionMode.MainMenu;
 	public string GameLanguage = "English";
-	// Nothing in the game gives a number for it: five profiles fit the profile list.
+	// The most player profiles: five fit the profile list.
 	public int MaxPlayer = 5;
 	public bool GameIsRelease = true;
 	public bool CheatMode = false;

@@ -1,5 +1,5 @@
 /// <summary>
-/// Marks a value a JSONField can hold; no member of it is called.
+/// Marks a value a JSONField can hold.
 /// </summary>
 public interface IJSONFieldValue {
 }

@@ -122,7 +122,7 @@ public class TeleportBehave : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Assumes buttonProcessItem is set; the null check above only guards the state reset.
+	/// Assumes buttonProcessItem is set; the null check at its start only guards the state reset.
 	/// </summary>
 	void RestoreObject()
 	{

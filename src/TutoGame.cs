@@ -41,7 +41,7 @@ public class TutoGame : MonoBehaviour
 		// Saved right away so the choice survives a restart.
 		SaveStructure.skipTutorial = true;
 		SaveStructure.Save();
-		// Mended: No left the level's timer stopped by OnSpawned for good.
+		// No restarts the level's timer, which OnSpawned stopped.
 		TimeHourGlassKeeper.timescale = Time.timeScale;
 		SettingStructure.DismissObject(this.gameObject);
 	}

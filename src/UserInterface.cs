@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Text.RegularExpressions;
 
@@ -161,12 +162,12 @@ public class UserInterface : MonoBehaviour
 
 	public string CounterOf(string itemName)
 	{
-		string name = itemName.ToLower();
-		if (name.Contains("mana")) return "Mana";
-		if (name.Contains("gold")) return "Gold";
-		if (name.Contains("stone") || name.Contains("rock")) return "Stone";
-		if (name.Contains("wood") || name.Contains("tree")) return "Wood";
-		if (name.Contains("food") || name.Contains("bush") || name.Contains("berry") || name.Contains("farm") || name.Contains("fish")) return "Food";
+		string lowerName = itemName.ToLower();
+		if (lowerName.Contains("mana")) return "Mana";
+		if (lowerName.Contains("gold")) return "Gold";
+		if (lowerName.Contains("stone") || lowerName.Contains("rock")) return "Stone";
+		if (lowerName.Contains("wood") || lowerName.Contains("tree")) return "Wood";
+		if (lowerName.Contains("food") || lowerName.Contains("bush") || lowerName.Contains("berry") || lowerName.Contains("farm") || lowerName.Contains("fish")) return "Food";
 		return null;
 	}
 
@@ -276,7 +277,7 @@ public class UserInterface : MonoBehaviour
 	protected BlockBehaviour[] ObjectiveItems()
 	{
 		LevelEditor editor = LevelEditor.Instance;
-		System.Collections.Generic.List<BlockBehaviour> items = new System.Collections.Generic.List<BlockBehaviour>(editor.buildingParent.GetComponentsInChildren<BlockBehaviour>());
+		List<BlockBehaviour> items = new List<BlockBehaviour>(editor.buildingParent.GetComponentsInChildren<BlockBehaviour>());
 		items.AddRange(editor.resourcesParent.GetComponentsInChildren<BlockBehaviour>());
 		items.Sort(delegate(BlockBehaviour a, BlockBehaviour b) { return a.setObjective.CompareTo(b.setObjective); });
 		return items.ToArray();
@@ -347,7 +348,7 @@ public class UserInterface : MonoBehaviour
 		Debug.Log("level " + level + " won: " + medal);
 		string[] keys = { "7_Bronze_Medal", "8_Silver_Medal", "9_Hero" };
 		string[] texts = { "TROPHY_BRONZE_MEDAL_INFO", "TROPHY_SILVER_MEDAL_INFO", "TROPHY_HERO_INFO" };
-		AddAndCheckAchievement(keys[(int)medal - 1], texts[(int)medal - 1]);
+		AddAndCheckAchievement(keys[medal - LevelStatus.Bronze], texts[medal - LevelStatus.Bronze]);
 		bool untouched = LevelEditor.Instance.goblin.Count > 0;
 		foreach (CharacterBehavior goblin in LevelEditor.Instance.goblin)
 		{
@@ -459,8 +460,8 @@ public class UserInterface : MonoBehaviour
 		int level = GlobalDefines.Instance.NowLevel;
 		if (level >= 1 && level <= 3 && !GlobalDefines.Instance.SkipTutorial && !SaveStructure.skipTutorial && spawnTutoGame != null)
 		{
-			Transform go = PathologicalGames.PoolManager.Pools["PoolObject"].Spawn(spawnTutoGame);
-			go.name = "TutoGame";
+			Transform tutoGame = PathologicalGames.PoolManager.Pools["PoolObject"].Spawn(spawnTutoGame);
+			tutoGame.name = "TutoGame";
 		}
 	}
 	#endregion
@@ -503,9 +504,9 @@ public class UserInterface : MonoBehaviour
 	private IEnumerator SpawnPause()
 	{
 		yield return new WaitForEndOfFrame();
-		Transform go = PathologicalGames.PoolManager.Pools["PoolObject"].Spawn(spawnPauseGame);
-		go.name = "PauseGame";
-		go.localPosition = new Vector3(0f, 0f, -40f);
+		Transform pauseGame = PathologicalGames.PoolManager.Pools["PoolObject"].Spawn(spawnPauseGame);
+		pauseGame.name = "PauseGame";
+		pauseGame.localPosition = new Vector3(0f, 0f, -40f);
 	}
 	#endregion
 
@@ -617,7 +618,7 @@ public class UserInterface : MonoBehaviour
 		{
 			blackTexture.GetComponent<BoxCollider>().enabled = true;
 		}
-		FadeSpriteEx2d.Do(blackTexture, Ex2dAnimation.ANIM_MODE.To, new Color(1, 1, 1, 1), Ex2dAnimation.linear, 0.5f, 0.0f, null, new Ex2dAnimation.CompletionDelegate(LoadLoading));
+		FadeSpriteEx2d.Do(blackTexture, Ex2dAnimation.ANIM_MODE.To, new Color(1, 1, 1, 1), Ex2dAnimation.linear, 0.5f, 0.0f, null, LoadLoading);
 	}
 
 	void LoadLoading(Ex2dAnimation anim)

@@ -96,8 +96,8 @@ public class WorldMap : MonoBehaviour {
 		AudioMaxi.FadeInBGM();
 		
 		// No object tagged GameController means the usual setup has not run, so profile, save and
-		// settings are loaded here, and openedLevel is read again from the save (a player who has
-		// chosen no game level yet, 0, keeps the value read above).
+		// settings are loaded here, and openedLevel is read again from the save (a saved openedLevel
+		// of 0 keeps the value read above).
 		if(GameObject.FindGameObjectWithTag("GameController") == null){
 			ProfileStructure.Load();
 			SaveStructure.Load();
