@@ -42,13 +42,12 @@ namespace Example
 			return go;
 		}
 
-		/// <summary>A control with its label and its own material, as the kit's controls are made.</summary>
+		/// <summary>A control on an object with its own renderer (and so its own material), as the kit's controls are made.</summary>
 		public static T Control<T>(string name, GameObject parent) where T : AutoSpriteControlBase
 		{
 			GameObject go = Object(name, parent);
 			go.AddComponent<MeshRenderer>();
-			T control = go.AddComponent<T>();
-			return control;
+			return go.AddComponent<T>();
 		}
 
 		public static SpriteText Text(string name, GameObject parent)

@@ -25,63 +25,63 @@ namespace Example
 
 		public void Run(string line)
 		{
-			string[] w = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-			if (w.Length == 0 || w[0].StartsWith("#"))
+			string[] words = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#"))
 			{
 				return;
 			}
-			switch (w[0])
+			switch (words[0])
 			{
 			case "platform":
-				Application.platform = w[1] == "android" ? RuntimePlatform.Android : RuntimePlatform.LinuxPlayer;
+				Application.platform = words[1] == "android" ? RuntimePlatform.Android : RuntimePlatform.LinuxPlayer;
 				// The phone's expansion folder is obb/ in the save folder; without it there is no external storage.
 				string obb = Path.Combine(saveFolder, "obb");
 				GooglePlayDownloader.ExpansionFolder = Directory.Exists(obb) ? obb : null;
 				return;
 			case "online":
-				Application.internetReachability = w[1] == "yes" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+				Application.internetReachability = words[1] == "yes" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
 				return;
 			case "open":
-				Open(w[1]);
+				Open(words[1]);
 				return;
 			}
 			if (!opened)
 			{
 				Open(EngineHost.BuildOrder[0]);
 			}
-			switch (w[0])
+			switch (words[0])
 			{
 			case "wait":
-				EngineHost.Run(Number(w[1]));
+				EngineHost.Run(Number(words[1]));
 				break;
 			case "click":
-				Tap(Object(w[1]));
+				Tap(Object(words[1]));
 				break;
 			case "key":
-				Press((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
+				Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
 				break;
 			case "type":
 				UIManager.instance.TypeText(line.Trim().Substring(5));
 				EngineHost.Frame();
 				break;
 			case "slide":
-				Slide(Object(w[1]).GetComponent<UISlider>(), Number(w[2]));
+				Slide(Object(words[1]).GetComponent<UISlider>(), Number(words[2]));
 				break;
 			case "mouse":
-				Input.mousePosition = new Vector3(Number(w[2]), Number(w[3]), 0f);
-				Press(KeyCode.Mouse0 + int.Parse(w[1]));
+				Input.mousePosition = new Vector3(Number(words[2]), Number(words[3]), 0f);
+				Press(KeyCode.Mouse0 + int.Parse(words[1]));
 				break;
 			case "drag":
-				Drag(new Vector3(Number(w[1]), Number(w[2]), 0f), new Vector3(Number(w[3]), Number(w[4]), 0f), Number(w[5]));
+				Drag(new Vector3(Number(words[1]), Number(words[2]), 0f), new Vector3(Number(words[3]), Number(words[4]), 0f), Number(words[5]));
 				break;
 			case "call":
-				Call(Object(w[1]), w[2], w);
+				Call(Object(words[1]), words[2], words);
 				break;
 			case "show":
 				EngineHost.Print(Describe(Object(line.Trim().Substring(5).Trim())));
 				break;
 			case "hover":
-				Hover(Control(Object(w[1])));
+				Hover(Control(Object(words[1])));
 				break;
 			default:
 				throw new ArgumentException("unknown command");
@@ -183,14 +183,14 @@ namespace Example
 
 		/// <summary>A scene button wired to a public method of a script on the object, with the words after
 		/// the method as its arguments; a returned value is printed.</summary>
-		static void Call(GameObject go, string method, string[] w)
+		static void Call(GameObject go, string method, string[] words)
 		{
 			foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
 			{
 				foreach (MethodInfo m in script.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
 				{
 					ParameterInfo[] p = m.GetParameters();
-					if (m.Name != method || p.Length != w.Length - 3)
+					if (m.Name != method || p.Length != words.Length - 3)
 					{
 						continue;
 					}
@@ -198,7 +198,7 @@ namespace Example
 					for (int i = 0; i < p.Length; i++)
 					{
 						Type t = p[i].ParameterType;
-						args[i] = t.IsEnum ? Enum.Parse(t, w[i + 3]) : Convert.ChangeType(w[i + 3], t, CultureInfo.InvariantCulture);
+						args[i] = t.IsEnum ? Enum.Parse(t, words[i + 3]) : Convert.ChangeType(words[i + 3], t, CultureInfo.InvariantCulture);
 					}
 					object result = m.Invoke(m.IsStatic ? null : script, args);
 					if (result is System.Collections.IEnumerator)
@@ -213,7 +213,7 @@ namespace Example
 					return;
 				}
 			}
-			throw new ArgumentException(go.name + " has no public method " + method + " taking " + (w.Length - 3) + " arguments");
+			throw new ArgumentException(go.name + " has no public method " + method + " taking " + (words.Length - 3) + " arguments");
 		}
 
 		static string Describe(GameObject go)

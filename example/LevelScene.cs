@@ -340,9 +340,9 @@ namespace Example
 			// A mud patch, off the first level's ways.
 			GameObject mud = Build.Object("Mud", Build.Object("Terrain"), -20f, 1f, -25f);
 			mud.AddComponent<MudBehave>();
-			Box(mud, 10f);
-			mud.GetComponent<BoxCollider>().size = new Vector3(10f, 1f, 10f);
-			mud.GetComponent<BoxCollider>().isTrigger = true;
+			BoxCollider mudCollider = mud.AddComponent<BoxCollider>();
+			mudCollider.size = new Vector3(10f, 1f, 10f);
+			mudCollider.isTrigger = true;
 			levelCamera.gameObject.AddComponent<HoldAndHover>();
 			Build.Object("EasyTouch").AddComponent<EasyTouch>();
 		}
@@ -468,32 +468,32 @@ namespace Example
 		/// <summary>The pause menu, restart and map questions, the tutorial question, the notice; the helpers on the prefabs.</summary>
 		static void PausePrefabs()
 		{
-			UIButton[] b;
-			GameObject go = Popup("RestartGame", "Restart the level?", out b, "ButtonYesRestart", "ButtonNoRestart");
+			UIButton[] buttons;
+			GameObject go = Popup("RestartGame", "Restart the level?", out buttons, "ButtonYesRestart", "ButtonNoRestart");
 			RestartGame restart = go.AddComponent<RestartGame>();
-			restart.yesBtn = b[0];
-			restart.noBtn = b[1];
-			go = Popup("ToWorldMap", "Back to the world map?", out b, "ButtonYesToMap", "ButtonNoToMap");
+			restart.yesBtn = buttons[0];
+			restart.noBtn = buttons[1];
+			go = Popup("ToWorldMap", "Back to the world map?", out buttons, "ButtonYesToMap", "ButtonNoToMap");
 			ToWorldMap map = go.AddComponent<ToWorldMap>();
-			map.yesBtn = b[0];
-			map.noBtn = b[1];
-			go = Popup("PauseGame", "Pause", out b, "ButtonResume", "ButtonRestart", "ButtonOptionsPause", "ButtonMap");
+			map.yesBtn = buttons[0];
+			map.noBtn = buttons[1];
+			go = Popup("PauseGame", "Pause", out buttons, "ButtonResume", "ButtonRestart", "ButtonOptionsPause", "ButtonMap");
 			PauseGame pause = go.AddComponent<PauseGame>();
-			pause.resumeButton = b[0];
-			pause.restartButton = b[1];
-			pause.optionsButton = b[2];
-			pause.mapButton = b[3];
+			pause.resumeButton = buttons[0];
+			pause.restartButton = buttons[1];
+			pause.optionsButton = buttons[2];
+			pause.mapButton = buttons[3];
 			pause.spawnToRestart = restart.transform;
 			pause.spawnToWorldMap = map.transform;
 			pause.spawnToOptions = MenuScene.options;
 			pauseGame = go.transform;
-			go = Popup("TutoGame", "Show the tutorial?", out b, "ButtonYesTuto", "ButtonNoTuto");
+			go = Popup("TutoGame", "Show the tutorial?", out buttons, "ButtonYesTuto", "ButtonNoTuto");
 			TutoGame tuto = go.AddComponent<TutoGame>();
-			tuto.yesBtn = b[0];
-			tuto.noBtn = b[1];
+			tuto.yesBtn = buttons[0];
+			tuto.noBtn = buttons[1];
 			tutoGame = go.transform;
-			go = Popup("Notification", "", out b, "ButtonOKNotification");
-			go.AddComponent<Notification>().btnOK = b[0];
+			go = Popup("Notification", "", out buttons, "ButtonOKNotification");
+			go.AddComponent<Notification>().btnOK = buttons[0];
 			notification = go.transform;
 			foreach (string name in new string[] { "Stone", "Wood", "Tree" })
 			{

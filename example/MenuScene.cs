@@ -156,13 +156,13 @@ namespace Example
 			ca.okReturnBtn = Hidden(Button("ButtonOKReturn", ca.gameObject, "", true), false);
 		}
 
-		/// <summary>A button with its label on it, named by TextManager (ButtonLocalization) when label.</summary>
-		static UIButton Button(string name, GameObject parent, string text, bool label)
+		/// <summary>A button with its label on it, named by TextManager (ButtonLocalization) when localized.</summary>
+		static UIButton Button(string name, GameObject parent, string text, bool localized)
 		{
 			UIButton b = Build.Control<UIButton>(name, parent);
 			b.spriteText = b.gameObject.AddComponent<SpriteText>();
 			b.Text = text;
-			if (label)
+			if (localized)
 			{
 				b.gameObject.AddComponent<ButtonLocalization>();
 			}

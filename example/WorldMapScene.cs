@@ -31,12 +31,12 @@ namespace Example
 				wm.cloudAnim[i] = Build.Object("Cloud" + (i + 1), map, -1000f + 900f * i, 0f, 10f).transform;
 			}
 			wm.animClickParticle = new PackedSprite[2];
-			for (int i = 0; i < 2; i++)
+			for (int i = 0; i < wm.animClickParticle.Length; i++)
 			{
 				wm.animClickParticle[i] = Build.Object("ClickParticle" + (i + 1), map).AddComponent<PackedSprite>();
 			}
 			wm.dotLevelStat = new GameObject[45];
-			for (int i = 0; i < 45; i++)
+			for (int i = 0; i < wm.dotLevelStat.Length; i++)
 			{
 				UIButton button = Build.Control<UIButton>("DotLevel" + (i + 1), map);
 				button.transform.localPosition = new Vector3(-600f + 27f * i, 150f * Mathf.Sin(i * 0.5f), 0f);

@@ -294,7 +294,7 @@ public class UIScrollList : MonoBehaviour {
 
 	/// <summary>Copies the prefab under the list, shows the text on it, adds it at the end.</summary>
 	public UIListItem CreateItem (GameObject prefab, string text) {
-		GameObject go = (GameObject)Object.Instantiate(prefab);
+		GameObject go = Object.Instantiate(prefab);
 		// Named by its text, so that the host can tap one row among copies of one prefab.
 		go.name = text;
 		go.transform.parent = transform;

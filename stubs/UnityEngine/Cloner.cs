@@ -22,8 +22,7 @@ namespace UnityEngine
 			}
 			if (go == null)
 			{
-				Object copy = (Object)original.GetType().GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-				return copy;
+				return (Object)original.GetType().GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
 			}
 
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();

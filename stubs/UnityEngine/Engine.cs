@@ -353,9 +353,6 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask mask) { return mask.value; }
 		public static implicit operator LayerMask(int value) { LayerMask m; m.value = value; return m; }
 	}
-}
 
-namespace UnityEngine
-{
 	public enum TextAnchor { UpperCenter, LowerCenter }
 }

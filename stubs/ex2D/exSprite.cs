@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class exSprite : MonoBehaviour
 {
-	private Color spriteColor = new Color(1f, 1f, 1f, 1f);
+	private Color spriteColor = Color.white;
 
 	public Color color
 	{
