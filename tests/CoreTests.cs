@@ -1,4 +1,4 @@
-// The saved settings the jobs rest on.
+// The saved settings, kept across a restart.
 using Xunit;
 
 namespace Game.Tests

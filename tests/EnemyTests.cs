@@ -1,4 +1,4 @@
-// Playing a level (3): goblins and the witch, power-ups, day and night, teleports, mud, poison and
+// Playing a level with enemies: goblins and the witch, power-ups, day and night, teleports, mud, poison and
 // frost, blocked paths, hover. In-process on the example's scenes and the second shipped level.
 using System;
 using System.Collections.Generic;

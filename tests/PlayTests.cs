@@ -20,7 +20,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>A level item as the level file keeps it.</summary>
-		static string It(string part, string name, float x, float z, int workers, int food, int wood, int give, int max, int start, int objective)
+		static string Item(string part, string name, float x, float z, int workers, int food, int wood, int give, int max, int start, int objective)
 		{
 			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{{'part':'{0}','name':'{1}','x':{2},'z':{3},'scaleX':1,'needWorker':{4},'needFood':{5},'needWood':{6},'give':{7},'maxUpgrade':{8},'startLevel':{9},'setObjective':{10}}}",
 				part, name, x, z, workers, food, wood, give, max, start, objective);
@@ -28,7 +28,7 @@ namespace Game.Tests
 
 		static string Worker(float x, float z)
 		{
-			return It("Worker", "Worker", x, z, 0, 0, 0, 0, 0, 0, 0);
+			return Item("Worker", "Worker", x, z, 0, 0, 0, 0, 0, 0, 0);
 		}
 
 		/// <summary>Player Ann plays the level (its file written first) from the map's way in, past the objectives and the click.</summary>
@@ -103,7 +103,7 @@ namespace Game.Tests
 			Assert.EndsWith("texture=level_present", run.Line("Dot2:"));
 		}
 
-		static CharacterBehavior Char(int i)
+		static CharacterBehavior WorkerAt(int i)
 		{
 			return LevelEditor.Instance.worker[i];
 		}
@@ -116,14 +116,14 @@ namespace Game.Tests
 		[Fact]
 		public void AClickPaysAndQueuesWhatCanBePaidAndARightClickRefundsTheItemsNotStarted()
 		{
-			Play(4, 30, 0, It("Resource", "Tree", 10, -9, 1, 5, 0, 10, 0, 0, 1), It("Resource", "Stone", 24, 9, 1, 5, 0, 10, 0, 0, 0),
-				It("Resource", "Bush", 10, 9, 1, 5, 0, 10, 0, 0, 0), It("Building", "House", 0, 15, 1, 0, 10, 0, 1, 0, 1),
-				It("Building", "Worker1", -30, 0, 1, 0, 0, 0, 1, 0, 0), Worker(-24, -3));
+			Play(4, 30, 0, Item("Resource", "Tree", 10, -9, 1, 5, 0, 10, 0, 0, 1), Item("Resource", "Stone", 24, 9, 1, 5, 0, 10, 0, 0, 0),
+				Item("Resource", "Bush", 10, 9, 1, 5, 0, 10, 0, 0, 0), Item("Building", "House", 0, 15, 1, 0, 10, 0, 1, 0, 1),
+				Item("Building", "Worker1", -30, 0, 1, 0, 0, 0, 1, 0, 0), Worker(-24, -3));
 			Run("click Tree", "click Stone", "click Bush", "click House", "click Stone");
 			Assert.Equal(15, Counter("Food"));
 			Assert.Equal(3, Marks());
 			Assert.Equal(2, LevelEditor.Instance.queueItem.Count);
-			Assert.Equal(CharStatus.Walking_To_Building, Char(0).charStatus);
+			Assert.Equal(CharStatus.Walking_To_Building, WorkerAt(0).charStatus);
 			Run("mouse 1 500 300", "wait 0.1");
 			Assert.Equal(25, Counter("Food"));
 			Assert.Empty(LevelEditor.Instance.queueItem);
@@ -138,61 +138,61 @@ namespace Game.Tests
 		[Fact]
 		public void ATwoWorkerItemWaitsForTheSecondWorkerThenBothWorkIt()
 		{
-			Play(45, 30, 0, It("Resource", "BlockBigGold", -30, -20, 2, 10, 0, 20, 0, 0, 0), It("Building", "House", 0, 15, 1, 0, 99, 0, 1, 0, 1),
+			Play(45, 30, 0, Item("Resource", "BlockBigGold", -30, -20, 2, 10, 0, 20, 0, 0, 0), Item("Building", "House", 0, 15, 1, 0, 99, 0, 1, 0, 1),
 				Worker(-40, 0), Worker(-10, -40));
 			Run("click BlockBigGold", "wait 1.5");
 			Assert.Equal(2, Find("BlockBigGold").GetComponent<BlockBehaviour>().workerWaitingCount);
 			Run("wait 1");
-			Assert.Equal(CharStatus.WaitingToWork, Char(0).charStatus);
-			Assert.Equal(50, Char(0).processBuildingSequence);
-			Assert.Equal(CharStatus.Walking_To_Building, Char(1).charStatus);
+			Assert.Equal(CharStatus.WaitingToWork, WorkerAt(0).charStatus);
+			Assert.Equal(50, WorkerAt(0).processBuildingSequence);
+			Assert.Equal(CharStatus.Walking_To_Building, WorkerAt(1).charStatus);
 			Run("wait 3");
 			Assert.True(Find("BlockBigGold").GetComponent<BlockBehaviour>().isProcessing);
-			Assert.True(Char(0).isHelping != Char(1).isHelping);
+			Assert.True(WorkerAt(0).isHelping != WorkerAt(1).isHelping);
 			Run("wait 3.5");
 			Assert.Equal(20, Counter("Gold"));
 			Assert.Null(Find("BlockBigGold"));
 			Assert.NotNull(Find("BlockBigGold3"));
 
 			// A worker waiting at another two-worker item stays there when this one's pair is complete.
-			Play(45, 30, 0, It("Resource", "Tree", 40, 30, 2, 5, 0, 10, 0, 0, 0), It("Resource", "Stone", 0, -20, 2, 5, 0, 10, 0, 0, 0),
-				It("Building", "House", 0, 15, 1, 0, 99, 0, 1, 0, 1), Worker(35, 30), Worker(30, 25), Worker(-44, -4));
+			Play(45, 30, 0, Item("Resource", "Tree", 40, 30, 2, 5, 0, 10, 0, 0, 0), Item("Resource", "Stone", 0, -20, 2, 5, 0, 10, 0, 0, 0),
+				Item("Building", "House", 0, 15, 1, 0, 99, 0, 1, 0, 1), Worker(35, 30), Worker(30, 25), Worker(-44, -4));
 			Run("click Tree", "click Stone", "wait 12");
 			Assert.True(Find("Tree").GetComponent<BlockBehaviour>().isProcessing);
-			Assert.Equal(CharStatus.WaitingToWork, Char(2).charStatus);
-			Assert.Same(Find("Stone").GetComponent<UIButton>(), Char(2).buttonProcessItem);
+			Assert.Equal(CharStatus.WaitingToWork, WorkerAt(2).charStatus);
+			Assert.Same(Find("Stone").GetComponent<UIButton>(), WorkerAt(2).buttonProcessItem);
 		}
 
 		// Four houses shut in the place.
 		static IEnumerable<string> Walls(float x, float z)
 		{
-			return new string[] { It("Building", "House", x - 5, z, 1, 0, 99, 0, 1, 0, 0), It("Building", "House", x + 5, z, 1, 0, 99, 0, 1, 0, 0),
-				It("Building", "House", x, z - 5, 1, 0, 99, 0, 1, 0, 0), It("Building", "House", x, z + 5, 1, 0, 99, 0, 1, 0, 0) };
+			return new string[] { Item("Building", "House", x - 5, z, 1, 0, 99, 0, 1, 0, 0), Item("Building", "House", x + 5, z, 1, 0, 99, 0, 1, 0, 0),
+				Item("Building", "House", x, z - 5, 1, 0, 99, 0, 1, 0, 0), Item("Building", "House", x, z + 5, 1, 0, 99, 0, 1, 0, 0) };
 		}
 
 		[Fact]
 		public void TheNearestWorkerWithAWayGoesAndWithNoWayTheItemIsRefunded()
 		{
 			List<string> items = new List<string>(Walls(30, -9));
-			items.AddRange(new string[] { Worker(30, -9), Worker(-30, 20), Worker(0, 20), It("Resource", "Tree", 20, -9, 1, 5, 0, 10, 0, 0, 1) });
+			items.AddRange(new string[] { Worker(30, -9), Worker(-30, 20), Worker(0, 20), Item("Resource", "Tree", 20, -9, 1, 5, 0, 10, 0, 0, 1) });
 			Play(4, 30, 0, items.ToArray());
 			Run("click Tree", "wait 0.5");
-			Assert.Equal(CharStatus.Walking_To_Building, Char(2).charStatus);
-			Assert.Equal(CharStatus.Idle, Char(0).charStatus);
-			Assert.Equal(CharStatus.Idle, Char(1).charStatus);
+			Assert.Equal(CharStatus.Walking_To_Building, WorkerAt(2).charStatus);
+			Assert.Equal(CharStatus.Idle, WorkerAt(0).charStatus);
+			Assert.Equal(CharStatus.Idle, WorkerAt(1).charStatus);
 
 			items = new List<string>(Walls(30, -9));
-			items.AddRange(new string[] { Worker(30, -9), It("Resource", "Tree", 20, -9, 1, 5, 0, 10, 0, 0, 1) });
+			items.AddRange(new string[] { Worker(30, -9), Item("Resource", "Tree", 20, -9, 1, 5, 0, 10, 0, 0, 1) });
 			Play(4, 30, 0, items.ToArray());
 			Assert.Contains("Worker: no way to Tree", Run("click Tree", "wait 0.5"));
 			Assert.Equal(30, Counter("Food"));
 			Assert.Equal(0, Marks());
-			Assert.Equal(CharStatus.Idle, Char(0).charStatus);
-			Assert.Equal(new Vector3(30, 1, -9), Char(0).transform.position);
+			Assert.Equal(CharStatus.Idle, WorkerAt(0).charStatus);
+			Assert.Equal(new Vector3(30, 1, -9), WorkerAt(0).transform.position);
 
 			// With two idle workers too, the walled tree is refunded and the next item starts.
 			items = new List<string>(Walls(20, -9));
-			items.AddRange(new string[] { Worker(-30, 20), Worker(0, 20), It("Resource", "Tree", 20, -9, 1, 5, 0, 10, 0, 0, 1), It("Resource", "Stone", 0, -20, 1, 5, 0, 10, 0, 0, 0) });
+			items.AddRange(new string[] { Worker(-30, 20), Worker(0, 20), Item("Resource", "Tree", 20, -9, 1, 5, 0, 10, 0, 0, 1), Item("Resource", "Stone", 0, -20, 1, 5, 0, 10, 0, 0, 0) });
 			Play(4, 30, 0, items.ToArray());
 			Assert.Contains("Worker: no way to Tree", Run("click Tree", "click Stone", "wait 1"));
 			Assert.Equal(25, Counter("Food"));
@@ -204,7 +204,7 @@ namespace Game.Tests
 		[Fact]
 		public void AnUpgradedFoodBuildingMakesAnItemAWorkerFetchesForNothingAndTheNextOneComes()
 		{
-			Play(4, 0, 0, It("Building", "Food", 0, 10, 1, 0, 10, 10, 3, 2, 0), It("Building", "House", 20, 15, 1, 0, 99, 0, 1, 0, 1), Worker(-24, -3));
+			Play(4, 0, 0, Item("Building", "Food", 0, 10, 1, 0, 10, 10, 3, 2, 0), Item("Building", "House", 20, 15, 1, 0, 99, 0, 1, 0, 1), Worker(-24, -3));
 			BuildingDummy food = Find("Food2").GetComponent<BuildingDummy>();
 			Assert.Equal(100, food.processBuildingSequence);
 			Assert.Same(food, food.refSpawnObject.refBuilding);
@@ -223,7 +223,7 @@ namespace Game.Tests
 		public void AWorkerBuildsTheHouseUpItsStarShowsItAtItsMaximumItTakesNoMoreClicksTheWorkerHouseAddsAWorkerAndTheLastLevelIsWon()
 		{
 			// A used-up gold mine (stage 0) is an objective already met.
-			Play(45, 0, 30, It("Building", "House", 0, 15, 1, 0, 10, 0, 2, 0, 1), It("Resource", "BlockBigGold0", -30, -20, 2, 10, 0, 20, 0, 0, 1), Worker(-24, -3));
+			Play(45, 0, 30, Item("Building", "House", 0, 15, 1, 0, 10, 0, 2, 0, 1), Item("Resource", "BlockBigGold0", -30, -20, 2, 10, 0, 20, 0, 0, 1), Worker(-24, -3));
 			Run("click House", "wait 8");
 			BuildingDummy house = Find("House1").GetComponent<BuildingDummy>();
 			Assert.Equal(1, house.upgradedLevel);
@@ -243,7 +243,7 @@ namespace Game.Tests
 			Assert.Empty(LevelEditor.Instance.queueItem);
 
 			// The worker house's upgrade adds a worker, whose scripts start before they run.
-			Play(4, 0, 0, It("Building", "Worker1", -30, 0, 1, 0, 0, 0, 1, 0, 0), Worker(-24, -3));
+			Play(4, 0, 0, Item("Building", "Worker1", -30, 0, 1, 0, 0, 0, 1, 0, 0), Worker(-24, -3));
 			List<string> lines = Run("click Worker1", "wait 6");
 			Assert.Equal(2, LevelEditor.Instance.worker.Count);
 			Assert.DoesNotContain(lines, delegate(string l) { return l.Contains("Exception"); });
@@ -253,7 +253,7 @@ namespace Game.Tests
 		public void TheLevelWaitsForOkAndAClickThenTheTimerStepsDownAndTheWinKeepsTheBetterMedalAndEndsTheDemo()
 		{
 			// The demo's last level, won with gold before and an objective-free stone left.
-			Open(7, 30, 0, It("Resource", "Tree", 10, -9, 1, 5, 0, 10, 0, 0, 1), It("Resource", "Stone", 24, 9, 1, 5, 0, 10, 0, 0, 0), Worker(-24, -3));
+			Open(7, 30, 0, Item("Resource", "Tree", 10, -9, 1, 5, 0, 10, 0, 0, 1), Item("Resource", "Stone", 24, 9, 1, 5, 0, 10, 0, 0, 0), Worker(-24, -3));
 			SaveStructure.openedLevel = 7;
 			SaveStructure.levelStatuses[6] = LevelStatus.Gold;
 			GlobalDefines.Instance.ShowEndOfDemo = false;
@@ -273,7 +273,7 @@ namespace Game.Tests
 			Assert.Contains("level: WorldMap", Run("wait 5"));
 			GlobalDefines.Instance.ShowEndOfDemo = false;
 
-			Play(4, 30, 0, It("Resource", "Tree", 10, -9, 1, 5, 0, 10, 0, 0, 1), Worker(-24, -3));
+			Play(4, 30, 0, Item("Resource", "Tree", 10, -9, 1, 5, 0, 10, 0, 0, 1), Worker(-24, -3));
 			Run("wait 34");
 			Assert.Equal("Bronze", TimerBehave.Instance.score);
 			Run("wait 40");
@@ -284,7 +284,7 @@ namespace Game.Tests
 		[Fact]
 		public void AWinBeforeAGoblinHoldsAnythingIsUntouchableAndTheLastLevelWonInGoldIsChampionAndLegendary()
 		{
-			Play(4, 30, 0, It("Resource", "Tree", 10, -9, 1, 5, 0, 10, 0, 0, 1), Worker(-24, -3), It("Goblin", "Goblin", 40, 30, 0, 0, 0, 0, 0, 0, 0));
+			Play(4, 30, 0, Item("Resource", "Tree", 10, -9, 1, 5, 0, 10, 0, 0, 1), Worker(-24, -3), Item("Goblin", "Goblin", 40, 30, 0, 0, 0, 0, 0, 0, 0));
 			for (int i = 0; i < 45; i++) SaveStructure.levelStatuses[i] = (i == 3) ? LevelStatus.Present : LevelStatus.Gold;
 			Assert.Contains("level 4 won: Gold", Run("click Tree", "wait 8"));
 			Assert.Equal(1, SaveStructure.achievement["20_Untouchable"]);
