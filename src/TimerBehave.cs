@@ -193,7 +193,7 @@ public class TimerBehave : UnityEngine.MonoBehaviour
 			timer.Hide(false);
 			silverLimit.Hide(false);
 			goldLimit.Hide(false);
-			((UnityEngine.Collider)goldLimit.GetComponentInChildren(typeof(UnityEngine.BoxCollider))).enabled = true;
+			goldLimit.GetComponentInChildren<UnityEngine.BoxCollider>().enabled = true;
 			goldLimit.controlIsEnabled = true;
 			
 			sequence = 0;	// no timer behavior

@@ -222,14 +222,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
-		public Component GetComponentInChildren(Type type)
-		{
-			foreach (Component c in transform.GetComponentsInChildren<Component>(false))
-			{
-				if (type.IsInstanceOfType(c)) return c;
-			}
-			return null;
-		}
 		public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(false); }
 		public void SendMessage(string methodName, SendMessageOptions options) { gameObjectField.SendMessage(methodName, options); }
 	}
